@@ -1,0 +1,9 @@
+namespace Jaldanex.Guide.Ui.Controls
+{
+    public enum MouseWheelScrollingHandling
+    {
+        Enabled,
+        Disabled,
+        Auto,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Jaldanex.Guide.Ui.Controls.Overlay
+{
+    public enum OverlayMode
+    {
+        Popup,
+        Dialog,
+        Search,
+    }
+}

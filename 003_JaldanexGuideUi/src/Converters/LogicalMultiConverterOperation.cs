@@ -1,0 +1,8 @@
+namespace Jaldanex.Guide.Ui.Converters
+{
+    public enum LogicalMultiConverterOperation
+    {
+        Or,
+        And,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.Ui.Misc
+{
+    public interface IHyperlinkExecutor
+    {
+        void Start(string hyperlink);
+    }
+}

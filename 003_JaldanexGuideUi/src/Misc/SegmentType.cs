@@ -1,0 +1,8 @@
+namespace Jaldanex.Guide.Ui.Misc
+{
+    public enum SegmentType
+    {
+        Text,
+        Filter,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Jaldanex.Guide.Ui.Mvvm
+{
+    public enum MessageType
+    {
+        None,
+        Error,
+        Warning,
+        Info,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Jaldanex.Guide.Ui.Tools
+{
+    public interface IFileDialog : IDisposable
+    {
+        FileDialogResult Show();
+
+        string SelectedFileName { get; }
+    }
+}

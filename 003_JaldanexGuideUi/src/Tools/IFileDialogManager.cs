@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.Ui.Tools
+{
+    public interface IFileDialogManager
+    {
+        IFileDialog CreateOpenFileDialog(string title, string path, FileDialogFilter filter);
+    }
+}

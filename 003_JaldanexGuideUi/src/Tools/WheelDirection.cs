@@ -1,0 +1,8 @@
+namespace Jaldanex.Guide.Ui.Tools
+{
+    public enum WheelDirection
+    {
+        Up,
+        Down,
+    }
+}

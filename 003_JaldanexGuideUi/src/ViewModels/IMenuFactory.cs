@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Jaldanex.Guide.Ui.ViewModels
+{
+    public interface IMenuFactory
+    {
+        IEnumerable<IMenuItemViewModel> CreateMenu(string menuId, object context);
+    }
+}

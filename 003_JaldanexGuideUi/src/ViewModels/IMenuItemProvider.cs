@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Jaldanex.Guide.Ui.ViewModels
+{
+    public interface IMenuItemProvider
+    {
+        string MenuId { get; }
+
+        IEnumerable<IMenuItemViewModel> CreateMenuItems(object context);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Jaldanex.Guide.Ui.ViewModels
+{
+    public enum ToastNotificationPriority
+    {
+        Info,
+        Success,
+        Warning
+    }
+}

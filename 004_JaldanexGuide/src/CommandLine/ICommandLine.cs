@@ -1,0 +1,11 @@
+using Fclp.Internals;
+
+namespace Jaldanex.Guide.CommandLine
+{
+    internal interface ICommandLine
+    {
+        bool Parse(string[] args);
+
+        void PrintHelp();
+    }
+}

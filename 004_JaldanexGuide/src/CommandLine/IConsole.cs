@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.CommandLine
+{
+    internal interface IConsole
+    {
+        void WriteLine(string text);
+    }
+}

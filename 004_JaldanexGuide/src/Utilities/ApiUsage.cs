@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.Utilities
+{
+    public enum ApiUsage
+    {
+        SpeechExtension,
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Jaldanex.Guide.Utilities
+{
+    /// <summary>
+    /// Describes the execution mode
+    /// </summary>
+    [Flags]
+    public enum ExecutionMode
+    {
+        /// <summary>
+        /// Console mode
+        /// </summary>
+        Console = 0x00,
+
+        /// <summary>
+        /// GUI mode
+        /// </summary>
+        Gui = 0x01,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Jaldanex.Guide.Utilities
+{
+    public interface ITemporaryDirectory : IDisposable
+    {
+        string Path { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.Composition;
+using System.IO;
+using Jaldanex.Guide.Monitor.Connection.Protocols;
+
+namespace Jaldanex.Guide.Monitor.Connection
+{
+    internal interface IBinaryFormatProvider
+    {
+        IGtfWriter GetWriter(Stream stream);
+
+        IGtfReader GetReader(Stream stream);
+    }
+}

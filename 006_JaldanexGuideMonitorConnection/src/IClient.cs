@@ -1,0 +1,18 @@
+using System.IO;
+using System.Threading.Tasks;
+
+namespace Jaldanex.Guide.Monitor.Connection
+{
+    internal interface IClient
+    {
+        bool IsConnected();
+
+        void Initialize();
+
+        Task ConnectAsync(ConnectionHost host);
+
+        Stream GetStream();
+
+        void Disconnect();
+    }
+}

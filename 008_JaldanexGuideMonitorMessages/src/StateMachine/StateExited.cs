@@ -1,0 +1,19 @@
+using Jaldanex.Guide.Monitor.Connection.Protocols;
+using Jaldanex.Guide.Monitor.Connection.Protocols.Attributes;
+
+namespace Jaldanex.Guide.Monitor.Messages.StateMachine
+{
+    [MessageExport(50)]
+    public class StateExited : IMessage
+    {
+
+        [SerializableProperty(1)]
+        public uint StateMachineId { get; set; }
+
+        [SerializableProperty(2)]
+        public uint StateId { get; set; }
+
+
+        
+    }
+}

@@ -1,0 +1,16 @@
+namespace Jaldanex.Guide.Monitor.Model.Datapools
+{
+    public enum ImplementationType
+    {
+        Invalid,
+        Scalar,
+        List,
+        WindowedList,
+        VirtualScalar,
+        VirtualList,
+        ReferenceDp,
+        ReferenceListDp,
+        ReferenceListElement,
+        ReferenceListElementDp
+    }
+}

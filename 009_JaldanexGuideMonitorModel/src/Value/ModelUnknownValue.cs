@@ -1,0 +1,9 @@
+namespace Jaldanex.Guide.Monitor.Model.Value
+{
+    public sealed class ModelUnknownValue : ModelValue
+    {
+        public ModelUnknownValue()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Jaldanex.Guide.Monitor.Scripting.Model
+{
+    public class LoadError
+    {
+        public string ErrorMessage { get; }
+
+        public LoadError(string errorMessage)
+        {
+            ErrorMessage = errorMessage;
+        }
+    }
+}

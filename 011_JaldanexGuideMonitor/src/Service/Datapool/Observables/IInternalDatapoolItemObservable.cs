@@ -1,0 +1,14 @@
+using System.Threading.Tasks;
+using Jaldanex.Guide.Monitor.Model.Datapools;
+
+namespace Jaldanex.Guide.Monitor.Service.Datapool.Observables
+{
+    internal interface IInternalDatapoolItemObservable : IDatapoolItemObservable
+    {
+        Task StartObservingAsync();
+
+        Task StopObservingAsync();
+
+        void UpdateRefencedItem(DatapoolItem referenceItem);
+    }
+}

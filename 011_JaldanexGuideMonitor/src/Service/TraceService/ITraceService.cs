@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.Monitor.Service.TraceService
+{
+    public interface ITraceService
+    {
+        void EnableTraces();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.Monitor.Utilities
+{
+    interface IConfigurationImporterProvider
+    {
+        IConfigurationImporter CreateImporter();
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Jaldanex.Guide.Monitor.Ui.Components.Datapool.ViewModels;
+using Jaldanex.Guide.Monitor.Model;
+
+namespace Jaldanex.Guide.Monitor.Ui.Converters
+{
+    class DatapoolItemToIconConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if(value is DisplayedDatapoolListViewModel)
+            {
+                var listItem = (DisplayedDatapoolListViewModel)value;
+                if (listItem.ItemMode == DpItemMode.Language) return "Icon.SourceIndicator.Language";
+                if (listItem.ItemMode == DpItemMode.Skin) return "Icon.SourceIndicator.Skin";
+
+                if (listItem.IsLinked) return "Icon.SourceIndicator.DatapoolLink";
+
+                return string.Empty;
+            }
+
+            if (value is IDisplayedDatapoolItemViewModel)
+            {
+                var treeItem = (DisplayedDatapoolItemViewModel)value;
+
+                if (treeItem.ItemMode == DpItemMode.Language) return "Icon.SourceIndicator.Language";
+                if (treeItem.ItemMode == DpItemMode.Skin) return "Icon.SourceIndicator.Skin";
+
+                if (treeItem.IsLinked) return "Icon.SourceIndicator.DatapoolLink";
+            }
+
+            return string.Empty;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+    }
+}

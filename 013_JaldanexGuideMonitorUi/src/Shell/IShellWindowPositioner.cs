@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace Jaldanex.Guide.Monitor.Ui.Shell
+{
+    internal interface IShellWindowPositioner
+    {
+        void SetPosition(Rect windowRectangle);
+
+        Rect GetPosition();
+    }
+}

@@ -1,0 +1,8 @@
+namespace d
+{
+	struct NameMapEntry
+	{
+		public fbxsdk.FbxNodeAttribute.EType Type;
+		public string Name;
+	}
+}

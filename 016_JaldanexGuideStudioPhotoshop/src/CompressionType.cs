@@ -1,0 +1,10 @@
+namespace Jaldanex.Guide.Studio.Photoshop
+{
+public enum CompressionType
+{
+	RawData,
+	Rle,
+	Zip,
+	ZipPrediction
+}
+}

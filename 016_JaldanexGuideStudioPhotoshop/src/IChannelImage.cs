@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.Studio.Photoshop
+{
+	public interface IChannelImage
+	{
+		byte[] Data { get; }
+	}
+}

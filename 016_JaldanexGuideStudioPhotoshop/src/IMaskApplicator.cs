@@ -1,0 +1,7 @@
+namespace Jaldanex.Guide.Studio.Photoshop
+{
+	internal interface IMaskApplicator
+	{
+		void ApplyMask(PsdLayer psdLayer, Channel maskChannel, Channel channelImage);
+	}
+}

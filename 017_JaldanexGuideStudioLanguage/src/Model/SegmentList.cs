@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace Jaldanex.Guide.Studio.Language.Model
+{
+    /// <summary>
+    /// The non-empty translation of an translation item.
+    /// </summary>
+    public sealed class SegmentList : TranslationContent
+    {
+        /// <summary>
+        /// Gets or sets the translated text.
+        /// </summary>
+        public IList<Segment> Segments { get; set; }
+
+        public override void Accept(ITranslationContentVisitor visitor)
+        {
+            visitor.Visit(this);
+        }
+    }
+}

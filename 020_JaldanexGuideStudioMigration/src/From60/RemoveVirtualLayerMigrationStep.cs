@@ -1,0 +1,25 @@
+namespace Jaldanex.Guide.Studio.Migration.From60
+{
+	using System.ComponentModel.Composition;
+	using Persistence;
+	using Utilities;
+
+	/// <summary>
+	/// Removes 'VirtualLayer' features
+	/// </summary>
+	[Export(typeof(IMigrationStep))]
+	public class RemoveVirtualLayerMigrationStep : IMigrationStep
+	{
+		public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion60;
+
+		public void Migrate(IMigrationObject migrationObj)
+		{
+			if (!migrationObj.TypeNameEquals("feature_list"))
+			{
+				return;
+			}
+
+			migrationObj.RemovePropertiesByType("VirtualLayer");
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects;
+
+namespace Jaldanex.Guide.Studio.Migration.From60
+{
+	public static class TypeNames60
+	{
+		public const string STRING                      = "string";
+	}
+}

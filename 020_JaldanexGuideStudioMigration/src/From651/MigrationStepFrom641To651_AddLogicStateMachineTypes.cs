@@ -1,0 +1,40 @@
+using Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase;
+using Jaldanex.Guide.Studio.Utilities;
+using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.ProjectSerializationNames651;
+using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.ProjectSerializationNames;
+using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.IOTypeSerializationNames662;
+using static Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase.ObjectDatabaseNames;
+using static Jaldanex.Guide.Studio.Storage.Persistence.XmlSerializationNames;
+using Guardian = Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.Guardian;
+using Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects;
+using Jaldanex.Guide.Studio.Migration.From651;
+
+namespace Jaldanex.Guide.Studio.Migration.From651
+{
+	internal static class TypeMemberNames651
+	{
+		public const string TEMPLATE_STRUCTURE              = "structure";
+		public const string SRGB_WIDGET_PROPERTY            = "sRGB";
+		public const string SRGB_WIDGET_FEATURE_PROPERTY    = "diffuseSRGB";
+		public const string PROJECTION_TYPE_WIDGET_PROPERTY = "projectionType";
+		public const string SCENE                           = "scene";
+		public const string ADDITIONAL_DATA                 = "additional_data";
+		public const string STATE_MACHINE                   = "statemachine";
+	}
+
+	internal static class TypeNames651
+	{
+		public const string OBJECT                          = "object";
+		public const string TEMPLATES                       = "templates";
+		public const string TEMPLATE_POSTFIX                = "_template";
+		public const string BOOL                            = "bool";
+		public const string INT                             = "int";
+		public const string CAMERA_WIDGET                   = "GtfCameraWidget";
+		public const string IMAGE_WIDGET                    = "GtfImage";
+		public const string DIFFUSE_TEXTURE_WIDGET_FEATURE  = "GtfDiffuseTextureFeature";
+		public const string BASIC_SCENE_CONFIGURATION       = "basic_scene_configuration";
+		public const string SCENE_CONFIGURATION             = "scene_configuration";
+		public const string ABSTRACT_WIDGET                 = "GtfAbstractWidget";
+		public const string LOGIC_STATE_MACHINE             = "logic_statemachine";
+	}
+}

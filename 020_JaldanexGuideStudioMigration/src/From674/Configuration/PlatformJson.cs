@@ -1,0 +1,11 @@
+namespace Jaldanex.Guide.Studio.Migration.From674.Configuration
+{
+    public class PlatformJson : JsonObject
+    {
+        public Gtf Gtf
+        {
+            get { return GetJsonObjectValue<Gtf>("gtf"); }
+            set { JsonData["gtf"] = value.JsonData; }
+        }
+    }
+}

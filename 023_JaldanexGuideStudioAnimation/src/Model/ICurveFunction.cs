@@ -1,0 +1,5 @@
+namespace Jaldanex.Guide.Studio.Animation.Model {
+    public interface ICurveFunction {
+        double GetYValue(double x);
+    }
+}
