@@ -10,13 +10,16 @@ namespace Jaldanex.Guide.CommandLine
     {
         private readonly HelpCommandLineOption _helpOption;
         private readonly ICommandLineHelpPrinter _helpPrinter;
+        private readonly ICommandLine _commandLine;
 
         [ImportingConstructor]
         public HelpCommandLineModule(IApplicationLifecycleManager lifecycleManager,
             HelpCommandLineOption helpOption,
-            ICommandLineHelpPrinter helpPrinter)
+            ICommandLineHelpPrinter helpPrinter,
+            ICommandLine commandLine)
             : base(lifecycleManager)
         {
+            _commandLine = commandLine;
             _helpOption = helpOption;
             _helpPrinter = helpPrinter;
         }
@@ -25,7 +28,7 @@ namespace Jaldanex.Guide.CommandLine
         {
             if (_helpOption.ShowHelp)
             {
-                _helpPrinter.PrintHelp(Console.Out);
+                _commandLine.PrintHelp();
             }
         }
     }

@@ -13,5 +13,10 @@ namespace Jaldanex.Guide.CommandLine
 
         [Option(OPTION_HELP, OPTION_HELP_LONG, HelpText = "Shows this help message")]
         public bool ShowHelp { get; set; }
+
+        public void RegisterOptions(ICommandLineRegistration registration)
+        {
+            registration.Register(OPTION_HELP, OPTION_HELP_LONG, OPTION_HELP_TEXT, value => ShowHelp = value);
+        }
     }
 }

@@ -441,6 +441,14 @@ namespace Jaldanex.Guide.Utilities
             return File.Open(uncPath, FileMode.Open, access, share);
         }
 
+        /// <summary>
+        /// Checks if the given path name contains invalid characters
+        /// </summary>
+        public bool IsInvalidPathName(string path)
+        {
+            return path.IndexOfAny(GetInvalidChars().ToArray()) >= 0;
+        }
+
         private static IEnumerable<char> GetInvalidChars()
         {
             var invalidPathChars = Path.GetInvalidPathChars().ToList();
@@ -509,7 +517,7 @@ namespace Jaldanex.Guide.Utilities
                 return path;
             }
             var fullPath = Path.GetFullPath(path);
-            var uncPath = @"\\?\" + fullPath;
+            var uncPath = Path.DirectorySeparatorChar == '\\' ? @"\\?\" + fullPath : fullPath;
             return uncPath;
         }
 
