@@ -7,6 +7,7 @@ namespace Jaldanex.Guide.Monitor.Launcher
     {
         public static void Main(string[] args)
         {
+            AssemblyResolver.Register();
             try
             {
                 var launcher = new GuiLauncher();

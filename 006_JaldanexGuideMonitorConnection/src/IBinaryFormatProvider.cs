@@ -4,7 +4,7 @@ using Jaldanex.Guide.Monitor.Connection.Protocols;
 
 namespace Jaldanex.Guide.Monitor.Connection
 {
-    internal interface IBinaryFormatProvider
+    public interface IBinaryFormatProvider
     {
         IGtfWriter GetWriter(Stream stream);
 

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace Jaldanex.Guide.Monitor.Connection
 {
-    internal interface IClient
+    public interface IClient
     {
         bool IsConnected();
 

@@ -36,11 +36,11 @@ namespace Jaldanex.Guide.Studio.Photoshop.PsdPlugin
             _imageWriter = imageWriter;
             _layerActions = new Dictionary<LayerType, Action<PsdLayer, ImportInfo>>
             {
-                [LayerType.Image] = HandelImageLayer,
-                [LayerType.GroupOpen] = BeginGroup,
-                [LayerType.GroupClose] = BeginGroup,
-                [LayerType.Group] = EndGroup,
-                [LayerType.Text] = HandelTextLayer
+                [LayerType.ImageLayer] = HandelImageLayer,
+                [LayerType.OpenFolder] = BeginGroup,
+                [LayerType.ClosedFolder] = BeginGroup,
+                [LayerType.Divider] = EndGroup,
+                [LayerType.TextLayer] = HandelTextLayer
             };
         }
 
@@ -307,7 +307,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.PsdPlugin
 
         private string GetUniqueFileName(PsdLayer layer, ImportInfo info, string folderName)
         {
-            var filename = layer.Name.ReplaceInvalidChars("_");
+            var filename = FilenameUtils.ReplaceInvalidChars(layer.Name, "_");
             IEnumerable<string> existingFiles = GetFilesInFolder(info, folderName);
             return UniqueNameUtils.FindUniqueName(filename, existingFiles);
         }

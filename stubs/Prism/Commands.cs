@@ -38,7 +38,11 @@ namespace Prism.Commands
             _canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute));
         }
 
-        public virtual void Execute() => _execute();
+        public virtual Task Execute()
+        {
+            _execute();
+            return Task.CompletedTask;
+        }
 
         public virtual bool CanExecute() => _canExecute();
 
@@ -49,7 +53,7 @@ namespace Prism.Commands
 
     public class DelegateCommand<T> : DelegateCommandBase
     {
-        private readonly Action<T> _execute;
+        private readonly Func<T, Task> _execute;
         private readonly Func<T, bool> _canExecute;
 
         public DelegateCommand(Action<T> execute) : this(execute, _ => true)
@@ -58,15 +62,18 @@ namespace Prism.Commands
 
         public DelegateCommand(Action<T> execute, Func<T, bool> canExecute)
         {
-            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            if (execute == null) throw new ArgumentNullException(nameof(execute));
+            _execute = t => { execute(t); return Task.CompletedTask; };
             _canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute));
         }
 
-        public DelegateCommand(Func<T, Task> executeAsync) : this(t => { executeAsync(t); })
+        public DelegateCommand(Func<T, Task> executeAsync)
         {
+            _execute = executeAsync ?? throw new ArgumentNullException(nameof(executeAsync));
+            _canExecute = _ => true;
         }
 
-        public virtual void Execute(T parameter) => _execute(parameter);
+        public virtual Task Execute(T parameter) => _execute(parameter);
 
         public virtual bool CanExecute(T parameter) => _canExecute(parameter);
 

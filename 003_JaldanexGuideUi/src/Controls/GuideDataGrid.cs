@@ -57,7 +57,7 @@ namespace Jaldanex.Guide.Ui.Controls
         {
             DataGridColumn column = dataGridCell.Column;
             DataGridKeyEnterHandling keyEnterHandling = GuideDataGridColumn.GetKeyEnterHandling(column);
-            if (keyEnterHandling != DataGridKeyEnterHandling.Default)
+            if (keyEnterHandling != DataGridKeyEnterHandling.Inherited)
             {
                 return keyEnterHandling;
             }

@@ -13,6 +13,7 @@ using Jaldanex.Guide.Ui.Tools;
 
 namespace Jaldanex.Guide.Ui.Misc
 {
+    using Resources = Jaldanex.Guide.Properties.Resources;
     /// <summary>
     ///     Implements an executor that can start hyperlinks
     /// </summary>

@@ -19,6 +19,7 @@ using Prism.Commands;
 
 namespace Jaldanex.Guide.Ui.Tools
 {
+    using Resources = Jaldanex.Guide.Properties.Resources;
     public static class DialogUtils
     {
         /// <summary>

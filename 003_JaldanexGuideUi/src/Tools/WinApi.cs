@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 
-namespace Jaldanex.Guide.Ui.Tools
+namespace Jaldanex.Guide.Interop
 {
 	/// <summary>
 	/// Collection of static methods to access win32 functions.

@@ -8,19 +8,6 @@ using Jaldanex.Guide.Ui.Mvvm;
 
 namespace Jaldanex.Guide.Ui.ViewModels
 {
-    /// <summary>
-    /// Underlying values run from 0 for Higher to 4 for Lower, so numerically smaller means more
-    /// urgent.
-    /// </summary>
-    public enum ToastNotificationPriority
-    {
-        Higher,
-        High,
-        Info,
-        Low,
-        Lower
-    }
-
     public class ToastNotification : ViewModel, IToastNotification
     {
         public ToastNotificationPriority Priority { get; set; }

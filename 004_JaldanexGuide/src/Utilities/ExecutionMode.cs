@@ -17,5 +17,10 @@ namespace Jaldanex.Guide.Utilities
         /// GUI mode
         /// </summary>
         Gui = 0x01,
+
+        /// <summary>
+        /// Hosted by another program, with neither console nor window
+        /// </summary>
+        Offline = 0x02,
     }
 }

@@ -6,7 +6,7 @@ namespace Jaldanex.Guide.Monitor.Connection.Protocols
     /// <summary>
     ///     GtfReader provides an ability to read gtf typed values from source.
     /// </summary>
-    internal interface IGtfReader : IDisposable
+    public interface IGtfReader : IDisposable
     {
         #region Methods
 

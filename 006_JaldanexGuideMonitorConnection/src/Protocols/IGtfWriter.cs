@@ -6,7 +6,7 @@ namespace Jaldanex.Guide.Monitor.Connection.Protocols
     /// <summary>
     ///     GtfWriter provides an ability to write gtf typed values to target.
     /// </summary>
-    internal interface IGtfWriter : IDisposable
+    public interface IGtfWriter : IDisposable
     {
         void Write(bool value);
 

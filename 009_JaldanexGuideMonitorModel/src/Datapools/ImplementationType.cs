@@ -11,6 +11,12 @@ namespace Jaldanex.Guide.Monitor.Model.Datapools
         ReferenceDp,
         ReferenceListDp,
         ReferenceListElement,
-        ReferenceListElementDp
+        ReferenceListElementDp,
+        Table,
+        ConfigItem,
+        Signal,
+        AggregationDataPoolItem,
+        MediumSimItem,
+        Indirection
     }
 }

@@ -57,7 +57,7 @@ namespace Jaldanex.Guide.Monitor.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Guide monitor connected to {0}.
+        ///   Looks up a localized string similar to Guide monitor connected to {0}:{1}.
         /// </summary>
         internal static string Connected_To {
             get {
@@ -66,7 +66,7 @@ namespace Jaldanex.Guide.Monitor.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Guide monitor connecting to: {0}.
+        ///   Looks up a localized string similar to Guide monitor connecting to: {0}:{1}.
         /// </summary>
         internal static string Connecting_To {
             get {

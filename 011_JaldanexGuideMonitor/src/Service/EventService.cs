@@ -16,7 +16,7 @@ namespace Jaldanex.Guide.Monitor.Service
 	[Export(typeof(IEventService))]
 	internal class EventService : IEventService
 	{
-		private static readonly ILog Logger = LogManager.GetLogger(typeof(GtfConnectionService));
+		private static readonly ILog Logger = LogManager.GetLogger(typeof(EventService));
 
 		private const string UNKNOWN_EVENT_NAME = "Unknown";
 
@@ -69,7 +69,7 @@ namespace Jaldanex.Guide.Monitor.Service
 		public Task FireEvent(Event @event, IReadOnlyList<ModelValue> parameters)
 		{
 			var parameterValues = parameters
-				.Select(ModelValueConverter.ToPropertyValue)
+				.Select(_modelValueConverter.ToGtfValue)
 				.ToList();
 
 			var message = new Messages.Events.FireEvent
@@ -109,7 +109,7 @@ namespace Jaldanex.Guide.Monitor.Service
 						string.Join(", ", parameterValues.Select(x => x.Value)) + " ]";
 				}
 
-				_loggerService.LogInfo(this, Resources.Event_Fired + eventLogString);
+				_loggerService.LogInfo(this, string.Format(Resources.Event_Fired, eventLogString));
 				RaiseEventReceived(matchingEvent, parameterValues);
 			}
 		}

@@ -75,7 +75,7 @@ namespace Jaldanex.Guide.Monitor.Service
         {
             get
             {
-                return (_connection != null) && (_connection.State == ConnectionState.Open);
+                return (_connection != null) && (_connection.State == ConnectionState.Connected);
             }
         }
 
@@ -100,7 +100,7 @@ namespace Jaldanex.Guide.Monitor.Service
 
         private void ConnectionStateChanged(object sender, ConnectionState newConnectionState)
         {
-            if (newConnectionState == ConnectionState.Closed)
+            if (newConnectionState == ConnectionState.Disconnected)
             {
                 _loggerService.LogInfo(this, Resources.Connection_Closed);
                 Disconnected.Raise(this, EventArgs.Empty);

@@ -1,5 +1,5 @@
 using log4net;
-using Severity = Jaldanex.Guide.Monitor.Model.Severity;
+using Severity = Jaldanex.Guide.Monitor.Service.Severity;
 
 namespace Jaldanex.Guide.Monitor.Service
 {

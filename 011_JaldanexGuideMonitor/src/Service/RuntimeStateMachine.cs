@@ -8,7 +8,7 @@ namespace Jaldanex.Guide.Monitor.Service
 {
     using System;
     using Model;
-    using Utilities;
+    using Jaldanex.Guide.Utilities;
 
 
     /// <summary>

@@ -8,6 +8,7 @@ using Jaldanex.Guide.Monitor.Model.Datapools;
 using Jaldanex.Guide.Monitor.Model.Event;
 using State = Jaldanex.Guide.Monitor.Model.State;
 using Namespace = Jaldanex.Guide.Monitor.Model.Namespace;
+using Event = Jaldanex.Guide.Monitor.Model.Event;
 
 namespace Jaldanex.Guide.Monitor.Utilities
 {
@@ -190,10 +191,10 @@ namespace Jaldanex.Guide.Monitor.Utilities
             return new Datapool(languages, modules, skins);
         }
 
-        private Module ConvertDatapoolModule(gtf_monitor_configDatapoolModule module)
+        private Model.Datapools.Module ConvertDatapoolModule(gtf_monitor_configDatapoolModule module)
         {
             var items = GetConverted(module.item, ConvertDatapoolItem);
-            return new Module(items);
+            return new Model.Datapools.Module(items);
         }
 
         private DatapoolItem ConvertDatapoolItem(gtf_monitor_configDatapoolModuleItem item)

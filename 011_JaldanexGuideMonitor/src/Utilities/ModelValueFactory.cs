@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using Jaldanex.Guide.Monitor.Connection.Protocols;
+using Jaldanex.Guide.Monitor.Connection;
+using Jaldanex.Guide.Monitor.Connection.Protocols.GtfValues;
 using Jaldanex.Guide.Monitor.Model.Value;
 
 namespace Jaldanex.Guide.Monitor.Utilities
@@ -9,35 +10,34 @@ namespace Jaldanex.Guide.Monitor.Utilities
     [Export(typeof(IModelValueFactory))]
     internal class ModelValueFactory : IModelValueFactory
     {
-        private readonly Dictionary<GtfTypeId, Func<ModelValue>> _typeIdToModelValueMap;
+        private readonly IGtfTypeProvider _gtfTypeProvider;
+        private readonly Dictionary<Type, Func<ModelValue>> _gtfTypeToModelValueMap;
 
-        public ModelValueFactory()
+        [ImportingConstructor]
+        public ModelValueFactory(IGtfTypeProvider gtfTypeProvider)
         {
-            _typeIdToModelValueMap = CreateIdToModelValueMap();
+            _gtfTypeProvider = gtfTypeProvider;
+            _gtfTypeToModelValueMap = CreateGtfTypeToModelValueMap();
         }
 
-        private Dictionary<GtfTypeId, Func<ModelValue>> CreateIdToModelValueMap()
+        private Dictionary<Type, Func<ModelValue>> CreateGtfTypeToModelValueMap()
         {
-            return new Dictionary<GtfTypeId, Func<ModelValue>>
+            return new Dictionary<Type, Func<ModelValue>>
             {
-                { GtfTypeId.GtfTypeBool, () => new ModelBool() },
-                { GtfTypeId.GtfTypeColor, () => new ModelColor() },
-                { GtfTypeId.GtfTypeFloat, () => new ModelFloat() },
-                { GtfTypeId.GtfTypeInteger, () => new ModelInteger() },
-                { GtfTypeId.GtfTypeString, () => new ModelString() },
-                { GtfTypeId.GtfTypeList, () => new ModelValueList() },
-                { GtfTypeId.GtfTypePosition, () => new ModelValueList() },
-                { GtfTypeId.GtfTypeSize, () => new ModelValueList() },
-                { GtfTypeId.GtfTypeUnion, () => new ModelValueList() },
-                { GtfTypeId.GtfTypeOrientation, () => new ModelValueList() }
+                { typeof(GtfBool), () => new ModelBool() },
+                { typeof(GtfColor), () => new ModelColor() },
+                { typeof(GtfSingle), () => new ModelFloat() },
+                { typeof(GtfInt32), () => new ModelInteger() },
+                { typeof(GtfString), () => new ModelString() }
             };
         }
 
         public ModelValue CreateByTypeId(int typeId)
         {
-            var currentGtfTypeId = (GtfTypeId)typeId;
-            var create = _typeIdToModelValueMap.GetValueOrDefault(currentGtfTypeId, () => new ModelUnknownValue());
-            return create();
+            // Model type ids are the runtime's own, named in the configuration; ConfigurationService
+            // hands them to the type provider, which knows the GTF value class of each name.
+            var gtfType = _gtfTypeProvider.GetType(typeId);
+            return _gtfTypeToModelValueMap.TryGetValue(gtfType, out var create) ? create() : new ModelUnknownValue();
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using Jaldanex.Guide.Studio.Commands;
 using Jaldanex.Guide.Studio.Photoshop.EngineData.Parser;
 
 namespace Jaldanex.Guide.Studio.Photoshop.Readers

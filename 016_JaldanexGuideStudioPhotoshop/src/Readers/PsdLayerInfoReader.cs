@@ -45,6 +45,8 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
 
         private void ReadAdditionalLayerInformation(Stream stream, PsdFile psdFile, IPsdImportLogger importLogger, long endPosition, PsdBinaryReader binaryReader)
         {
+            while (stream.Position < endPosition)
+                _additionalLayerInfoReader.ReadAdditionalLayerInfoWithPadding(binaryReader, psdFile, null, importLogger);
         }
 
         public void ReadLayerInformation(Stream stream, PsdFile psdFile, IPsdImportLogger importLogger, IPsdBinaryReader binaryReader)
@@ -100,6 +102,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
             foreach (Channel channel in psdLayer.Channels)
             {
                 channel.ImageData = ReadChannelImageData(binaryReader, channel);
+                channel.ChannelDataLength -= 2; // the compression field is read
 
                 if (channel.ImageData.Compression == CompressionType.Rle)
                 {

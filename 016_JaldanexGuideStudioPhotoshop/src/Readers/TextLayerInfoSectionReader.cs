@@ -61,7 +61,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
             psdLayer.FontSize = _engineDataDecoder.GetFontSize(textEngineNode);
             psdLayer.FontFamily = _engineDataDecoder.GetFontFamily(textEngineNode);
             psdLayer.FillColor = _engineDataDecoder.GetColor(textEngineNode, "FillColor");
-            psdLayer.HasStrokeColor = false;
+            psdLayer.HasStrokeColor = _engineDataDecoder.GetHasStroke(textEngineNode);
             if (psdLayer.HasStrokeColor)
             {
                 psdLayer.StrokeColor = _engineDataDecoder.GetColor(textEngineNode, "StrokeColor");

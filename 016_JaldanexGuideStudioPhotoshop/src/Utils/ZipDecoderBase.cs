@@ -25,7 +25,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.Utils
 
                     result = new byte[length];
 
-                    int read = deflateStream.Read(result, 0, length);
+                    for (int read = 0, n = 1; read < length && n > 0; read += n) n = deflateStream.Read(result, read, length - read);
                 }
             }
 

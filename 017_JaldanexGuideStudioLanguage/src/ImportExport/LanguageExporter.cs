@@ -88,6 +88,7 @@ namespace Jaldanex.Guide.Studio.Language.ImportExport
             translationModel.TranslationItems = languageDpItems
                 .Select(
                     datapoolItem => CreateTranslationItemForDatapoolItem(languageCache, datapoolItem, visitor))
+                .Where(translationItem => translationItem != null)
                 .ToList();
         }
 

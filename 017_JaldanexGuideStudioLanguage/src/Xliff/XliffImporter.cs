@@ -137,7 +137,7 @@ namespace Jaldanex.Guide.Studio.Language.Xliff
         {
             ObjectId id = _xliffDataExtractor.CreateObjectId(groupUnit.id);
 
-            note note = _xliffDataExtractor.GetNoteFromItems(groupUnit.Items);
+            note note = _xliffDataExtractor.GetNoteFromItems(groupUnit.note);
             TranslationItem translationItem = new TranslationItem { Id = id, Name = groupUnit.resname, Note = note == null ? string.Empty : note.Value };
 
             IEnumerable<transunit> translationUnits = _xliffDataExtractor.GetTranslationUnitsFromGroup(groupUnit);

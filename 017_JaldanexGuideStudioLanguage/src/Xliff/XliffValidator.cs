@@ -190,7 +190,7 @@ namespace Jaldanex.Guide.Studio.Language.Xliff
                 _xliffImporterLogger.LogInvalidTargetStructure(transUnit, fileName);
             }
 
-            return hasInvalidTargetText;
+            return !hasInvalidTargetText;
         }
 
         public bool ValidateGroupId(group groupUnit, string fileName)

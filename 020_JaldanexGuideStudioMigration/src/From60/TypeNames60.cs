@@ -1,4 +1,3 @@
-using Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects;
 
 namespace Jaldanex.Guide.Studio.Migration.From60
 {

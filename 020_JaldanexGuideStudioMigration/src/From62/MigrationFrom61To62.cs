@@ -1,8 +1,3 @@
-using Jaldanex.Guide.Studio.Utilities;
-using Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects;
-using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.ProjectSerializationNames62;
-using static Jaldanex.Guide.Studio.Storage.Persistence.XmlSerializationNames;
-using Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase;
 
 namespace Jaldanex.Guide.Studio.Migration.From62
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.ObjectDatabase;
-using Jaldanex.Guide.Studio.ObjectDatabase.Import;
 using Jaldanex.Guide.Studio.ObjectDatabase.Reference;
 using Jaldanex.Guide.Studio.ObjectDatabase.Value;
 using Jaldanex.Guide.Studio.Persistence.Load;

@@ -1,12 +1,3 @@
-using Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase;
-using Jaldanex.Guide.Studio.Utilities;
-using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.ProjectSerializationNames651;
-using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.ProjectSerializationNames;
-using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.IOTypeSerializationNames662;
-using static Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase.ObjectDatabaseNames;
-using static Jaldanex.Guide.Studio.Storage.Persistence.XmlSerializationNames;
-using Guardian = Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.Guardian;
-using Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects;
 using Jaldanex.Guide.Studio.Migration.From651;
 
 namespace Jaldanex.Guide.Studio.Migration.From651

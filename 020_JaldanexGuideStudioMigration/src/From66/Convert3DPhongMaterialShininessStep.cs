@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.ObjectDatabase.Value;
 using Jaldanex.Guide.Studio.Migration;
-using Jaldanex.Guide.Studio.Persistence.SemanticVersioning;
 using Jaldanex.Guide.Studio.Persistence.Load;
 using Jaldanex.Guide.Utilities;
 using Jaldanex.Guide.Studio.Persistence.Load.DynamicTypes;

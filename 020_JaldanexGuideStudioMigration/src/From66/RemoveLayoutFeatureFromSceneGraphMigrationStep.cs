@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.Migration;
-using Jaldanex.Guide.Studio.Persistence.SemanticVersioning;
 using Jaldanex.Guide.Utilities;
 
 namespace Jaldanex.Guide.Studio.Migration.From66

@@ -1,5 +1,4 @@
 using Jaldanex.Guide.Studio.Migration;
-using Jaldanex.Guide.Studio.Persistence.SemanticVersioning;
 using Jaldanex.Guide.Utilities;
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.ObjectDatabase;

@@ -1,7 +1,3 @@
-using Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase;
-using static Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase.ObjectDatabaseNames;
-using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.ProjectSerializationNames;
-using Guardian = Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.Guardian;
 using Jaldanex.Guide.Studio.Migration.From674.ConvertScriptTrigger;
 
 namespace Jaldanex.Guide.Studio.Migration.From674

@@ -1,5 +1,3 @@
-using static Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase.ObjectDatabaseNames;
-using Guardian = Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.Guardian;
 
 
 namespace Jaldanex.Guide.Studio.Migration.From674

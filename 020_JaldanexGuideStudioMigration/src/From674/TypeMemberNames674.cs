@@ -1,7 +1,3 @@
-using static Jaldanex.Guide.Studio.Storage.Persistence.ObjectDatabase.ObjectDatabaseNames;
-using static Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.ProjectSerializationNames;
-using Guardian = Jaldanex.Guide.Studio.Storage.Persistence.Legacy.Objects.Guardian;
-using static Jaldanex.Guide.Studio.Storage.Persistence.XmlSerializationNames;
 
 namespace Jaldanex.Guide.Studio.Migration.From674
 {

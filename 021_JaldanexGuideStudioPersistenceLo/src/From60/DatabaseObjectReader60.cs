@@ -1,7 +1,5 @@
 using Antlr4.Runtime;
 using Jaldanex.Guide.Studio.Persistence.Load.From60.Antlr;
-using Jaldanex.Guide.Studio.Persistence.Load.LoadWorkspace;
-using Jaldanex.Guide.Studio.Persistence.Load.ProjectStorage;
 using Jaldanex.Guide.Utilities;
 
 namespace Jaldanex.Guide.Studio.Persistence.Load.From60

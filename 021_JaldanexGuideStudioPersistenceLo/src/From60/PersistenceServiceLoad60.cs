@@ -1,8 +1,4 @@
 using System.ComponentModel.Composition;
-using Jaldanex.Guide.Studio.Persistence.Import;
-using Jaldanex.Guide.Studio.Persistence.Load.Import;
-using Jaldanex.Guide.Studio.Persistence.Load.LoadWorkspace;
-using Jaldanex.Guide.Studio.Persistence.Load.ProjectStorage;
 using Jaldanex.Guide.Utilities;
 
 namespace Jaldanex.Guide.Studio.Persistence.Load.From60

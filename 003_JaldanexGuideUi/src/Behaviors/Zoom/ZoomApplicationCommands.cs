@@ -4,6 +4,7 @@ using Jaldanex.Guide.Ui.Tools;
 
 namespace Jaldanex.Guide.Ui.Behaviors.Zoom
 {
+    using Resources = Jaldanex.Guide.Properties.Resources;
     /// <summary>
     ///     Container class for application commands for zooming in supporting controls.
     /// </summary>

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Windows;
-using Jaldanex.Guide.Studio.Control;
 
 namespace Jaldanex.Guide.Ui.Controls.Overlay
 {

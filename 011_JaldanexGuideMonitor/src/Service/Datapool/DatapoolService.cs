@@ -7,6 +7,7 @@ using Jaldanex.Guide.Monitor.Model.Value;
 using Jaldanex.Guide.Monitor.Service.Datapool.Observables;
 using Jaldanex.Guide.Monitor.Service.Exceptions;
 using Jaldanex.Guide.Monitor.Utilities;
+using Jaldanex.Guide.Utilities;
 
 using log4net;
 
@@ -208,7 +209,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
 
             var response = await _connectionService.GetResponseAsync<Messages.Datapool.ListLengthResponse>(request);
 
-            if (response.ErrorCode() == GtfDatapoolErrorCode.ReadSuccess)
+            if (response.ErrorCode() == GtfDatapoolErrorCode.Ok)
             {
                 return response.Length;
             }
@@ -272,7 +273,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
             var valueResponse =
                 await _connectionService.GetResponseAsync<Messages.Datapool.StatusResponse>(message);
 
-            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.ReadSuccess)
+            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.Ok)
             {
                 var errorMessage = string.Format(Properties.Resources.GtfDataPoolError, item.Name, valueResponse.ErrorCode());
                 var exception = new Exception(errorMessage);
@@ -330,7 +331,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
             var valueResponse =
                 await _connectionService.GetResponseAsync<Messages.Datapool.StatusResponse>(message);
 
-            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.ReadSuccess)
+            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.Ok)
             {
                 var exception = new DatapoolValueWriteFailedException(valueResponse.ErrorCode(), item.Name);
                 _exceptionHandler.Report(exception);
@@ -347,7 +348,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
             var valueResponse =
                 await _connectionService.GetResponseAsync<Messages.Datapool.StatusResponse>(message);
 
-            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.ReadSuccess)
+            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.Ok)
             {
                 var exception = new DatapoolValueWriteFailedException(valueResponse.ErrorCode(), item.Name);
                 _exceptionHandler.Report(exception);
@@ -364,7 +365,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
             var valueResponse =
                 await _connectionService.GetResponseAsync<Messages.Datapool.StatusResponse>(message);
 
-            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.ReadSuccess)
+            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.Ok)
             {
                 var exception = new DatapoolValueWriteFailedException(valueResponse.ErrorCode(), item.Name);
                 _exceptionHandler.Report(exception);
@@ -380,7 +381,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
 
             var valueResponse = await _connectionService.GetResponseAsync<Messages.Datapool.StatusResponse>(commitMessage);
 
-            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.ReadSuccess)
+            if (valueResponse.ErrorCode() != GtfDatapoolErrorCode.Ok)
             {
                 throw new DatapoolValueWriteFailedException(valueResponse.ErrorCode(), item.Name);
             }
@@ -450,7 +451,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
 
         private ModelValue GetModelValueFrom(Messages.Datapool.ValueResponse response, string itemName)
         {
-            if (response.ErrorCode() == GtfDatapoolErrorCode.ReadSuccess)
+            if (response.ErrorCode() == GtfDatapoolErrorCode.Ok)
             {
                 return _modelValueConverter.ToModelValue(response.Value);
             }
@@ -468,6 +469,6 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
             _loggerService.LogError(this, errorMessage);
         }
 
-        private static readonly ILog Logger = LogManager.GetLogger(typeof(GtfConnectionService));
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(DatapoolService));
     }
 }

@@ -15,7 +15,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool {
 
         #region Public API
 
-        public UnsupportedDatapoolItemObservable(IDatapoolService datapoolService, DatapoolItem item, ModelValue value, Namespace @namespace) : base(datapoolService, item, value, @namespace) {
+        public UnsupportedDatapoolItemObservable(IDatapoolService datapoolService, DatapoolItem item, ModelValue value, Model.Namespace @namespace) : base(datapoolService, item, value, @namespace) {
         }
 
         public override Task UpdateValueAsync(ModelValue value) {

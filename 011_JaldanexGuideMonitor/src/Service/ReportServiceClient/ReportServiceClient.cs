@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
@@ -19,6 +20,13 @@ namespace Jaldanex.Guide.Monitor.Service.ReportServiceClient
         private static readonly ILog Logger = LogManager.GetLogger(typeof(ReportServiceClient));
 
         private static readonly string ReportServiceId = "gtf::service::report";
+
+        private static readonly Dictionary<MessageType, Severity> ReportSeverities = new Dictionary<MessageType, Severity>
+        {
+            { MessageType.Error, Severity.Error },
+            { MessageType.Warning, Severity.Warning },
+            { MessageType.Info, Severity.Info }
+        };
 
         private readonly IConnectionService _connectionService;
 
@@ -81,6 +89,7 @@ namespace Jaldanex.Guide.Monitor.Service.ReportServiceClient
             catch (Exception e)
             {
                 _exceptionHandler.Report(e);
+                return false;
             }
 
             _tokenSource = new CancellationTokenSource();
@@ -114,12 +123,16 @@ namespace Jaldanex.Guide.Monitor.Service.ReportServiceClient
                         {
                             binaryWriter.Write((byte)MessageType.Pong);
                         }
-                        _loggerService.LogMessage(this, message.Message);
+                        if (ReportSeverities.TryGetValue(message.MessageType, out var severity))
+                        {
+                            _loggerService.LogMessage(this, message.Message, severity);
+                        }
                         MessageReceived.Raise(this, new ReportServiceMessageArg(message));
                     }
                     catch (EndOfStreamException)
                     {
                         _connectionService.Disconnect();
+                        break;
                     }
                     catch (Exception e)
                     {

@@ -27,17 +27,17 @@ namespace Jaldanex.Guide.Monitor.Service.ScreenshotService
             var request = new ScreenshotRequest() { SceneId = sceneId };
 
             ScreenshotResponse result = await _connetionService.GetResponseAsync<ScreenshotResponse>(request);
-            if (result.ErrorCode() == GtfScreenshotErrorCode.SceneNotFound)
+            if (result.ErrorCode() == GtfScreenshotErrorCode.NoSuchSceneId)
             {
                 throw new ScreenshotCaptureException($"SceneId [{sceneId}] not found!");
             }
 
-            if (result.ErrorCode() == GtfScreenshotErrorCode.InvalidFrameBuffer)
+            if (result.ErrorCode() == GtfScreenshotErrorCode.FrameBufferNotValid)
             {
                 throw new ScreenshotCaptureException($"FrameBuffer not valid for sceneId [{sceneId}]");
             }
 
-            if (result.ErrorCode() == GtfScreenshotErrorCode.RemoteFrameBufferNotEnabled)
+            if (result.ErrorCode() == GtfScreenshotErrorCode.FrameBufferNotEnabled)
             {
                 throw new ScreenshotCaptureException($"RemoteFramebuffer not enabled for sceneId [{sceneId}]." +
                                                      $" Please enable it in used simulation configuration profile");

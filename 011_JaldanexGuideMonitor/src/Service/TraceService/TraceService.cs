@@ -53,15 +53,15 @@ namespace Jaldanex.Guide.Monitor.Service.TraceService
             TraceSeverity traceSeverity = message.SeverityValue();
             switch (traceSeverity)
             {
-                case TraceSeverity.TRACE_INPUT:
-                case TraceSeverity.TRACE:
-                case TraceSeverity.TRACE_OUTPUT:
-                case TraceSeverity.TRACE_RCV_MESSAGE:
+                case TraceSeverity.Notice:
+                case TraceSeverity.Info:
+                case TraceSeverity.Debug:
+                case TraceSeverity.None:
                     return Severity.Info;
-                case TraceSeverity.ERROR:
-                case TraceSeverity.FATAL:
+                case TraceSeverity.Error:
+                case TraceSeverity.Fatal:
                     return Severity.Error;
-                case TraceSeverity.WARNING:
+                case TraceSeverity.Warning:
                     return Severity.Warning;
                 default:
                     throw new ArgumentOutOfRangeException();

@@ -6,7 +6,7 @@ using System.Linq;
 using Jaldanex.Guide.Studio.Migration;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 using Jaldanex.Guide.Studio.ObjectDatabase.Value;
-using Jaldanex.Guide.Studio.Persistence.SemanticVersioning;
+using Jaldanex.Guide.Utilities;
 using Jaldanex.Guide.Studio.Persistence.Load;
 using Jaldanex.Guide.Studio.Persistence.Load.DynamicTypes;
 

@@ -1,5 +1,5 @@
 using Jaldanex.Guide.Studio.Migration;
-using Jaldanex.Guide.Studio.Persistence.SemanticVersioning;
+using Jaldanex.Guide.Utilities;
 using System.ComponentModel.Composition;
 
 namespace Jaldanex.Guide.Studio.Migration.From66.Convert3DSpotLightAngle

@@ -26,7 +26,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool.Observables {
             private set => _listLength = value;
         }
 
-        public ListDatapoolItemObservable(IDatapoolService datapoolService, DatapoolItem item, ModelValue listValue, Namespace @namespace) : base(datapoolService, item, listValue, @namespace) {
+        public ListDatapoolItemObservable(IDatapoolService datapoolService, DatapoolItem item, ModelValue listValue, Model.Namespace @namespace) : base(datapoolService, item, listValue, @namespace) {
         }
 
         public async Task<uint> GetListLength() {

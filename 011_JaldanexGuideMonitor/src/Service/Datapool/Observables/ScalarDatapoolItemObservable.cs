@@ -14,7 +14,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool.Observables {
 
         #region public members
 
-        public ScalarDatapoolItemObservable(IDatapoolService datapoolService, DatapoolItem item, ModelValue value, Namespace @namespace) : base(datapoolService, item, value, @namespace) {
+        public ScalarDatapoolItemObservable(IDatapoolService datapoolService, DatapoolItem item, ModelValue value, Model.Namespace @namespace) : base(datapoolService, item, value, @namespace) {
         }
 
         /// <summary>

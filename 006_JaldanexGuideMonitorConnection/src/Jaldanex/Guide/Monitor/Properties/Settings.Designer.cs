@@ -25,5 +25,40 @@ namespace Jaldanex.Guide.Monitor.Properties {
                 this["UiLanguage"] = value;
             }
         }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("4711")]
+        public int ConnectionPort {
+            get {
+                return ((int)(this["ConnectionPort"]));
+            }
+            set {
+                this["ConnectionPort"] = value;
+            }
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("localhost")]
+        public string ConnectionHost {
+            get {
+                return ((string)(this["ConnectionHost"]));
+            }
+            set {
+                this["ConnectionHost"] = value;
+            }
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        public global::System.Collections.Specialized.StringCollection RecentConfigurations {
+            get {
+                return ((global::System.Collections.Specialized.StringCollection)(this["RecentConfigurations"]));
+            }
+            set {
+                this["RecentConfigurations"] = value;
+            }
+        }
     }
 }

@@ -1,0 +1,86 @@
+// Stand-in for the Studio editor (host program, not in this repository): the project, its context and
+// the lists it holds.
+using System.Collections.Generic;
+using System.Linq;
+using Jaldanex.Guide.Studio.Model.Elements.Datapool;
+using Jaldanex.Guide.Studio.ObjectDatabase;
+using Jaldanex.Guide.Studio.TypeSystem;
+
+namespace Jaldanex.Guide.Studio.Model.Elements
+{
+    public interface IModelList<T>
+    {
+        IList<T> Items { get; }
+    }
+
+    public interface IProject : IModelElement
+    {
+        IModelList<ILanguage> Languages { get; }
+
+        ILanguage GetDefaultLanguage();
+
+        IEnumerable<IDpItem> GetAllDpItems();
+
+        IEnumerable<IDpItem> GetAllVariantDpItems<T>();
+
+        IEnumerable<T> Collect<T>();
+    }
+
+    public interface IProjectContext
+    {
+        string Name { get; }
+
+        IProject Project { get; }
+
+        ITypeManager TypeManager { get; }
+    }
+
+    /// <summary>A project in memory: its children are its languages, datapool items and views.</summary>
+    public class Project : ModelElement, IProject, IModelList<ILanguage>
+    {
+        public Project(ObjectId id, string name) : base(id, name, "project")
+        {
+        }
+
+        public IModelList<ILanguage> Languages => this;
+
+        IList<ILanguage> IModelList<ILanguage>.Items => Children.OfType<ILanguage>().ToList();
+
+        /// <summary>The first language is the default one.</summary>
+        public ILanguage GetDefaultLanguage()
+        {
+            return Languages.Items.First();
+        }
+
+        public IEnumerable<IDpItem> GetAllDpItems()
+        {
+            return Collect<IDpItem>();
+        }
+
+        public IEnumerable<IDpItem> GetAllVariantDpItems<T>()
+        {
+            return GetAllDpItems().Where(item => item.GetVariantValues<T>() != null);
+        }
+
+        public IEnumerable<T> Collect<T>()
+        {
+            return Descendants().OfType<T>();
+        }
+    }
+
+    public class ProjectContext : IProjectContext
+    {
+        public ProjectContext(Project project, ITypeManager typeManager)
+        {
+            Project = project;
+            Name = project.Name;
+            TypeManager = typeManager;
+        }
+
+        public string Name { get; }
+
+        public IProject Project { get; }
+
+        public ITypeManager TypeManager { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Studio editor (host program, not in this repository): an instance of a widget template.
+namespace Jaldanex.Guide.Studio.Model.Elements.Templates
+{
+    public interface IWidgetTemplateInstance : IModelElement
+    {
+    }
+}

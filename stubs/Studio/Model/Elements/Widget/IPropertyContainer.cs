@@ -1,0 +1,56 @@
+// Stand-in for the Studio editor (host program, not in this repository): widgets and views, whose
+// properties hold values or links to datapool items.
+using System.Collections.Generic;
+using Jaldanex.Guide.Studio.Model.Elements.Value;
+
+namespace Jaldanex.Guide.Studio.Model.Elements.Widget
+{
+    public interface IWidgetPropertyHandle
+    {
+        string Name { get; }
+    }
+
+    public interface IPropertyContainer : IModelElement
+    {
+        IEnumerable<IWidgetPropertyHandle> GetProperties();
+
+        bool IsDatapoolLink(IWidgetPropertyHandle property);
+
+        ModelValue GetPropertyValue(IWidgetPropertyHandle property);
+    }
+
+    public class WidgetPropertyHandle : IWidgetPropertyHandle
+    {
+        public WidgetPropertyHandle(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    /// <summary>A widget, or a view when its type is "view"; its widgets are its children.</summary>
+    public class WidgetElement : ModelElement, IPropertyContainer
+    {
+        public WidgetElement(string name, string typeName) : base(null, name, typeName)
+        {
+        }
+
+        public IDictionary<IWidgetPropertyHandle, ModelValue> Properties { get; } = new Dictionary<IWidgetPropertyHandle, ModelValue>();
+
+        public IEnumerable<IWidgetPropertyHandle> GetProperties()
+        {
+            return Properties.Keys;
+        }
+
+        public bool IsDatapoolLink(IWidgetPropertyHandle property)
+        {
+            return GetPropertyValue(property) is DatapoolLinkModelValueBase;
+        }
+
+        public ModelValue GetPropertyValue(IWidgetPropertyHandle property)
+        {
+            return Properties[property];
+        }
+    }
+}
