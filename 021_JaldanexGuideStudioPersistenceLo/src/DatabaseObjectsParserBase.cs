@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Collections.Immutable;
 using System.IO;
 using System.Text.RegularExpressions;
 using Antlr4.Runtime;
 using Jaldanex.Guide.Studio.ObjectDatabase;
+using Jaldanex.Guide.Studio.ObjectDatabase.Reference;
 using Jaldanex.Guide.Studio.ObjectDatabase.Value;
 using Jaldanex.Guide.Studio.Persistence.Load.DynamicTypes;
 using Jaldanex.Guide.Utilities;
@@ -46,7 +48,7 @@ namespace Jaldanex.Guide.Studio.Persistence.Load
         /// <summary>The stored ids are numbers; the database's are GUIDs, here the number's hex digits.</summary>
         protected static ObjectId ToObjectId(IToken id)
         {
-            return new ObjectId(string.Format("00000000-0000-0000-0000-{0:x12}", (uint)ParserUtils.ParseId(id.Text)));
+            return new ObjectId(string.Format("00000000-0000-0000-ffff-{0:x12}", (uint)ParserUtils.ParseId(id.Text)));
         }
 
         protected static IDynamicTypeLoader CreateTypeLoader(IToken name, List<IDynamicTypeLoader> arguments)
@@ -59,6 +61,20 @@ namespace Jaldanex.Guide.Studio.Persistence.Load
             }
 
             return loader;
+        }
+
+        /// <summary>An empty list of the kind named before it: int[], float[], bool[], string[] or propref[].</summary>
+        protected static IValue CreateEmptyList(IToken kind, IValueType type)
+        {
+            switch (kind.Text)
+            {
+                case "int": return new IntListValue(ImmutableList<int>.Empty, type);
+                case "float": return new FloatListValue(ImmutableList<float>.Empty, type);
+                case "bool": return new BoolListValue(ImmutableList<bool>.Empty, type);
+                case "string": return new StringListValue(ImmutableList<string>.Empty, type);
+                case "propref": return new PropertyReferenceListValue(ImmutableList<PropertyReference>.Empty, type);
+                default: throw new PersistenceLoadException($"Unknown list kind '{kind.Text}' at line {kind.Line}.", null);
+            }
         }
 
         protected static string Unquote(IToken text)

@@ -72,22 +72,28 @@ namespace Xceed.Wpf.AvalonDock.Controls
     {
         private readonly ILayoutContentSelector _selector;
         private readonly DockingManager _manager;
+        private bool _showingSelection;
 
         internal LayoutPaneControl(ILayoutContainer model, DockingManager manager)
         {
             _selector = (ILayoutContentSelector)model;
             _manager = manager;
+            // A tab control selects its first tab as tabs come in; that is not the user's choice.
+            _showingSelection = true;
             foreach (var content in model.Children.OfType<LayoutContent>())
             {
                 if (content is LayoutAnchorable anchorable && anchorable.IsAutoHidden)
                 {
                     continue;
                 }
-                var tab = new TabItem { Tag = content, Content = manager.GetPresenter(content) };
+                // The presenter goes into a Border of its own, which lets it go at once when the view
+                // is rebuilt; a tab control's content host would keep it until its next layout pass.
+                var tab = new TabItem { Tag = content, Content = new Border { Child = manager.GetPresenter(content) } };
                 tab.SetBinding(HeaderedContentControl.HeaderProperty, new Binding(nameof(LayoutContent.Title)) { Source = content });
                 Items.Add(tab);
             }
-            ShowSelection();
+            _showingSelection = false;
+            ShowSelection(true);
             model.PropertyChanged += OnModelPropertyChanged;
             manager.ViewDropped += (sender, e) => model.PropertyChanged -= OnModelPropertyChanged;
         }
@@ -96,27 +102,38 @@ namespace Xceed.Wpf.AvalonDock.Controls
         {
             if (e.PropertyName == nameof(ILayoutContentSelector.SelectedContentIndex))
             {
-                ShowSelection();
+                ShowSelection(false);
             }
         }
 
-        private void ShowSelection()
+        // Shows the pane's selected content; at first, when that is not among the tabs (it may
+        // be auto-hidden), the first tab. A selection made here is not reported back.
+        private void ShowSelection(bool initial)
         {
-            var selected = _selector.SelectedContent;
-            var tab = Items.OfType<TabItem>().FirstOrDefault(t => t.Tag == selected) ?? Items.OfType<TabItem>().FirstOrDefault();
-            SelectedItem = tab;
+            var tabs = Items.OfType<TabItem>().ToList();
+            var tab = tabs.FirstOrDefault(t => t.Tag == _selector.SelectedContent) ?? (initial ? tabs.FirstOrDefault() : null);
+            if (tab == null)
+            {
+                return;
+            }
+            _showingSelection = true;
+            try
+            {
+                SelectedItem = tab;
+            }
+            finally
+            {
+                _showingSelection = false;
+            }
         }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            if (SelectedItem is TabItem tab && tab.Tag is LayoutContent content)
+            if (!_showingSelection && SelectedItem is TabItem tab && tab.Tag is LayoutContent content)
             {
                 _selector.SelectedContentIndex = _selector.IndexOf(content);
-                if (IsLoaded)
-                {
-                    _manager.OnContentSelected(content);
-                }
+                _manager.OnContentSelected(content);
             }
         }
     }

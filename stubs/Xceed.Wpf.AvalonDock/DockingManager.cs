@@ -277,14 +277,9 @@ namespace Xceed.Wpf.AvalonDock
             foreach (var pair in _presenters.ToList())
             {
                 // Releases the presenter from the view that is about to be dropped.
-                switch (LogicalTreeHelper.GetParent(pair.Value))
+                if (pair.Value.Parent is Decorator host)
                 {
-                    case ContentControl host:
-                        host.Content = null;
-                        break;
-                    case Decorator decorator:
-                        decorator.Child = null;
-                        break;
+                    host.Child = null;
                 }
                 if (!contents.Contains(pair.Key))
                 {

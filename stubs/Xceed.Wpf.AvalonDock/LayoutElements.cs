@@ -301,7 +301,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
         }
 
         /// <summary>All contents of the layout, depth first.</summary>
-        public IEnumerable<LayoutContent> Descendents()
+        internal IEnumerable<LayoutContent> Descendents()
         {
             return Flatten(this).OfType<LayoutContent>();
         }

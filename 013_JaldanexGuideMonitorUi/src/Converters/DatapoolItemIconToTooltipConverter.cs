@@ -13,8 +13,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Converters
             if(value is DisplayedDatapoolListViewModel)
             {
                 var listItem = (DisplayedDatapoolListViewModel)value;
-                if (listItem.ItemMode == DpItemMode.Language) return "Language support added";
-                if (listItem.ItemMode == DpItemMode.Skin) return "Skin support added";
+                if (listItem.ItemMode == DpItemMode.LanguageSupport) return "Language support added";
+                if (listItem.ItemMode == DpItemMode.SkinImport) return "Skin support added";
 
                 if (listItem.IsLinked) return "Linked";
 
@@ -24,8 +24,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Converters
             if (value is IDisplayedDatapoolItemViewModel)
             {
                 var tree = (DisplayedDatapoolItemViewModel)value;
-                if (tree.ItemMode == DpItemMode.Language) return "Language support added";
-                if (tree.ItemMode == DpItemMode.Skin) return "Skin support added";
+                if (tree.ItemMode == DpItemMode.LanguageSupport) return "Language support added";
+                if (tree.ItemMode == DpItemMode.SkinImport) return "Skin support added";
 
                 if (tree.IsLinked) return "Linked";
             }

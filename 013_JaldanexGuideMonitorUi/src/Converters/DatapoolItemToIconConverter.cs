@@ -13,8 +13,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Converters
             if(value is DisplayedDatapoolListViewModel)
             {
                 var listItem = (DisplayedDatapoolListViewModel)value;
-                if (listItem.ItemMode == DpItemMode.Language) return "Icon.SourceIndicator.Language";
-                if (listItem.ItemMode == DpItemMode.Skin) return "Icon.SourceIndicator.Skin";
+                if (listItem.ItemMode == DpItemMode.LanguageSupport) return "Icon.SourceIndicator.Language";
+                if (listItem.ItemMode == DpItemMode.SkinImport) return "Icon.SourceIndicator.Skin";
 
                 if (listItem.IsLinked) return "Icon.SourceIndicator.DatapoolLink";
 
@@ -25,8 +25,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Converters
             {
                 var treeItem = (DisplayedDatapoolItemViewModel)value;
 
-                if (treeItem.ItemMode == DpItemMode.Language) return "Icon.SourceIndicator.Language";
-                if (treeItem.ItemMode == DpItemMode.Skin) return "Icon.SourceIndicator.Skin";
+                if (treeItem.ItemMode == DpItemMode.LanguageSupport) return "Icon.SourceIndicator.Language";
+                if (treeItem.ItemMode == DpItemMode.SkinImport) return "Icon.SourceIndicator.Skin";
 
                 if (treeItem.IsLinked) return "Icon.SourceIndicator.DatapoolLink";
             }

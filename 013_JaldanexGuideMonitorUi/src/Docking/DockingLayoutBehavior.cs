@@ -15,14 +15,12 @@ using log4net;
 using Xceed.Wpf.AvalonDock;
 using Xceed.Wpf.AvalonDock.Layout.Serialization;
 using Prism.Commands;
-using Prism.Interactivity.InteractionRequest;
 using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Ui.Docking;
 using Jaldanex.Guide.Ui.Mvvm;
 using Jaldanex.Guide.Ui.Tools;
 using Jaldanex.Guide.Utilities;
 using System.Windows;
-using Jaldanex.Guide.Monitor.Ui.Properties;
 using System.Windows.Input;
 using System.Windows.Interactivity;
 

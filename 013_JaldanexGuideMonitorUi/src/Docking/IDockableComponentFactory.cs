@@ -5,7 +5,6 @@ namespace Jaldanex.Guide.Monitor.Ui.Docking
     /// <summary>
     /// Provides all necessary information for docking a component.
     /// </summary>
-    [InheritedExport(typeof(IDockableComponentFactory))]
     public interface IDockableComponentFactory
     {
         /// <summary>

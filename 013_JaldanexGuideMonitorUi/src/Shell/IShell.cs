@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 
 namespace Jaldanex.Guide.Monitor.Ui.Shell
 {
-    [InheritedExport(typeof(IShell))]
     public interface IShell
     {
         void Startup();

@@ -9,7 +9,7 @@ using System.Linq;
 namespace Jaldanex.Guide.Studio.Migration.From61
 {
     [Export(typeof(IMigrationStep))]
-    public class FixLanguageDependentDatapoolLinkStep : IMigrationStep
+    public class FixLanguageDependentDatapoolLinkStep : IFinalMigrationStep
     {
         private const string DP_ITEM_MODE_MEMBER = "dp_item_mode_member";
         internal const int DP_ITEM_MODE_DYNAMIC = 0;
@@ -26,6 +26,8 @@ namespace Jaldanex.Guide.Studio.Migration.From61
         private readonly HashSet<ObjectId> _allItems = new HashSet<ObjectId>();
 
         public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion61;
+
+        public void FinalizeMigration() => _allItems.Clear();
 
         public void Migrate(IMigrationObject migrationObj)
         {

@@ -10,7 +10,7 @@ using System.ComponentModel.Composition;
 namespace Jaldanex.Guide.Studio.Migration.From61
 {
     [Export(typeof(IMigrationStep))]
-    public class MigrateResourcesToNewModelElements : IMigrationStep
+    public class MigrateResourcesToNewModelElements : IFinalMigrationStep
     {
         private const string OBJECT_NAME_MODULE = "module";
         private const string PROPERTY_NAME_RESOURCES = "resources";
@@ -22,6 +22,8 @@ namespace Jaldanex.Guide.Studio.Migration.From61
         private readonly Dictionary<ObjectId, IMigrationObject> _resourceMap = new Dictionary<ObjectId, IMigrationObject>();
 
         public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion61;
+
+        public void FinalizeMigration() => _resourceMap.Clear();
 
         [ImportingConstructor]
         public MigrateResourcesToNewModelElements(IObjectDatabaseCopier copier)

@@ -12,7 +12,7 @@ using LanguageExt;
 namespace Jaldanex.Guide.Studio.Migration.From631
 {
     [Export(typeof(IMigrationStep))]
-    public class RepairDatapoolLanguageItemStep : IMigrationStep
+    public class RepairDatapoolLanguageItemStep : IFinalMigrationStep
     {
         private const string TYPE_NAME_MODULE = "module";
         private const string TYPE_NAME_MODULE_LANGUAGES = "languages";
@@ -21,6 +21,8 @@ namespace Jaldanex.Guide.Studio.Migration.From631
         private const string LANGUAGE_ITEM_LIST_REGEX = "language_.+itemlist";
 
         public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion631;
+
+        public void FinalizeMigration() => (_module, _languages) = (null, new List<IMigrationObject>());
 
         private readonly IMigrationLogger _logger;
         private IMigrationObject _module;

@@ -7,7 +7,7 @@ namespace Jaldanex.Guide.Studio.Migration.From641
     [Export(typeof(IMigrationStep))]
     public class RemoveDatapoolPropertiesMigrationStep : IMigrationStep
     {
-        private static readonly string DATAPOOL_REGEX = "dp(.+)";
+        private static readonly string DATAPOOL_REGEX = @"^dp\(.+\)$";
 
         public static List<string> ObsoletePropertyNames => new List<string>
         {

@@ -46,7 +46,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
         private readonly IList<IMigrationObject> _triggerLists;
         private readonly IDictionary<ObjectId, string> _datapoolNames;
         private readonly IDictionary<ObjectId, string> _eventNames;
-        private readonly ConvertScriptTrigger.WidgetDataStore _widgetDataStore;
+        private ConvertScriptTrigger.WidgetDataStore _widgetDataStore;
         private readonly LoadingType _stringType;
 
         public ApplicationVersion SourceVersion =>
@@ -126,6 +126,11 @@ namespace Jaldanex.Guide.Studio.Migration.From674
             {
                 MigrateTriggerList(triggerList);
             }
+
+            _triggerLists.Clear();
+            _datapoolNames.Clear();
+            _eventNames.Clear();
+            _widgetDataStore = new WidgetDataStore();
         }
 
         private void MigrateTriggerList(IMigrationObject triggerList)

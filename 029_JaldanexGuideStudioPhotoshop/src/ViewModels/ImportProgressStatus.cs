@@ -71,15 +71,15 @@ namespace Jaldanex.Guide.Studio.Photoshop.ViewModels
 
 
         /// <summary>
-        /// Without a logger the status reads as Error, so HasFailed is true until a Logger is
+        /// Without a logger the status reads as Failed, so HasFailed is true until a Logger is
         /// assigned.
         /// </summary>
-        public PsdImportStatus ImportStatus => Logger?.Status ?? PsdImportStatus.Error;
+        public PsdImportStatus ImportStatus => Logger?.Status ?? PsdImportStatus.Failed;
 
         /// <summary>
-        /// Warnings do not count as failure; only Error and RetryError do.
+        /// Warnings do not count as failure; only Failed and Retry do.
         /// </summary>
-        public bool HasFailed => ImportStatus == PsdImportStatus.Error ||
-                                 ImportStatus == PsdImportStatus.RetryError;
+        public bool HasFailed => ImportStatus == PsdImportStatus.Failed ||
+                                 ImportStatus == PsdImportStatus.Retry;
     }
 }

@@ -156,16 +156,16 @@ namespace Jaldanex.Guide.Studio.Photoshop.ViewModels
         {
             switch (status.ImportStatus)
             {
-                case PsdImportStatus.Success:
+                case PsdImportStatus.Successful:
                     _dialogDisplayer.ShowSuccessDialog(dialogSuccessTitle, successMessage, status);
                     break;
-                case PsdImportStatus.Abort:
+                case PsdImportStatus.Failed:
                     _dialogDisplayer.ShowFailureDialog(dialogFailTitle, failMessage, status);
                     break;
                 case PsdImportStatus.Warning:
                     _dialogDisplayer.ShowWarningDialog(dialogWarningTitle, status);
                     break;
-                case PsdImportStatus.SuccessWithRetry:
+                case PsdImportStatus.Retry:
                     _dialogDisplayer.ShowRetryDialog(dialogFailTitle, retryMessage, status, defaultCommand, retryCommand);
                     break;
                 default:

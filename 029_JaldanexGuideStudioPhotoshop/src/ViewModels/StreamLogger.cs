@@ -41,7 +41,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.ViewModels
         {
             Log(message);
             // Unlike warnings, this assignment is unconditional and overrides any earlier status.
-            Status = PsdImportStatus.Error;
+            Status = PsdImportStatus.Failed;
         }
 
         public void LogWarning(string message)
@@ -62,12 +62,12 @@ namespace Jaldanex.Guide.Studio.Photoshop.ViewModels
         {
             Log(message);
 
-            if (Status >= PsdImportStatus.RetryError)
+            if (Status >= PsdImportStatus.Retry)
             {
                 return;
             }
 
-            Status = PsdImportStatus.RetryError;
+            Status = PsdImportStatus.Retry;
         }
     }
 }

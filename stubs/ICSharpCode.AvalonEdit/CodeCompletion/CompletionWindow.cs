@@ -175,6 +175,27 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
     {
         private bool _closed;
 
+        // A window whose default style key finds no style in the theme still gets this template.
+        static CompletionWindow()
+        {
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetBinding(Border.BackgroundProperty, FromTemplatedParent(BackgroundProperty));
+            border.SetBinding(Border.BorderBrushProperty, FromTemplatedParent(BorderBrushProperty));
+            border.SetBinding(Border.BorderThicknessProperty, FromTemplatedParent(BorderThicknessProperty));
+            border.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+            TemplateProperty.OverrideMetadata(typeof(CompletionWindow),
+                new FrameworkPropertyMetadata(new ControlTemplate(typeof(CompletionWindow)) { VisualTree = border }));
+        }
+
+        private static System.Windows.Data.Binding FromTemplatedParent(DependencyProperty property)
+        {
+            return new System.Windows.Data.Binding
+            {
+                Path = new PropertyPath(property),
+                RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent
+            };
+        }
+
         public CompletionWindow(TextArea textArea)
         {
             TextArea = textArea ?? throw new ArgumentNullException(nameof(textArea));
@@ -187,6 +208,9 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
             ShowActivated = false;
             SizeToContent = SizeToContent.WidthAndHeight;
             MaxHeight = 300;
+            Background = SystemColors.WindowBrush;
+            BorderBrush = SystemColors.ActiveBorderBrush;
+            BorderThickness = new Thickness(1);
             MinWidth = 150;
             Owner = GetWindow(textArea);
 
@@ -195,7 +219,7 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
             textArea.Caret.PositionChanged += OnCaretPositionChanged;
             textArea.Document.Changed += OnDocumentChanged;
             textArea.LostKeyboardFocus += OnTextAreaLostKeyboardFocus;
-            Loaded += (sender, e) => CompletionList.SelectItem(string.Empty);
+            Loaded += (sender, e) => UpdateFilter();
             PlaceAtCaret();
         }
 

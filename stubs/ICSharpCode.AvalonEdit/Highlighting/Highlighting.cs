@@ -17,8 +17,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     {
         string Name { get; }
 
-        IEnumerable<HighlightingColor> NamedHighlightingColors { get; }
-
         /// <summary>The rules of the main rule set, in the order they are tried.</summary>
         IList<HighlightingRule> Rules { get; }
     }
@@ -58,15 +56,12 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     {
         public string Name { get; set; }
 
-        public IEnumerable<HighlightingColor> NamedHighlightingColors { get; set; } = new HighlightingColor[0];
-
         public IList<HighlightingRule> Rules { get; } = new List<HighlightingRule>();
     }
 
     public class HighlightingManager : IHighlightingDefinitionReferenceResolver
     {
         private readonly Dictionary<string, IHighlightingDefinition> _definitions = new Dictionary<string, IHighlightingDefinition>();
-        private readonly Dictionary<string, IHighlightingDefinition> _byExtension = new Dictionary<string, IHighlightingDefinition>();
 
         public static HighlightingManager Instance { get; } = new HighlightingManager();
 
@@ -78,23 +73,12 @@ namespace ICSharpCode.AvalonEdit.Highlighting
             }
         }
 
-        public IHighlightingDefinition GetDefinitionByExtension(string extension)
-        {
-            lock (_definitions)
-            {
-                return extension != null && _byExtension.TryGetValue(extension.ToLowerInvariant(), out var definition) ? definition : null;
-            }
-        }
-
+        /// <summary>Keeps the definition under its name; this stand-in does not look definitions up by file extension.</summary>
         public void RegisterHighlighting(string name, string[] extensions, IHighlightingDefinition highlighting)
         {
             lock (_definitions)
             {
                 _definitions[name] = highlighting;
-                foreach (var extension in extensions ?? new string[0])
-                {
-                    _byExtension[extension.ToLowerInvariant()] = highlighting;
-                }
             }
         }
     }

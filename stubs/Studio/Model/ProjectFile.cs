@@ -13,6 +13,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Datapool;
+using Jaldanex.Guide.Studio.Model.Elements.Event;
 using Jaldanex.Guide.Studio.Model.Elements.Value;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.ObjectDatabase;
@@ -30,7 +31,9 @@ namespace Jaldanex.Guide.Studio.Model
             return new TypeManager(
                 new ModelType("string"), new ListModelType("stringlist"),
                 new ModelType(LANGUAGE_PREFIX + "string"), new ModelType(LANGUAGE_PREFIX + "stringlist"),
-                new ModelType(TypeExtensions.VIEW), new ModelType("widget"));
+                new ModelType(TypeExtensions.VIEW), new ModelType("widget"),
+                new ModelType("int"), new ModelType("float"), new ModelType("bool"), new ModelType("font"),
+                new ModelType(Namespace.TYPE), new ModelType(Event.TYPE));
         }
 
         public static ProjectContext Load(string path)

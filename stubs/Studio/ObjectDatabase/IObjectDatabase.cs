@@ -36,6 +36,7 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
 
         /// <summary>The property that holds the object as a child, or null for the root.</summary>
         PropertyReference ResolveParent(ObjectId id);
+        PropertyReference ResolveParent(ObjectReference reference);
     }
 
     /// <summary>A view that follows the changes of its transactions.</summary>
@@ -51,6 +52,9 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
         IObject CreateObject(IValueType type);
         IObject CreateObject(ObjectId id, IValueType type);
         IProperty AddProperty(ObjectId objectId, string name, IValue value);
+
+        /// <summary>Adds a property under a given id (moving a property keeps its id).</summary>
+        IProperty AddProperty(ObjectId objectId, int propertyId, string name, IValue value);
         IProperty InsertProperty(ObjectId objectId, int index, string name, IValue value);
         void EditPropertyById(ObjectId objectId, int propertyId, string name, IValue value);
         void RemovePropertyById(ObjectId objectId, int propertyId);

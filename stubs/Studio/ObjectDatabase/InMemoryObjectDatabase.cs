@@ -107,6 +107,11 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
                 return reference == null ? null : ResolveObject(reference.ObjectId)?.FindPropertyById(reference.PropertyId);
             }
 
+            public PropertyReference ResolveParent(ObjectReference reference)
+            {
+                return ResolveParent(reference?.ObjectId);
+            }
+
             public PropertyReference ResolveParent(ObjectId id)
             {
                 foreach (var obj in Objects.Values)
@@ -162,14 +167,25 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
 
             public IProperty InsertProperty(ObjectId objectId, int index, string name, IValue value)
             {
+                return Insert(Get(objectId), index, Get(objectId).LastPropertyId + 1, name, value);
+            }
+
+            public IProperty AddProperty(ObjectId objectId, int propertyId, string name, IValue value)
+            {
                 var obj = Get(objectId);
-                if (index < 0 || index > obj.PropertyList.Count || obj.FindPropertyByName(name) != null)
+                return Insert(obj, obj.PropertyList.Count, propertyId, name, value);
+            }
+
+            private static IProperty Insert(StoredObject obj, int index, int propertyId, string name, IValue value)
+            {
+                if (index < 0 || index > obj.PropertyList.Count || obj.FindPropertyById(propertyId) != null)
                 {
                     throw new ArgumentException("Cannot insert property " + name + " at " + index + ".", nameof(name));
                 }
 
-                var property = new StoredProperty(++obj.LastPropertyId, name, value);
+                var property = new StoredProperty(propertyId, name, value);
                 obj.PropertyList.Insert(index, property);
+                obj.LastPropertyId = Math.Max(obj.LastPropertyId, propertyId);
                 return property;
             }
 

@@ -9,6 +9,7 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
     public enum WalkerResult
     {
         Continue,
+        Ok = Continue,
         Stop
     }
 

@@ -8,6 +8,9 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
     {
         private readonly Guid _guid;
 
+        /// <summary>No object.</summary>
+        public static readonly ObjectId None = new ObjectId(Guid.Empty.ToString("D"));
+
         /// <summary>A new id, unique in every database.</summary>
         public ObjectId()
         {

@@ -47,6 +47,8 @@ namespace Jaldanex.Guide.Studio.TypeSystem
             }
         }
 
+        public IEnumerable<IType> Types => _types.Values;
+
         public IType FindType(string name)
         {
             return name != null && _types.TryGetValue(name, out IType type) ? type : null;

@@ -1,4 +1,5 @@
 using ICSharpCode.AvalonEdit;
+using Jaldanex.Guide.Monitor.Scripting.Output;
 using Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels;
 using System.Windows;
 using System.Windows.Interactivity;

@@ -1,5 +1,5 @@
 using Jaldanex.Guide.Monitor.Ui.Docking;
-using Jaldanex.Guide.Monitor.Ui.Scripting.Utilities;
+using Jaldanex.Guide.Monitor.Ui.Components.Scripting.Utilities;
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Monitor.Properties;
 using Jaldanex.Guide.Monitor.Scripting;
@@ -8,7 +8,7 @@ using Jaldanex.Guide.Monitor.Service;
 namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 {
     [Export(typeof(IDockableComponentFactory))]
-    public class DockableScriptingViewModelFactory : IDockableComponentFactory
+    internal class DockableScriptingViewModelFactory : IDockableComponentFactory
     {
         internal const string SCRIPTING_CONTENT_ID = "scripting_content_id";
         private readonly IScriptingService _scriptingService;

@@ -7,12 +7,12 @@ using Prism.Mvvm;
 namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 {
     /// <summary>
-    /// View model for <see cref="Jaldanex.Guide.Monitor.Scripting.ScriptMethod"/>, which contains the information, whether the script is
+    /// View model for <see cref="Jaldanex.Guide.Monitor.Scripting.Model.ScriptMethod"/>, which contains the information, whether the script is
     /// currently running.
     /// </summary>
     public class ScriptMethodViewModel : BindableBase
     {
-        public ScriptMethodViewModel(Jaldanex.Guide.Monitor.Scripting.ScriptMethod scriptMethod, bool isRunning = false)
+        public ScriptMethodViewModel(Jaldanex.Guide.Monitor.Scripting.Model.ScriptMethod scriptMethod, bool isRunning = false)
         {
             // Set before anyone can subscribe, so no listener sees this initial value as a change.
             IsRunning = isRunning;
@@ -31,7 +31,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
             get { return ScriptMethod.Method.Name; }
         }
 
-        public Jaldanex.Guide.Monitor.Scripting.ScriptMethod ScriptMethod { get; private set; }
+        public Jaldanex.Guide.Monitor.Scripting.Model.ScriptMethod ScriptMethod { get; private set; }
 
         public bool IsRunning
         {

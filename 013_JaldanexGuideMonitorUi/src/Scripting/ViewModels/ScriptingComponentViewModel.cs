@@ -22,15 +22,20 @@ using Prism.Commands;
 using Prism.Mvvm;
 using Jaldanex.Guide.Monitor.Scripting;
 using Jaldanex.Guide.Monitor.Scripting.Exceptions;
+using Jaldanex.Guide.Monitor.Scripting.Model;
+using Jaldanex.Guide.Monitor.Scripting.Output;
+using Jaldanex.Guide.Monitor.Ui.Components.Scripting.Utilities;
 using Jaldanex.Guide.Monitor.Ui.Docking;
 using Jaldanex.Guide.Monitor.Ui.Persistency;
-using Jaldanex.Guide.Monitor.Ui.Scripting.Utilities;
+using Jaldanex.Guide.Ui.Mvvm;
+using ScriptMethod = Jaldanex.Guide.Monitor.Scripting.Model.ScriptMethod;
+using Severity = Jaldanex.Guide.Monitor.Scripting.Output.Severity;
 using System.Windows;
 using Jaldanex.Guide.Utilities;
 
 namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 {
-    public class ScriptingComponentViewModel : BindableBase, IPersistency, IScriptLogger, IScriptingComponentViewModel
+    internal class ScriptingComponentViewModel : ViewModel, IPersistency, IScriptLogger, IMessageLogged, IScriptingComponentViewModel
     {
         #region CommandMethods
 
@@ -64,10 +69,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
             // Watching of the previous file stops before compiling. DisplayedScriptFileName is set
             // only afterwards, by AddToLocations, so during the build it still holds the old path.
             // The new path is listed and watched even if the build failed.
-            _scriptingService.DisableAutoRefresh();
             await OnFileSelected(selectedLocation);
             AddToLocations(selectedLocation);
-            InitializeAutoRefresh(selectedLocation);
         }
 
         #endregion
@@ -175,58 +178,20 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
                 ScriptMembers.Add(new ScriptMethodViewModel(scriptMethod, false));
         }
 
-        private void InitializeAutoRefresh(string fileName)
+        private void OnScriptChanged(object sender, ScriptChangeEventArgs args)
         {
-            // The deletion callback captures the path being watched now, so later it can tell
-            // whether that file is still the displayed one.
-            _scriptingService.EnableAutoRefresh(fileName, ChangedInstruction(), RenamedInstruction(), DeletedInstruction(fileName));
-        }
-
-        private Action<string> ChangedInstruction()
-        {
-            return (string script) =>
+            // The script has rebuilt a changed file, or lost it; the watcher callbacks touch bound
+            // collections, so they are marshalled onto the UI dispatcher.
+            Application.Current.Dispatcher.Invoke(async () =>
             {
-                // The watcher callbacks are marshalled onto the UI dispatcher because they touch
-                // bound collections. Invoke returns as soon as the lambda reaches its first
-                // pending await, and the rest continues on the UI thread.
-                Application.Current.Dispatcher.Invoke(async () =>
+                if (args.ChangeType == ScriptChangeEventArgs.ScriptChangeType.Deleted)
                 {
-                    await OnFileSelected(script);
-                    await ShowPopup();
-                });
-            };
-        }
-
-        private Action<string, string> RenamedInstruction()
-        {
-            return (string oldPath, string newPath) =>
-            {
-                Application.Current.Dispatcher.Invoke(async () =>
-                {
-                    // The list entry and the displayed name are updated first, so the rebuild and
-                    // its error checks refer to the new path.
-                    RenameLocation(oldPath, newPath);
-                    await OnFileSelected(newPath);
-                    await ShowPopup();
-                });
-            };
-        }
-
-        private Action<string> DeletedInstruction(string fileName)
-        {
-            return (string script) =>
-            {
-                Application.Current.Dispatcher.Invoke(() =>
-                {
-                    _scriptOutputLogger.LogError("The selected script file could not be found.");
-                    // A deletion only clears the members if the watched file is still the
-                    // displayed one. The error line is logged either way.
-                    if (DisplayedScriptFileName == fileName)
-                    {
-                        RemoveScriptInfos();
-                    }
-                });
-            };
+                    RemoveScriptInfos();
+                    return;
+                }
+                ShowScriptMembers();
+                await ShowPopup();
+            });
         }
 
         internal async Task ShowPopup()
@@ -263,61 +228,26 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 
         private async Task OnFileSelected(string fileName)
         {
-            // On success the old members are replaced, the first one is selected and the
-            // start/stop state is turned on. An IOException returns silently and leaves the
-            // current members and state untouched.
+            // The script logs the build and its errors itself; on success the old members are
+            // replaced, the first one is selected and the start/stop state is turned on.
             try
             {
-                _scriptOutputLogger.LogInfo(string.Format("Build started: {0}", fileName));
-                IEnumerable<ScriptMethod> scriptMethods = await _scriptingService.GetScriptMembersAsync(fileName);
-                ScriptMembers.Clear();
-                DisplayMembers(scriptMethods);
-                SetInitialIndex();
-                SetFileSelectedStateTo(true);
-                _scriptOutputLogger.LogInfo("========== Build succeeded ==========");
-            }
-            catch (IOException)
-            {
-                return;
-            }
-            catch (TaskCanceledException)
-            {
-                _scriptOutputLogger.LogError("Execution aborted");
-            }
-            catch (ScriptCompileException ex)
-            {
-                foreach (object error in ex.Errors)
-                {
-                    // Compiler errors and warnings arrive together. Any entry whose text contains
-                    // ": warning" is logged as a warning, and every other entry is logged as an
-                    // error.
-                    if (error.ToString().Contains(": warning"))
-                    {
-                        _scriptOutputLogger.LogWarning(error.ToString());
-                    }
-                    else
-                    {
-                        _scriptOutputLogger.LogError(error.ToString());
-                    }
-                }
-                RemoveScriptInfos();
-                _scriptOutputLogger.LogError("========== Build failed ==========");
-            }
-            catch (ScriptLoadException)
-            {
-                _scriptOutputLogger.LogError("The selected script file could not be found.");
-                // On a fresh selection DisplayedScriptFileName still holds the previous path here,
-                // so this check matches only when the displayed file itself is reloaded.
-                if (DisplayedScriptFileName == fileName)
-                {
-                    RemoveScriptInfos();
-                }
+                await _script.LoadScriptAsync(fileName);
+                ShowScriptMembers();
             }
             catch (Exception ex)
             {
                 RemoveScriptInfos();
-                _scriptOutputLogger.LogError(ex.Message);
+                LogMessage(ex.Message, Severity.Error);
             }
+        }
+
+        private void ShowScriptMembers()
+        {
+            ScriptMembers.Clear();
+            DisplayMembers(_script.ScriptMethods ?? Enumerable.Empty<ScriptMethod>());
+            SetInitialIndex();
+            SetFileSelectedStateTo(ScriptMembers.Count > 0);
         }
 
         private void SetInitialIndex()
@@ -375,8 +305,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
                 // An out-of-range SelectedIndex throws here and is then logged through
                 // HandleException like any other failure.
                 ScriptMethod scriptMethod = ScriptMembers[SelectedIndex].ScriptMethod;
-                _scriptOutputLogger.LogInfo(string.Format("Start script '{0}::{1}'", scriptMethod.Class.Name, scriptMethod.Method.Name));
-                await _scriptingService.StartScriptAsync(scriptMethod, this);
+                await _script.StartScriptAsync(scriptMethod);
             }
             catch (TargetInvocationException ex)
             {
@@ -390,10 +319,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
             }
             finally
             {
-                // This runs after success, failure or cancellation alike. It writes a closing line
-                // and a blank line, then clears both the running flag and the row's indicator.
-                _scriptOutputLogger.LogInfo("Finished script");
-                LogUnformatted(Environment.NewLine);
+                // This runs after success, failure or cancellation alike; the script has written its
+                // closing line. It clears both the running flag and the row's indicator.
                 IsScriptRunning = false;
                 UpdateIsRunning(IsScriptRunning, _lastSelectedIndex);
             }
@@ -406,8 +333,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
                 // Only the row flag is cleared here. IsScriptRunning stays true until
                 // StartScript's awaited call returns and its finally block runs.
                 UpdateIsRunning(false, _lastSelectedIndex);
-                _scriptOutputLogger.LogInfo("Request script cancellation");
-                _scriptingService.AbortScriptExecution();
+                _script.AbortScriptExecution();
             }
             catch (Exception ex)
             {
@@ -446,13 +372,13 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
             // these two, logs the full ToString with a trailing blank line.
             if (ex.GetType() == typeof(ScriptExecutionException))
             {
-                _scriptOutputLogger.LogError(ex.Message);
+                LogMessage(ex.Message, Severity.Error);
                 return;
             }
 
             if (ex.GetType() != typeof(TaskCanceledException))
             {
-                _scriptOutputLogger.LogError("Exception occured");
+                LogMessage("Exception occured", Severity.Error);
                 LogUnformatted(ex.ToString());
                 LogUnformatted(Environment.NewLine);
             }
@@ -477,6 +403,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
         private readonly DelegateCommand _startStopScriptCommand;
 
         private readonly IScriptingService _scriptingService;
+
+        private readonly IScript _script;
 
         private readonly IScriptFileService _scriptFileService;
 
@@ -588,6 +516,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 
             // This must be set before any command runs, since every logging call goes through it.
             _scriptOutputLogger = this;
+            _script = _scriptingService.CreateScript(this);
+            _script.ScriptChanged += OnScriptChanged;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Jaldanex.Guide.Monitor.Scripting.Output;
 
 namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 {

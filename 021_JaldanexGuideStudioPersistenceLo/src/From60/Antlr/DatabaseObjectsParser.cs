@@ -442,6 +442,7 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		public ObjectReferenceContext r;
 		public PropertyReferenceContext p;
 		public ObjectContext o;
+		public IToken k;
 		public ListContext l;
 		public IntegerContext integer() {
 			return GetRuleContext<IntegerContext>(0);
@@ -461,6 +462,7 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		}
 		public ITerminalNode LBRACKET() { return GetToken(DatabaseObjectsParser.LBRACKET, 0); }
 		public ITerminalNode RBRACKET() { return GetToken(DatabaseObjectsParser.RBRACKET, 0); }
+		public ITerminalNode NAME() { return GetToken(DatabaseObjectsParser.NAME, 0); }
 		public ListContext list() {
 			return GetRuleContext<ListContext>(0);
 		}
@@ -478,7 +480,7 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		ValueContext _localctx = new ValueContext(Context, State, valueType);
 		EnterRule(_localctx, 12, RULE_value);
 		try {
-			State = 112;
+			State = 116;
 			ErrorHandler.Sync(this);
 			switch ( Interpreter.AdaptivePredict(TokenStream,4,Context) ) {
 			case 1:
@@ -548,9 +550,18 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 			case 10:
 				EnterOuterAlt(_localctx, 10);
 				{
-				State = 107; Match(LBRACKET);
-				State = 108; _localctx.l = list(_localctx.valueType);
+				State = 107; _localctx.k = Match(NAME);
+				State = 108; Match(LBRACKET);
 				State = 109; Match(RBRACKET);
+				 _localctx.result =  CreateEmptyList(_localctx.k, _localctx.valueType); 
+				}
+				break;
+			case 11:
+				EnterOuterAlt(_localctx, 11);
+				{
+				State = 111; Match(LBRACKET);
+				State = 112; _localctx.l = list(_localctx.valueType);
+				State = 113; Match(RBRACKET);
 				 _localctx.result =  _localctx.l.result; 
 				}
 				break;
@@ -639,26 +650,26 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		    
 		int _la;
 		try {
-			State = 186;
+			State = 190;
 			ErrorHandler.Sync(this);
 			switch ( Interpreter.AdaptivePredict(TokenStream,11,Context) ) {
 			case 1:
 				EnterOuterAlt(_localctx, 1);
 				{
-				State = 114; _localctx.i = integer();
+				State = 118; _localctx.i = integer();
 				 ints.Add(_localctx.i.result); 
-				State = 122;
+				State = 126;
 				ErrorHandler.Sync(this);
 				_la = TokenStream.LA(1);
 				while (_la==COMMA) {
 					{
 					{
-					State = 116; Match(COMMA);
-					State = 117; _localctx.j = integer();
+					State = 120; Match(COMMA);
+					State = 121; _localctx.j = integer();
 					 ints.Add(_localctx.j.result); 
 					}
 					}
-					State = 124;
+					State = 128;
 					ErrorHandler.Sync(this);
 					_la = TokenStream.LA(1);
 				}
@@ -668,20 +679,20 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 			case 2:
 				EnterOuterAlt(_localctx, 2);
 				{
-				State = 127; _localctx.f = Match(FLOAT);
+				State = 131; _localctx.f = Match(FLOAT);
 				 floats.Add(ParserUtils.ParseFloat((_localctx.f!=null?_localctx.f.Text:null))); 
-				State = 134;
+				State = 138;
 				ErrorHandler.Sync(this);
 				_la = TokenStream.LA(1);
 				while (_la==COMMA) {
 					{
 					{
-					State = 129; Match(COMMA);
-					State = 130; _localctx.g = Match(FLOAT);
+					State = 133; Match(COMMA);
+					State = 134; _localctx.g = Match(FLOAT);
 					 floats.Add(ParserUtils.ParseFloat((_localctx.g!=null?_localctx.g.Text:null))); 
 					}
 					}
-					State = 136;
+					State = 140;
 					ErrorHandler.Sync(this);
 					_la = TokenStream.LA(1);
 				}
@@ -691,20 +702,20 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 			case 3:
 				EnterOuterAlt(_localctx, 3);
 				{
-				State = 138; _localctx.b = Match(BOOL);
+				State = 142; _localctx.b = Match(BOOL);
 				 bools.Add(ParserUtils.ParseBool((_localctx.b!=null?_localctx.b.Text:null))); 
-				State = 145;
+				State = 149;
 				ErrorHandler.Sync(this);
 				_la = TokenStream.LA(1);
 				while (_la==COMMA) {
 					{
 					{
-					State = 140; Match(COMMA);
-					State = 141; _localctx.c = Match(BOOL);
+					State = 144; Match(COMMA);
+					State = 145; _localctx.c = Match(BOOL);
 					 bools.Add(ParserUtils.ParseBool((_localctx.c!=null?_localctx.c.Text:null))); 
 					}
 					}
-					State = 147;
+					State = 151;
 					ErrorHandler.Sync(this);
 					_la = TokenStream.LA(1);
 				}
@@ -714,20 +725,20 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 			case 4:
 				EnterOuterAlt(_localctx, 4);
 				{
-				State = 149; _localctx.s = Match(STRING);
+				State = 153; _localctx.s = Match(STRING);
 				 strings.Add(Unquote(_localctx.s)); 
-				State = 156;
+				State = 160;
 				ErrorHandler.Sync(this);
 				_la = TokenStream.LA(1);
 				while (_la==COMMA) {
 					{
 					{
-					State = 151; Match(COMMA);
-					State = 152; _localctx.t = Match(STRING);
+					State = 155; Match(COMMA);
+					State = 156; _localctx.t = Match(STRING);
 					 strings.Add(Unquote(_localctx.t)); 
 					}
 					}
-					State = 158;
+					State = 162;
 					ErrorHandler.Sync(this);
 					_la = TokenStream.LA(1);
 				}
@@ -737,20 +748,20 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 			case 5:
 				EnterOuterAlt(_localctx, 5);
 				{
-				State = 160; _localctx.o = objectItem();
+				State = 164; _localctx.o = objectItem();
 				 objects.Add(_localctx.o.result); 
-				State = 168;
+				State = 172;
 				ErrorHandler.Sync(this);
 				_la = TokenStream.LA(1);
 				while (_la==COMMA) {
 					{
 					{
-					State = 162; Match(COMMA);
-					State = 163; _localctx.p = objectItem();
+					State = 166; Match(COMMA);
+					State = 167; _localctx.p = objectItem();
 					 objects.Add(_localctx.p.result); 
 					}
 					}
-					State = 170;
+					State = 174;
 					ErrorHandler.Sync(this);
 					_la = TokenStream.LA(1);
 				}
@@ -760,20 +771,20 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 			case 6:
 				EnterOuterAlt(_localctx, 6);
 				{
-				State = 173; _localctx.q = propertyReference();
+				State = 177; _localctx.q = propertyReference();
 				 properties.Add(_localctx.q.result); 
-				State = 181;
+				State = 185;
 				ErrorHandler.Sync(this);
 				_la = TokenStream.LA(1);
 				while (_la==COMMA) {
 					{
 					{
-					State = 175; Match(COMMA);
-					State = 176; _localctx.r = propertyReference();
+					State = 179; Match(COMMA);
+					State = 180; _localctx.r = propertyReference();
 					 properties.Add(_localctx.r.result); 
 					}
 					}
-					State = 183;
+					State = 187;
 					ErrorHandler.Sync(this);
 					_la = TokenStream.LA(1);
 				}
@@ -816,27 +827,27 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		ObjectItemContext _localctx = new ObjectItemContext(Context, State);
 		EnterRule(_localctx, 16, RULE_objectItem);
 		try {
-			State = 196;
+			State = 200;
 			ErrorHandler.Sync(this);
 			switch (TokenStream.LA(1)) {
 			case AT:
 				EnterOuterAlt(_localctx, 1);
 				{
-				State = 188; _localctx.r = objectReference();
+				State = 192; _localctx.r = objectReference();
 				 _localctx.result =  _localctx.r.result; 
 				}
 				break;
 			case INT:
 				EnterOuterAlt(_localctx, 2);
 				{
-				State = 191; _localctx.o = @object();
+				State = 195; _localctx.o = @object();
 				 _localctx.result =  new ObjectReference(_localctx.o.result.Id); 
 				}
 				break;
 			case NULL:
 				EnterOuterAlt(_localctx, 3);
 				{
-				State = 194; Match(NULL);
+				State = 198; Match(NULL);
 				 _localctx.result =  ObjectReference.NoObject; 
 				}
 				break;
@@ -874,8 +885,8 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		try {
 			EnterOuterAlt(_localctx, 1);
 			{
-			State = 198; Match(AT);
-			State = 199; _localctx.id = Match(INT);
+			State = 202; Match(AT);
+			State = 203; _localctx.id = Match(INT);
 			 _localctx.result =  new ObjectReference(ToObjectId(_localctx.id)); 
 			}
 		}
@@ -914,10 +925,10 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		try {
 			EnterOuterAlt(_localctx, 1);
 			{
-			State = 202; Match(AT);
-			State = 203; _localctx.id = Match(INT);
-			State = 204; Match(HASH);
-			State = 205; _localctx.pid = Match(INT);
+			State = 206; Match(AT);
+			State = 207; _localctx.id = Match(INT);
+			State = 208; Match(HASH);
+			State = 209; _localctx.pid = Match(INT);
 			 _localctx.result =  new PropertyReference(ToObjectId(_localctx.id), ParserUtils.ParseInt((_localctx.pid!=null?_localctx.pid.Text:null)), null); 
 			}
 		}
@@ -950,20 +961,20 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		IntegerContext _localctx = new IntegerContext(Context, State);
 		EnterRule(_localctx, 22, RULE_integer);
 		try {
-			State = 212;
+			State = 216;
 			ErrorHandler.Sync(this);
 			switch (TokenStream.LA(1)) {
 			case INT:
 				EnterOuterAlt(_localctx, 1);
 				{
-				State = 208; _localctx.i = Match(INT);
+				State = 212; _localctx.i = Match(INT);
 				 _localctx.result =  ParserUtils.ParseInt((_localctx.i!=null?_localctx.i.Text:null)); 
 				}
 				break;
 			case HEX:
 				EnterOuterAlt(_localctx, 2);
 				{
-				State = 210; _localctx.h = Match(HEX);
+				State = 214; _localctx.h = Match(HEX);
 				 _localctx.result =  ParserUtils.ParseHexInt((_localctx.h!=null?_localctx.h.Text:null)); 
 				}
 				break;
@@ -984,7 +995,7 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 
 	private static char[] _serializedATN = {
 		'\x3', '\x608B', '\xA72A', '\x8133', '\xB9ED', '\x417C', '\x3BE7', '\x7786', 
-		'\x5964', '\x3', '\x1D', '\xD9', '\x4', '\x2', '\t', '\x2', '\x4', '\x3', 
+		'\x5964', '\x3', '\x1D', '\xDD', '\x4', '\x2', '\t', '\x2', '\x4', '\x3', 
 		'\t', '\x3', '\x4', '\x4', '\t', '\x4', '\x4', '\x5', '\t', '\x5', '\x4', 
 		'\x6', '\t', '\x6', '\x4', '\a', '\t', '\a', '\x4', '\b', '\t', '\b', 
 		'\x4', '\t', '\t', '\t', '\x4', '\n', '\t', '\n', '\x4', '\v', '\t', '\v', 
@@ -1005,48 +1016,49 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		'\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', 
 		'\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', 
 		'\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', 
-		'\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x5', '\b', 's', '\n', '\b', 
-		'\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', 
-		'\t', '\a', '\t', '{', '\n', '\t', '\f', '\t', '\xE', '\t', '~', '\v', 
+		'\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', '\x3', '\b', 
+		'\x3', '\b', '\x3', '\b', '\x5', '\b', 'w', '\n', '\b', '\x3', '\t', '\x3', 
+		'\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\a', '\t', 
+		'\x7F', '\n', '\t', '\f', '\t', '\xE', '\t', '\x82', '\v', '\t', '\x3', 
 		'\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', 
-		'\x3', '\t', '\x3', '\t', '\a', '\t', '\x87', '\n', '\t', '\f', '\t', 
-		'\xE', '\t', '\x8A', '\v', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', 
-		'\x3', '\t', '\x3', '\t', '\x3', '\t', '\a', '\t', '\x92', '\n', '\t', 
-		'\f', '\t', '\xE', '\t', '\x95', '\v', '\t', '\x3', '\t', '\x3', '\t', 
-		'\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\a', '\t', '\x9D', 
-		'\n', '\t', '\f', '\t', '\xE', '\t', '\xA0', '\v', '\t', '\x3', '\t', 
+		'\x3', '\t', '\a', '\t', '\x8B', '\n', '\t', '\f', '\t', '\xE', '\t', 
+		'\x8E', '\v', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', 
+		'\x3', '\t', '\x3', '\t', '\a', '\t', '\x96', '\n', '\t', '\f', '\t', 
+		'\xE', '\t', '\x99', '\v', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', 
+		'\x3', '\t', '\x3', '\t', '\x3', '\t', '\a', '\t', '\xA1', '\n', '\t', 
+		'\f', '\t', '\xE', '\t', '\xA4', '\v', '\t', '\x3', '\t', '\x3', '\t', 
+		'\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\a', 
+		'\t', '\xAD', '\n', '\t', '\f', '\t', '\xE', '\t', '\xB0', '\v', '\t', 
 		'\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', 
-		'\t', '\a', '\t', '\xA9', '\n', '\t', '\f', '\t', '\xE', '\t', '\xAC', 
-		'\v', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\x3', 
-		'\t', '\x3', '\t', '\x3', '\t', '\x3', '\t', '\a', '\t', '\xB6', '\n', 
-		'\t', '\f', '\t', '\xE', '\t', '\xB9', '\v', '\t', '\x3', '\t', '\x3', 
-		'\t', '\x5', '\t', '\xBD', '\n', '\t', '\x3', '\n', '\x3', '\n', '\x3', 
-		'\n', '\x3', '\n', '\x3', '\n', '\x3', '\n', '\x3', '\n', '\x3', '\n', 
-		'\x5', '\n', '\xC7', '\n', '\n', '\x3', '\v', '\x3', '\v', '\x3', '\v', 
-		'\x3', '\v', '\x3', '\f', '\x3', '\f', '\x3', '\f', '\x3', '\f', '\x3', 
-		'\f', '\x3', '\f', '\x3', '\r', '\x3', '\r', '\x3', '\r', '\x3', '\r', 
-		'\x5', '\r', '\xD7', '\n', '\r', '\x3', '\r', '\x2', '\x2', '\xE', '\x2', 
-		'\x4', '\x6', '\b', '\n', '\f', '\xE', '\x10', '\x12', '\x14', '\x16', 
-		'\x18', '\x2', '\x2', '\x2', '\xE7', '\x2', '\x1A', '\x3', '\x2', '\x2', 
-		'\x2', '\x4', '\x1F', '\x3', '\x2', '\x2', '\x2', '\x6', ',', '\x3', '\x2', 
-		'\x2', '\x2', '\b', '\x38', '\x3', '\x2', '\x2', '\x2', '\n', '@', '\x3', 
-		'\x2', '\x2', '\x2', '\f', '\x43', '\x3', '\x2', '\x2', '\x2', '\xE', 
-		'r', '\x3', '\x2', '\x2', '\x2', '\x10', '\xBC', '\x3', '\x2', '\x2', 
-		'\x2', '\x12', '\xC6', '\x3', '\x2', '\x2', '\x2', '\x14', '\xC8', '\x3', 
-		'\x2', '\x2', '\x2', '\x16', '\xCC', '\x3', '\x2', '\x2', '\x2', '\x18', 
-		'\xD6', '\x3', '\x2', '\x2', '\x2', '\x1A', '\x1B', '\x5', '\x4', '\x3', 
-		'\x2', '\x1B', '\x1C', '\x5', '\x6', '\x4', '\x2', '\x1C', '\x1D', '\a', 
-		'\x2', '\x2', '\x3', '\x1D', '\x1E', '\b', '\x2', '\x1', '\x2', '\x1E', 
-		'\x3', '\x3', '\x2', '\x2', '\x2', '\x1F', ' ', '\a', '\x3', '\x2', '\x2', 
-		' ', '!', '\a', '\x19', '\x2', '\x2', '!', '\"', '\a', '\x1A', '\x2', 
-		'\x2', '\"', '#', '\a', '\x19', '\x2', '\x2', '#', '$', '\a', '\x1A', 
-		'\x2', '\x2', '$', '%', '\a', '\x19', '\x2', '\x2', '%', '&', '\a', '\x1A', 
-		'\x2', '\x2', '&', '(', '\a', '\x19', '\x2', '\x2', '\'', ')', '\a', '\x1B', 
-		'\x2', '\x2', '(', '\'', '\x3', '\x2', '\x2', '\x2', '(', ')', '\x3', 
-		'\x2', '\x2', '\x2', ')', '*', '\x3', '\x2', '\x2', '\x2', '*', '+', '\b', 
-		'\x3', '\x1', '\x2', '+', '\x5', '\x3', '\x2', '\x2', '\x2', ',', '-', 
-		'\a', '\b', '\x2', '\x2', '-', '.', '\x5', '\n', '\x6', '\x2', '.', '/', 
-		'\b', '\x4', '\x1', '\x2', '/', '\x33', '\a', '\x11', '\x2', '\x2', '\x30', 
+		'\t', '\x3', '\t', '\x3', '\t', '\a', '\t', '\xBA', '\n', '\t', '\f', 
+		'\t', '\xE', '\t', '\xBD', '\v', '\t', '\x3', '\t', '\x3', '\t', '\x5', 
+		'\t', '\xC1', '\n', '\t', '\x3', '\n', '\x3', '\n', '\x3', '\n', '\x3', 
+		'\n', '\x3', '\n', '\x3', '\n', '\x3', '\n', '\x3', '\n', '\x5', '\n', 
+		'\xCB', '\n', '\n', '\x3', '\v', '\x3', '\v', '\x3', '\v', '\x3', '\v', 
+		'\x3', '\f', '\x3', '\f', '\x3', '\f', '\x3', '\f', '\x3', '\f', '\x3', 
+		'\f', '\x3', '\r', '\x3', '\r', '\x3', '\r', '\x3', '\r', '\x5', '\r', 
+		'\xDB', '\n', '\r', '\x3', '\r', '\x2', '\x2', '\xE', '\x2', '\x4', '\x6', 
+		'\b', '\n', '\f', '\xE', '\x10', '\x12', '\x14', '\x16', '\x18', '\x2', 
+		'\x2', '\x2', '\xEC', '\x2', '\x1A', '\x3', '\x2', '\x2', '\x2', '\x4', 
+		'\x1F', '\x3', '\x2', '\x2', '\x2', '\x6', ',', '\x3', '\x2', '\x2', '\x2', 
+		'\b', '\x38', '\x3', '\x2', '\x2', '\x2', '\n', '@', '\x3', '\x2', '\x2', 
+		'\x2', '\f', '\x43', '\x3', '\x2', '\x2', '\x2', '\xE', 'v', '\x3', '\x2', 
+		'\x2', '\x2', '\x10', '\xC0', '\x3', '\x2', '\x2', '\x2', '\x12', '\xCA', 
+		'\x3', '\x2', '\x2', '\x2', '\x14', '\xCC', '\x3', '\x2', '\x2', '\x2', 
+		'\x16', '\xD0', '\x3', '\x2', '\x2', '\x2', '\x18', '\xDA', '\x3', '\x2', 
+		'\x2', '\x2', '\x1A', '\x1B', '\x5', '\x4', '\x3', '\x2', '\x1B', '\x1C', 
+		'\x5', '\x6', '\x4', '\x2', '\x1C', '\x1D', '\a', '\x2', '\x2', '\x3', 
+		'\x1D', '\x1E', '\b', '\x2', '\x1', '\x2', '\x1E', '\x3', '\x3', '\x2', 
+		'\x2', '\x2', '\x1F', ' ', '\a', '\x3', '\x2', '\x2', ' ', '!', '\a', 
+		'\x19', '\x2', '\x2', '!', '\"', '\a', '\x1A', '\x2', '\x2', '\"', '#', 
+		'\a', '\x19', '\x2', '\x2', '#', '$', '\a', '\x1A', '\x2', '\x2', '$', 
+		'%', '\a', '\x19', '\x2', '\x2', '%', '&', '\a', '\x1A', '\x2', '\x2', 
+		'&', '(', '\a', '\x19', '\x2', '\x2', '\'', ')', '\a', '\x1B', '\x2', 
+		'\x2', '(', '\'', '\x3', '\x2', '\x2', '\x2', '(', ')', '\x3', '\x2', 
+		'\x2', '\x2', ')', '*', '\x3', '\x2', '\x2', '\x2', '*', '+', '\b', '\x3', 
+		'\x1', '\x2', '+', '\x5', '\x3', '\x2', '\x2', '\x2', ',', '-', '\a', 
+		'\b', '\x2', '\x2', '-', '.', '\x5', '\n', '\x6', '\x2', '.', '/', '\b', 
+		'\x4', '\x1', '\x2', '/', '\x33', '\a', '\x11', '\x2', '\x2', '\x30', 
 		'\x32', '\x5', '\b', '\x5', '\x2', '\x31', '\x30', '\x3', '\x2', '\x2', 
 		'\x2', '\x32', '\x35', '\x3', '\x2', '\x2', '\x2', '\x33', '\x31', '\x3', 
 		'\x2', '\x2', '\x2', '\x33', '\x34', '\x3', '\x2', '\x2', '\x2', '\x34', 
@@ -1070,94 +1082,97 @@ public partial class DatabaseObjectsParser : DatabaseObjectsParserBase {
 		'\x2', 'R', 'S', '\x3', '\x2', '\x2', '\x2', 'S', 'T', '\x3', '\x2', '\x2', 
 		'\x2', 'T', 'U', '\b', '\a', '\x1', '\x2', 'U', '\r', '\x3', '\x2', '\x2', 
 		'\x2', 'V', 'W', '\x5', '\x18', '\r', '\x2', 'W', 'X', '\b', '\b', '\x1', 
-		'\x2', 'X', 's', '\x3', '\x2', '\x2', '\x2', 'Y', 'Z', '\a', '\a', '\x2', 
-		'\x2', 'Z', 's', '\b', '\b', '\x1', '\x2', '[', '\\', '\a', '\x5', '\x2', 
-		'\x2', '\\', 's', '\b', '\b', '\x1', '\x2', ']', '^', '\a', '\t', '\x2', 
-		'\x2', '^', 's', '\b', '\b', '\x1', '\x2', '_', '`', '\a', '\x4', '\x2', 
-		'\x2', '`', 's', '\b', '\b', '\x1', '\x2', '\x61', '\x62', '\x5', '\x14', 
-		'\v', '\x2', '\x62', '\x63', '\b', '\b', '\x1', '\x2', '\x63', 's', '\x3', 
+		'\x2', 'X', 'w', '\x3', '\x2', '\x2', '\x2', 'Y', 'Z', '\a', '\a', '\x2', 
+		'\x2', 'Z', 'w', '\b', '\b', '\x1', '\x2', '[', '\\', '\a', '\x5', '\x2', 
+		'\x2', '\\', 'w', '\b', '\b', '\x1', '\x2', ']', '^', '\a', '\t', '\x2', 
+		'\x2', '^', 'w', '\b', '\b', '\x1', '\x2', '_', '`', '\a', '\x4', '\x2', 
+		'\x2', '`', 'w', '\b', '\b', '\x1', '\x2', '\x61', '\x62', '\x5', '\x14', 
+		'\v', '\x2', '\x62', '\x63', '\b', '\b', '\x1', '\x2', '\x63', 'w', '\x3', 
 		'\x2', '\x2', '\x2', '\x64', '\x65', '\x5', '\x16', '\f', '\x2', '\x65', 
-		'\x66', '\b', '\b', '\x1', '\x2', '\x66', 's', '\x3', '\x2', '\x2', '\x2', 
+		'\x66', '\b', '\b', '\x1', '\x2', '\x66', 'w', '\x3', '\x2', '\x2', '\x2', 
 		'g', 'h', '\x5', '\x6', '\x4', '\x2', 'h', 'i', '\b', '\b', '\x1', '\x2', 
-		'i', 's', '\x3', '\x2', '\x2', '\x2', 'j', 'k', '\a', '\x13', '\x2', '\x2', 
-		'k', 'l', '\a', '\x14', '\x2', '\x2', 'l', 's', '\b', '\b', '\x1', '\x2', 
-		'm', 'n', '\a', '\x13', '\x2', '\x2', 'n', 'o', '\x5', '\x10', '\t', '\x2', 
-		'o', 'p', '\a', '\x14', '\x2', '\x2', 'p', 'q', '\b', '\b', '\x1', '\x2', 
-		'q', 's', '\x3', '\x2', '\x2', '\x2', 'r', 'V', '\x3', '\x2', '\x2', '\x2', 
-		'r', 'Y', '\x3', '\x2', '\x2', '\x2', 'r', '[', '\x3', '\x2', '\x2', '\x2', 
-		'r', ']', '\x3', '\x2', '\x2', '\x2', 'r', '_', '\x3', '\x2', '\x2', '\x2', 
-		'r', '\x61', '\x3', '\x2', '\x2', '\x2', 'r', '\x64', '\x3', '\x2', '\x2', 
-		'\x2', 'r', 'g', '\x3', '\x2', '\x2', '\x2', 'r', 'j', '\x3', '\x2', '\x2', 
-		'\x2', 'r', 'm', '\x3', '\x2', '\x2', '\x2', 's', '\xF', '\x3', '\x2', 
-		'\x2', '\x2', 't', 'u', '\x5', '\x18', '\r', '\x2', 'u', '|', '\b', '\t', 
-		'\x1', '\x2', 'v', 'w', '\a', '\x10', '\x2', '\x2', 'w', 'x', '\x5', '\x18', 
-		'\r', '\x2', 'x', 'y', '\b', '\t', '\x1', '\x2', 'y', '{', '\x3', '\x2', 
-		'\x2', '\x2', 'z', 'v', '\x3', '\x2', '\x2', '\x2', '{', '~', '\x3', '\x2', 
-		'\x2', '\x2', '|', 'z', '\x3', '\x2', '\x2', '\x2', '|', '}', '\x3', '\x2', 
-		'\x2', '\x2', '}', '\x7F', '\x3', '\x2', '\x2', '\x2', '~', '|', '\x3', 
-		'\x2', '\x2', '\x2', '\x7F', '\x80', '\b', '\t', '\x1', '\x2', '\x80', 
-		'\xBD', '\x3', '\x2', '\x2', '\x2', '\x81', '\x82', '\a', '\a', '\x2', 
-		'\x2', '\x82', '\x88', '\b', '\t', '\x1', '\x2', '\x83', '\x84', '\a', 
-		'\x10', '\x2', '\x2', '\x84', '\x85', '\a', '\a', '\x2', '\x2', '\x85', 
-		'\x87', '\b', '\t', '\x1', '\x2', '\x86', '\x83', '\x3', '\x2', '\x2', 
-		'\x2', '\x87', '\x8A', '\x3', '\x2', '\x2', '\x2', '\x88', '\x86', '\x3', 
-		'\x2', '\x2', '\x2', '\x88', '\x89', '\x3', '\x2', '\x2', '\x2', '\x89', 
-		'\x8B', '\x3', '\x2', '\x2', '\x2', '\x8A', '\x88', '\x3', '\x2', '\x2', 
-		'\x2', '\x8B', '\xBD', '\b', '\t', '\x1', '\x2', '\x8C', '\x8D', '\a', 
-		'\x5', '\x2', '\x2', '\x8D', '\x93', '\b', '\t', '\x1', '\x2', '\x8E', 
-		'\x8F', '\a', '\x10', '\x2', '\x2', '\x8F', '\x90', '\a', '\x5', '\x2', 
-		'\x2', '\x90', '\x92', '\b', '\t', '\x1', '\x2', '\x91', '\x8E', '\x3', 
-		'\x2', '\x2', '\x2', '\x92', '\x95', '\x3', '\x2', '\x2', '\x2', '\x93', 
-		'\x91', '\x3', '\x2', '\x2', '\x2', '\x93', '\x94', '\x3', '\x2', '\x2', 
-		'\x2', '\x94', '\x96', '\x3', '\x2', '\x2', '\x2', '\x95', '\x93', '\x3', 
-		'\x2', '\x2', '\x2', '\x96', '\xBD', '\b', '\t', '\x1', '\x2', '\x97', 
-		'\x98', '\a', '\t', '\x2', '\x2', '\x98', '\x9E', '\b', '\t', '\x1', '\x2', 
-		'\x99', '\x9A', '\a', '\x10', '\x2', '\x2', '\x9A', '\x9B', '\a', '\t', 
-		'\x2', '\x2', '\x9B', '\x9D', '\b', '\t', '\x1', '\x2', '\x9C', '\x99', 
-		'\x3', '\x2', '\x2', '\x2', '\x9D', '\xA0', '\x3', '\x2', '\x2', '\x2', 
-		'\x9E', '\x9C', '\x3', '\x2', '\x2', '\x2', '\x9E', '\x9F', '\x3', '\x2', 
-		'\x2', '\x2', '\x9F', '\xA1', '\x3', '\x2', '\x2', '\x2', '\xA0', '\x9E', 
-		'\x3', '\x2', '\x2', '\x2', '\xA1', '\xBD', '\b', '\t', '\x1', '\x2', 
-		'\xA2', '\xA3', '\x5', '\x12', '\n', '\x2', '\xA3', '\xAA', '\b', '\t', 
-		'\x1', '\x2', '\xA4', '\xA5', '\a', '\x10', '\x2', '\x2', '\xA5', '\xA6', 
-		'\x5', '\x12', '\n', '\x2', '\xA6', '\xA7', '\b', '\t', '\x1', '\x2', 
-		'\xA7', '\xA9', '\x3', '\x2', '\x2', '\x2', '\xA8', '\xA4', '\x3', '\x2', 
-		'\x2', '\x2', '\xA9', '\xAC', '\x3', '\x2', '\x2', '\x2', '\xAA', '\xA8', 
-		'\x3', '\x2', '\x2', '\x2', '\xAA', '\xAB', '\x3', '\x2', '\x2', '\x2', 
-		'\xAB', '\xAD', '\x3', '\x2', '\x2', '\x2', '\xAC', '\xAA', '\x3', '\x2', 
-		'\x2', '\x2', '\xAD', '\xAE', '\b', '\t', '\x1', '\x2', '\xAE', '\xBD', 
-		'\x3', '\x2', '\x2', '\x2', '\xAF', '\xB0', '\x5', '\x16', '\f', '\x2', 
-		'\xB0', '\xB7', '\b', '\t', '\x1', '\x2', '\xB1', '\xB2', '\a', '\x10', 
-		'\x2', '\x2', '\xB2', '\xB3', '\x5', '\x16', '\f', '\x2', '\xB3', '\xB4', 
-		'\b', '\t', '\x1', '\x2', '\xB4', '\xB6', '\x3', '\x2', '\x2', '\x2', 
-		'\xB5', '\xB1', '\x3', '\x2', '\x2', '\x2', '\xB6', '\xB9', '\x3', '\x2', 
-		'\x2', '\x2', '\xB7', '\xB5', '\x3', '\x2', '\x2', '\x2', '\xB7', '\xB8', 
-		'\x3', '\x2', '\x2', '\x2', '\xB8', '\xBA', '\x3', '\x2', '\x2', '\x2', 
-		'\xB9', '\xB7', '\x3', '\x2', '\x2', '\x2', '\xBA', '\xBB', '\b', '\t', 
-		'\x1', '\x2', '\xBB', '\xBD', '\x3', '\x2', '\x2', '\x2', '\xBC', 't', 
-		'\x3', '\x2', '\x2', '\x2', '\xBC', '\x81', '\x3', '\x2', '\x2', '\x2', 
-		'\xBC', '\x8C', '\x3', '\x2', '\x2', '\x2', '\xBC', '\x97', '\x3', '\x2', 
-		'\x2', '\x2', '\xBC', '\xA2', '\x3', '\x2', '\x2', '\x2', '\xBC', '\xAF', 
-		'\x3', '\x2', '\x2', '\x2', '\xBD', '\x11', '\x3', '\x2', '\x2', '\x2', 
-		'\xBE', '\xBF', '\x5', '\x14', '\v', '\x2', '\xBF', '\xC0', '\b', '\n', 
-		'\x1', '\x2', '\xC0', '\xC7', '\x3', '\x2', '\x2', '\x2', '\xC1', '\xC2', 
-		'\x5', '\x6', '\x4', '\x2', '\xC2', '\xC3', '\b', '\n', '\x1', '\x2', 
-		'\xC3', '\xC7', '\x3', '\x2', '\x2', '\x2', '\xC4', '\xC5', '\a', '\x4', 
-		'\x2', '\x2', '\xC5', '\xC7', '\b', '\n', '\x1', '\x2', '\xC6', '\xBE', 
-		'\x3', '\x2', '\x2', '\x2', '\xC6', '\xC1', '\x3', '\x2', '\x2', '\x2', 
-		'\xC6', '\xC4', '\x3', '\x2', '\x2', '\x2', '\xC7', '\x13', '\x3', '\x2', 
-		'\x2', '\x2', '\xC8', '\xC9', '\a', '\v', '\x2', '\x2', '\xC9', '\xCA', 
-		'\a', '\b', '\x2', '\x2', '\xCA', '\xCB', '\b', '\v', '\x1', '\x2', '\xCB', 
-		'\x15', '\x3', '\x2', '\x2', '\x2', '\xCC', '\xCD', '\a', '\v', '\x2', 
-		'\x2', '\xCD', '\xCE', '\a', '\b', '\x2', '\x2', '\xCE', '\xCF', '\a', 
-		'\f', '\x2', '\x2', '\xCF', '\xD0', '\a', '\b', '\x2', '\x2', '\xD0', 
-		'\xD1', '\b', '\f', '\x1', '\x2', '\xD1', '\x17', '\x3', '\x2', '\x2', 
-		'\x2', '\xD2', '\xD3', '\a', '\b', '\x2', '\x2', '\xD3', '\xD7', '\b', 
-		'\r', '\x1', '\x2', '\xD4', '\xD5', '\a', '\x6', '\x2', '\x2', '\xD5', 
-		'\xD7', '\b', '\r', '\x1', '\x2', '\xD6', '\xD2', '\x3', '\x2', '\x2', 
-		'\x2', '\xD6', '\xD4', '\x3', '\x2', '\x2', '\x2', '\xD7', '\x19', '\x3', 
-		'\x2', '\x2', '\x2', '\x10', '(', '\x33', 'M', 'R', 'r', '|', '\x88', 
-		'\x93', '\x9E', '\xAA', '\xB7', '\xBC', '\xC6', '\xD6',
+		'i', 'w', '\x3', '\x2', '\x2', '\x2', 'j', 'k', '\a', '\x13', '\x2', '\x2', 
+		'k', 'l', '\a', '\x14', '\x2', '\x2', 'l', 'w', '\b', '\b', '\x1', '\x2', 
+		'm', 'n', '\a', '\n', '\x2', '\x2', 'n', 'o', '\a', '\x13', '\x2', '\x2', 
+		'o', 'p', '\a', '\x14', '\x2', '\x2', 'p', 'w', '\b', '\b', '\x1', '\x2', 
+		'q', 'r', '\a', '\x13', '\x2', '\x2', 'r', 's', '\x5', '\x10', '\t', '\x2', 
+		's', 't', '\a', '\x14', '\x2', '\x2', 't', 'u', '\b', '\b', '\x1', '\x2', 
+		'u', 'w', '\x3', '\x2', '\x2', '\x2', 'v', 'V', '\x3', '\x2', '\x2', '\x2', 
+		'v', 'Y', '\x3', '\x2', '\x2', '\x2', 'v', '[', '\x3', '\x2', '\x2', '\x2', 
+		'v', ']', '\x3', '\x2', '\x2', '\x2', 'v', '_', '\x3', '\x2', '\x2', '\x2', 
+		'v', '\x61', '\x3', '\x2', '\x2', '\x2', 'v', '\x64', '\x3', '\x2', '\x2', 
+		'\x2', 'v', 'g', '\x3', '\x2', '\x2', '\x2', 'v', 'j', '\x3', '\x2', '\x2', 
+		'\x2', 'v', 'm', '\x3', '\x2', '\x2', '\x2', 'v', 'q', '\x3', '\x2', '\x2', 
+		'\x2', 'w', '\xF', '\x3', '\x2', '\x2', '\x2', 'x', 'y', '\x5', '\x18', 
+		'\r', '\x2', 'y', '\x80', '\b', '\t', '\x1', '\x2', 'z', '{', '\a', '\x10', 
+		'\x2', '\x2', '{', '|', '\x5', '\x18', '\r', '\x2', '|', '}', '\b', '\t', 
+		'\x1', '\x2', '}', '\x7F', '\x3', '\x2', '\x2', '\x2', '~', 'z', '\x3', 
+		'\x2', '\x2', '\x2', '\x7F', '\x82', '\x3', '\x2', '\x2', '\x2', '\x80', 
+		'~', '\x3', '\x2', '\x2', '\x2', '\x80', '\x81', '\x3', '\x2', '\x2', 
+		'\x2', '\x81', '\x83', '\x3', '\x2', '\x2', '\x2', '\x82', '\x80', '\x3', 
+		'\x2', '\x2', '\x2', '\x83', '\x84', '\b', '\t', '\x1', '\x2', '\x84', 
+		'\xC1', '\x3', '\x2', '\x2', '\x2', '\x85', '\x86', '\a', '\a', '\x2', 
+		'\x2', '\x86', '\x8C', '\b', '\t', '\x1', '\x2', '\x87', '\x88', '\a', 
+		'\x10', '\x2', '\x2', '\x88', '\x89', '\a', '\a', '\x2', '\x2', '\x89', 
+		'\x8B', '\b', '\t', '\x1', '\x2', '\x8A', '\x87', '\x3', '\x2', '\x2', 
+		'\x2', '\x8B', '\x8E', '\x3', '\x2', '\x2', '\x2', '\x8C', '\x8A', '\x3', 
+		'\x2', '\x2', '\x2', '\x8C', '\x8D', '\x3', '\x2', '\x2', '\x2', '\x8D', 
+		'\x8F', '\x3', '\x2', '\x2', '\x2', '\x8E', '\x8C', '\x3', '\x2', '\x2', 
+		'\x2', '\x8F', '\xC1', '\b', '\t', '\x1', '\x2', '\x90', '\x91', '\a', 
+		'\x5', '\x2', '\x2', '\x91', '\x97', '\b', '\t', '\x1', '\x2', '\x92', 
+		'\x93', '\a', '\x10', '\x2', '\x2', '\x93', '\x94', '\a', '\x5', '\x2', 
+		'\x2', '\x94', '\x96', '\b', '\t', '\x1', '\x2', '\x95', '\x92', '\x3', 
+		'\x2', '\x2', '\x2', '\x96', '\x99', '\x3', '\x2', '\x2', '\x2', '\x97', 
+		'\x95', '\x3', '\x2', '\x2', '\x2', '\x97', '\x98', '\x3', '\x2', '\x2', 
+		'\x2', '\x98', '\x9A', '\x3', '\x2', '\x2', '\x2', '\x99', '\x97', '\x3', 
+		'\x2', '\x2', '\x2', '\x9A', '\xC1', '\b', '\t', '\x1', '\x2', '\x9B', 
+		'\x9C', '\a', '\t', '\x2', '\x2', '\x9C', '\xA2', '\b', '\t', '\x1', '\x2', 
+		'\x9D', '\x9E', '\a', '\x10', '\x2', '\x2', '\x9E', '\x9F', '\a', '\t', 
+		'\x2', '\x2', '\x9F', '\xA1', '\b', '\t', '\x1', '\x2', '\xA0', '\x9D', 
+		'\x3', '\x2', '\x2', '\x2', '\xA1', '\xA4', '\x3', '\x2', '\x2', '\x2', 
+		'\xA2', '\xA0', '\x3', '\x2', '\x2', '\x2', '\xA2', '\xA3', '\x3', '\x2', 
+		'\x2', '\x2', '\xA3', '\xA5', '\x3', '\x2', '\x2', '\x2', '\xA4', '\xA2', 
+		'\x3', '\x2', '\x2', '\x2', '\xA5', '\xC1', '\b', '\t', '\x1', '\x2', 
+		'\xA6', '\xA7', '\x5', '\x12', '\n', '\x2', '\xA7', '\xAE', '\b', '\t', 
+		'\x1', '\x2', '\xA8', '\xA9', '\a', '\x10', '\x2', '\x2', '\xA9', '\xAA', 
+		'\x5', '\x12', '\n', '\x2', '\xAA', '\xAB', '\b', '\t', '\x1', '\x2', 
+		'\xAB', '\xAD', '\x3', '\x2', '\x2', '\x2', '\xAC', '\xA8', '\x3', '\x2', 
+		'\x2', '\x2', '\xAD', '\xB0', '\x3', '\x2', '\x2', '\x2', '\xAE', '\xAC', 
+		'\x3', '\x2', '\x2', '\x2', '\xAE', '\xAF', '\x3', '\x2', '\x2', '\x2', 
+		'\xAF', '\xB1', '\x3', '\x2', '\x2', '\x2', '\xB0', '\xAE', '\x3', '\x2', 
+		'\x2', '\x2', '\xB1', '\xB2', '\b', '\t', '\x1', '\x2', '\xB2', '\xC1', 
+		'\x3', '\x2', '\x2', '\x2', '\xB3', '\xB4', '\x5', '\x16', '\f', '\x2', 
+		'\xB4', '\xBB', '\b', '\t', '\x1', '\x2', '\xB5', '\xB6', '\a', '\x10', 
+		'\x2', '\x2', '\xB6', '\xB7', '\x5', '\x16', '\f', '\x2', '\xB7', '\xB8', 
+		'\b', '\t', '\x1', '\x2', '\xB8', '\xBA', '\x3', '\x2', '\x2', '\x2', 
+		'\xB9', '\xB5', '\x3', '\x2', '\x2', '\x2', '\xBA', '\xBD', '\x3', '\x2', 
+		'\x2', '\x2', '\xBB', '\xB9', '\x3', '\x2', '\x2', '\x2', '\xBB', '\xBC', 
+		'\x3', '\x2', '\x2', '\x2', '\xBC', '\xBE', '\x3', '\x2', '\x2', '\x2', 
+		'\xBD', '\xBB', '\x3', '\x2', '\x2', '\x2', '\xBE', '\xBF', '\b', '\t', 
+		'\x1', '\x2', '\xBF', '\xC1', '\x3', '\x2', '\x2', '\x2', '\xC0', 'x', 
+		'\x3', '\x2', '\x2', '\x2', '\xC0', '\x85', '\x3', '\x2', '\x2', '\x2', 
+		'\xC0', '\x90', '\x3', '\x2', '\x2', '\x2', '\xC0', '\x9B', '\x3', '\x2', 
+		'\x2', '\x2', '\xC0', '\xA6', '\x3', '\x2', '\x2', '\x2', '\xC0', '\xB3', 
+		'\x3', '\x2', '\x2', '\x2', '\xC1', '\x11', '\x3', '\x2', '\x2', '\x2', 
+		'\xC2', '\xC3', '\x5', '\x14', '\v', '\x2', '\xC3', '\xC4', '\b', '\n', 
+		'\x1', '\x2', '\xC4', '\xCB', '\x3', '\x2', '\x2', '\x2', '\xC5', '\xC6', 
+		'\x5', '\x6', '\x4', '\x2', '\xC6', '\xC7', '\b', '\n', '\x1', '\x2', 
+		'\xC7', '\xCB', '\x3', '\x2', '\x2', '\x2', '\xC8', '\xC9', '\a', '\x4', 
+		'\x2', '\x2', '\xC9', '\xCB', '\b', '\n', '\x1', '\x2', '\xCA', '\xC2', 
+		'\x3', '\x2', '\x2', '\x2', '\xCA', '\xC5', '\x3', '\x2', '\x2', '\x2', 
+		'\xCA', '\xC8', '\x3', '\x2', '\x2', '\x2', '\xCB', '\x13', '\x3', '\x2', 
+		'\x2', '\x2', '\xCC', '\xCD', '\a', '\v', '\x2', '\x2', '\xCD', '\xCE', 
+		'\a', '\b', '\x2', '\x2', '\xCE', '\xCF', '\b', '\v', '\x1', '\x2', '\xCF', 
+		'\x15', '\x3', '\x2', '\x2', '\x2', '\xD0', '\xD1', '\a', '\v', '\x2', 
+		'\x2', '\xD1', '\xD2', '\a', '\b', '\x2', '\x2', '\xD2', '\xD3', '\a', 
+		'\f', '\x2', '\x2', '\xD3', '\xD4', '\a', '\b', '\x2', '\x2', '\xD4', 
+		'\xD5', '\b', '\f', '\x1', '\x2', '\xD5', '\x17', '\x3', '\x2', '\x2', 
+		'\x2', '\xD6', '\xD7', '\a', '\b', '\x2', '\x2', '\xD7', '\xDB', '\b', 
+		'\r', '\x1', '\x2', '\xD8', '\xD9', '\a', '\x6', '\x2', '\x2', '\xD9', 
+		'\xDB', '\b', '\r', '\x1', '\x2', '\xDA', '\xD6', '\x3', '\x2', '\x2', 
+		'\x2', '\xDA', '\xD8', '\x3', '\x2', '\x2', '\x2', '\xDB', '\x19', '\x3', 
+		'\x2', '\x2', '\x2', '\x10', '(', '\x33', 'M', 'R', 'v', '\x80', '\x8C', 
+		'\x97', '\xA2', '\xAE', '\xBB', '\xC0', '\xCA', '\xDA',
 	};
 
 	public static readonly ATN _ATN =

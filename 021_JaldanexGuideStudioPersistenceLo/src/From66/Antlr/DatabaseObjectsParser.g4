@@ -9,7 +9,9 @@
 //     link : objectref(GtfScreen) = @2;        // a reference to an object
 //     width : propref(int) = @2#1;             // a reference to property 1 (the first) of object 2
 //     items : int_list = [1, 2];               // lists of ints, floats, bools, strings,
-//   }                                          // objects, @ids or @id#property
+//     none : int_list = int[];                 // objects, @ids or @id#property; an empty list
+//   }                                          // is [] (objects) or int[], float[], bool[],
+//                                              // string[], propref[]
 //
 // The parser creates the objects in the transaction given to Init as it reads them.
 // Generated code: see README.md, "Generated parsers".
@@ -73,6 +75,7 @@ value[IValueType valueType] returns [IValue result]
     | p=propertyReference { $result = new PropertyReferenceValue($p.result, $valueType); }
     | o=object { $result = new ObjectReferenceValue($o.result.Id, $valueType); }
     | LBRACKET RBRACKET { $result = new ObjectReferenceListValue(ImmutableList<ObjectReference>.Empty, $valueType); }
+    | k=NAME LBRACKET RBRACKET { $result = CreateEmptyList($k, $valueType); }
     | LBRACKET l=list[$valueType] RBRACKET { $result = $l.result; }
     ;
 

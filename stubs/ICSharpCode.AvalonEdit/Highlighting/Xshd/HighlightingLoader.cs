@@ -31,11 +31,7 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
             }
             var colors = root.Elements().Where(e => e.Name.LocalName == "Color")
                 .Select(e => ReadColor(e, (string)e.Attribute("name"))).ToList();
-            var definition = new HighlightingDefinition
-            {
-                Name = (string)root.Attribute("name"),
-                NamedHighlightingColors = colors
-            };
+            var definition = new HighlightingDefinition { Name = (string)root.Attribute("name") };
 
             var ruleSet = root.Elements().FirstOrDefault(e => e.Name.LocalName == "RuleSet" && e.Attribute("name") == null);
             if (ruleSet == null)
@@ -90,11 +86,11 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
             var color = new HighlightingColor { Name = name };
             if (element.Attribute("foreground") is XAttribute foreground)
             {
-                color.Foreground = (Brush)new BrushConverter().ConvertFromInvariantString(foreground.Value);
+                color.Foreground = ReadBrush(foreground.Value);
             }
             if (element.Attribute("background") is XAttribute background)
             {
-                color.Background = (Brush)new BrushConverter().ConvertFromInvariantString(background.Value);
+                color.Background = ReadBrush(background.Value);
             }
             if (element.Attribute("fontWeight") is XAttribute weight)
             {
@@ -105,6 +101,13 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
                 color.FontStyle = (FontStyle)new FontStyleConverter().ConvertFromInvariantString(style.Value);
             }
             return color;
+        }
+
+        private static Brush ReadBrush(string value)
+        {
+            var brush = (Brush)new BrushConverter().ConvertFromInvariantString(value);
+            brush.Freeze();
+            return brush;
         }
     }
 }

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements.Datapool;
+using Jaldanex.Guide.Studio.Model.Elements.Event;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 using Jaldanex.Guide.Studio.TypeSystem;
 
@@ -24,6 +25,11 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         IEnumerable<IDpItem> GetAllVariantDpItems<T>();
 
         IEnumerable<T> Collect<T>();
+
+        /// <summary>The namespace that holds all others.</summary>
+        INamespace RootNamespace { get; }
+
+        IModelList<IEventGroup> EventGroups { get; }
     }
 
     public interface IProjectContext
@@ -33,13 +39,29 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         IProject Project { get; }
 
         ITypeManager TypeManager { get; }
+
+        /// <summary>The project's folder.</summary>
+        string Location { get; }
     }
 
     /// <summary>A project in memory: its children are its languages, datapool items and views.</summary>
     public class Project : ModelElement, IProject, IModelList<ILanguage>
     {
+        private readonly ModelList<IEventGroup> _eventGroups;
+
         public Project(ObjectId id, string name) : base(id, name, "project")
         {
+            RootNamespace = Add(new Namespace(new ObjectId(), name));
+            _eventGroups = CreateList<IEventGroup>();
+        }
+
+        public INamespace RootNamespace { get; }
+
+        public IModelList<IEventGroup> EventGroups => _eventGroups;
+
+        public IEventGroup AddEventGroup(IEventGroup eventGroup)
+        {
+            return Add(_eventGroups, eventGroup);
         }
 
         public IModelList<ILanguage> Languages => this;
@@ -82,5 +104,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         public IProject Project { get; }
 
         public ITypeManager TypeManager { get; }
+
+        public string Location { get; set; }
     }
 }

@@ -1,15 +1,19 @@
 // Stand-in for the Studio editor (host program, not in this repository): an in-memory model element:
 // id, name, type name, parent and children.
+using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.Model.Elements
 {
-    public class ModelElement : INamedModelElement
+    public class ModelElement : INamedModelElement, IModelPart
     {
         private readonly List<ModelElement> _children = new List<ModelElement>();
+        private readonly List<IList> _lists = new List<IList>();
+        private string _name;
 
         public ModelElement(ObjectId id, string name, string typeName)
         {
@@ -20,7 +24,17 @@ namespace Jaldanex.Guide.Studio.Model.Elements
 
         public ObjectId Id { get; }
 
-        public string Name { get; }
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string Name
+        {
+            get => _name;
+            set
+            {
+                _name = value;
+                OnPropertyChanged(nameof(Name));
+            }
+        }
 
         public string TypeName { get; }
 
@@ -33,6 +47,38 @@ namespace Jaldanex.Guide.Studio.Model.Elements
             child.Parent = this;
             _children.Add(child);
             return child;
+        }
+
+        /// <summary>Adds the child, and puts it into one of this element's typed lists at the index (-1: at the end).</summary>
+        public T Add<T>(ModelList<T> list, T child, int index = -1)
+        {
+            Add((ModelElement)(object)child);
+            list.Insert(index < 0 ? list.Count : index, child);
+            return child;
+        }
+
+        /// <summary>Takes the child from this element and from its typed lists; it is no longer in the model.</summary>
+        public void Remove(ModelElement child)
+        {
+            _children.Remove(child);
+            foreach (IList list in _lists.Where(list => list.Contains(child)))
+            {
+                list.Remove(child);
+            }
+
+            child.Parent = null;
+        }
+
+        protected ModelList<T> CreateList<T>()
+        {
+            var list = new ModelList<T>();
+            _lists.Add(list);
+            return list;
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         public IEnumerable<ModelElement> Descendants()

@@ -9,6 +9,9 @@ namespace Jaldanex.Guide.Studio.Model.Session
     public interface IWriteSession
     {
         void SaveHierarchy(IModelElement element);
+
+        /// <summary>Stores the element alone, not its children.</summary>
+        void Save(IModelElement element);
     }
 
     public class WriteSession : IWriteSession
@@ -16,6 +19,11 @@ namespace Jaldanex.Guide.Studio.Model.Session
         public IList<IModelElement> SavedElements { get; } = new List<IModelElement>();
 
         public void SaveHierarchy(IModelElement element)
+        {
+            SavedElements.Add(element);
+        }
+
+        public void Save(IModelElement element)
         {
             SavedElements.Add(element);
         }

@@ -14,6 +14,11 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase.Reference
 
         public ObjectId ObjectId { get; }
 
+        public static implicit operator ObjectReference(ObjectId objectId)
+        {
+            return new ObjectReference(objectId);
+        }
+
         public override bool Equals(object obj)
         {
             return obj is ObjectReference other && Equals(ObjectId, other.ObjectId);

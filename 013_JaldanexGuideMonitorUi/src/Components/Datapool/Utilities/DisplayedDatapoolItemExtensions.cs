@@ -6,12 +6,12 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Datapool.Utilities
     {
         public static bool IsDatapoolReference(this DatapoolItem item)
         {
-            return item.ImplementationType.Equals(ImplementationType.DatapoolReferenceBasic) || item.ImplementationType.Equals(ImplementationType.DatapoolReferenceIcon);
+            return item.ImplementationType.Equals(ImplementationType.ReferenceDp) || item.ImplementationType.Equals(ImplementationType.ReferenceListDp);
         }
 
         public static bool IsListElementReference(this DatapoolItem item)
         {
-            return item.ImplementationType.Equals(ImplementationType.ListElementReferenceBasic) || item.ImplementationType.Equals(ImplementationType.ListElementReferenceIcon);
+            return item.ImplementationType.Equals(ImplementationType.ReferenceListElement) || item.ImplementationType.Equals(ImplementationType.ReferenceListElementDp);
         }
 
         public static bool IsLinked(this DatapoolItem item)

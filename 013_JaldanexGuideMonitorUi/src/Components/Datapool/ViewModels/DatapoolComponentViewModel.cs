@@ -11,6 +11,7 @@ using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Service.Datapool;
 using Jaldanex.Guide.Monitor.Ui.Components.Datapool.Utilities;
 using Jaldanex.Guide.Monitor.Ui.Docking;
+using Jaldanex.Guide.Monitor.Ui.Persistency;
 using Jaldanex.Guide.Monitor.Ui.Watchlist;
 using Jaldanex.Guide.Ui;
 using Jaldanex.Guide.Ui.Mvvm;
@@ -19,7 +20,7 @@ using Prism.Commands;
 
 namespace Jaldanex.Guide.Monitor.Ui.Components.Datapool.ViewModels
 {
-    internal class DatapoolComponentViewModel : ViewModel, IDatapoolComponentViewModel, IDockableComponentViewModel
+    internal class DatapoolComponentViewModel : ViewModel, IDatapoolComponentViewModel, IDockableComponentViewModel, IPersistency, IWatchlistPersistency
     {
         private readonly IDisplayedDatapoolItemViewModelFactory _datapoolItemViewModelFactory;
         private readonly IDatapoolModel _datapoolModel;

@@ -68,8 +68,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Datapool.ViewModels
 
         private static bool IsListType(DatapoolItem datapoolItem)
         {
-            return datapoolItem.ImplementationType == ImplementationType.External ||
-                   datapoolItem.ImplementationType == ImplementationType.ExternalReadonly;
+            return datapoolItem.ImplementationType == ImplementationType.List ||
+                   datapoolItem.ImplementationType == ImplementationType.Table;
         }
 
         private static bool IsSupported(DatapoolItem datapoolItem)

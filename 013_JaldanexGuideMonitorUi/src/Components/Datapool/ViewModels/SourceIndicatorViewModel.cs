@@ -12,16 +12,6 @@ using Resources = Jaldanex.Guide.Monitor.Properties.Resources;
 
 namespace Jaldanex.Guide.Monitor.Ui.Components.Datapool.ViewModels
 {
-    internal interface ISourceIndicatorViewModel
-    {
-        /// <summary>
-        /// Call when the instance won't be used any longer.
-        /// </summary>
-        void Unsubscribe();
-        SourceIndicator Indicator { get; }
-        FormattedString IconToolTip { get; set; }
-    }
-
     /// <summary>
     /// Indicates where a datapool item's value originates from.
     /// </summary>

@@ -4,11 +4,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
-using Jaldanex.Guide.Monitor.Core;
 using Jaldanex.Guide.Monitor.Model.Event;
 using Jaldanex.Guide.Monitor.Properties;
 using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Ui.Docking;
+using Jaldanex.Guide.Monitor.Ui.Persistency;
 using Jaldanex.Guide.Monitor.Ui.Watchlist;
 using Jaldanex.Guide.Ui;
 using Jaldanex.Guide.Ui.Mvvm;
@@ -19,7 +19,7 @@ using Prism.Mvvm;
 namespace Jaldanex.Guide.Monitor.Ui.Components.Events.ViewModels
 {
     internal class EventComponentViewModel 
-        : ViewModel, IEventComponentViewModel
+        : ViewModel, IEventComponentViewModel, IPersistency, IWatchlistPersistency
     {
         private readonly IModelService _modelService;
         private readonly IEventSelector _eventSelector;

@@ -4,12 +4,18 @@ using System.Collections.Generic;
 using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements.Value;
 using Jaldanex.Guide.Studio.ObjectDatabase;
+using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.Model.Elements.Datapool
 {
-    public interface IDpItem : INamedModelElement
+    public interface IDpItem : INamedElement
     {
         ModelValue Value { get; }
+
+        IType ItemType { get; }
+
+        /// <summary>Whether the item's value is a link to another datapool item.</summary>
+        bool IsLinked { get; }
     }
 
     public interface ILanguage : INamedModelElement
@@ -20,6 +26,11 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Datapool
 
     /// <summary>Marks the variants that are languages.</summary>
     public sealed class LanguageTag
+    {
+    }
+
+    /// <summary>Marks the variants that are skins.</summary>
+    public sealed class SkinTag
     {
     }
 
@@ -47,6 +58,27 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Datapool
         {
             return item.GetVariantValues<LanguageTag>() != null;
         }
+
+        public static bool IsSkinDpItem(this IDpItem item)
+        {
+            return item.GetVariantValues<SkinTag>() != null;
+        }
+
+        public static bool IsMultiFontDpItem(this IDpItem item)
+        {
+            return item.Value is MultiFontModelValue;
+        }
+
+        public static bool IsScriptedValue(this IDpItem item)
+        {
+            return item.Value is ScriptModelValue;
+        }
+
+        /// <summary>Whether the item may get (or lose) variants of that kind: not while it is linked or scripted.</summary>
+        public static bool IsVariantSupportAllowed<T>(this IDpItem item)
+        {
+            return !item.IsLinked && !item.IsScriptedValue();
+        }
     }
 
     public class Language : ModelElement, ILanguage
@@ -66,11 +98,31 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Datapool
 
     public class DpItem : ModelElement, IDpItem
     {
+        private ModelValue _value;
+        private IType _itemType;
+
         public DpItem(ObjectId id, string name, string typeName) : base(id, name, typeName)
         {
         }
 
-        public ModelValue Value { get; set; }
+        public ModelValue Value
+        {
+            get => _value;
+            set
+            {
+                _value = value;
+                OnPropertyChanged(nameof(Value));
+                OnPropertyChanged(nameof(IsLinked));
+            }
+        }
+
+        public IType ItemType
+        {
+            get => _itemType ?? new ModelType(TypeName);
+            set => _itemType = value;
+        }
+
+        public bool IsLinked => Value is DatapoolLinkModelValue;
     }
 
     /// <summary>A child of its datapool item, with one child per variant.</summary>

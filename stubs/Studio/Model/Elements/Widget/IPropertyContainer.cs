@@ -1,6 +1,7 @@
 // Stand-in for the Studio editor (host program, not in this repository): widgets and views, whose
 // properties hold values or links to datapool items.
 using System.Collections.Generic;
+using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements.Value;
 
 namespace Jaldanex.Guide.Studio.Model.Elements.Widget
@@ -17,6 +18,11 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
         bool IsDatapoolLink(IWidgetPropertyHandle property);
 
         ModelValue GetPropertyValue(IWidgetPropertyHandle property);
+
+        /// <summary>The property of that name, or null.</summary>
+        IWidgetPropertyHandle FindPropertyByName(string name);
+
+        void SetPropertyValue(IWidgetPropertyHandle property, ModelValue value);
     }
 
     public class WidgetPropertyHandle : IWidgetPropertyHandle
@@ -51,6 +57,16 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
         public ModelValue GetPropertyValue(IWidgetPropertyHandle property)
         {
             return Properties[property];
+        }
+
+        public IWidgetPropertyHandle FindPropertyByName(string name)
+        {
+            return Properties.Keys.FirstOrDefault(property => property.Name == name);
+        }
+
+        public void SetPropertyValue(IWidgetPropertyHandle property, ModelValue value)
+        {
+            Properties[property] = value;
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Windows.Threading;
 
 using Application = System.Windows.Application;
 
-namespace Jaldanex.Guide.Monitor.Ui.Logger.ViewModels
+namespace Jaldanex.Guide.Monitor.Ui.Components.Logger.Utilities
 {
     /// <summary>
     /// Wrapper around wpf threading classes.

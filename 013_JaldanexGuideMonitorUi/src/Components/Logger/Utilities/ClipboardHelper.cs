@@ -1,22 +1,7 @@
 using System.ComponentModel.Composition;
 
-using Jaldanex.Guide.Monitor.Ui.Logger.ViewModels;
-
-namespace Jaldanex.Guide.Monitor.Ui.Logger.Utilities
+namespace Jaldanex.Guide.Monitor.Ui.Components.Logger.Utilities
 {
-    /// <summary>
-    /// Interface for <see cref="ClipboardHelper" />.
-    /// </summary>
-    [InheritedExport(typeof(IClipboardHelper))]
-    public interface IClipboardHelper
-    {
-        /// <summary>
-        /// Inserts a datapool log message.
-        /// </summary>
-        /// <param name="text">Text to insert.</param>
-        void InsertText(string text);
-    }
-
     /// <summary>
     /// MVVM conformant helper class to insert text into the clipboard.
     /// </summary>

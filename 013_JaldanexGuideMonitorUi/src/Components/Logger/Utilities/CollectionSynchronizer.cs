@@ -3,24 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Windows.Data;
 
-using Jaldanex.Guide.Monitor.Ui.Logger.ViewModels;
-
-namespace Jaldanex.Guide.Monitor.Ui.Logger.Utilities
+namespace Jaldanex.Guide.Monitor.Ui.Components.Logger.Utilities
 {
-    /// <summary>
-    /// Interface for <see cref="CollectionSynchronizer" />.
-    /// </summary>
-    [InheritedExport(typeof(ICollectionSynchronizer))]
-    public interface ICollectionSynchronizer
-    {
-        /// <summary>
-        /// Synchronize a collection.
-        /// </summary>
-        /// <param name="collection">Collection to synchronize.</param>
-        /// <param name="lockObject">Synchronization object.</param>
-        void SetUiSynchronizationFor(IEnumerable collection, object lockObject);
-    }
-
     /// <summary>
     /// MVVM conformant helper class to synchronize collections.
     /// </summary>

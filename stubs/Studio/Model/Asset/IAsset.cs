@@ -1,0 +1,18 @@
+// Stand-in for the Studio editor (host program, not in this repository): the assets of a project (files
+// under its resource folder) and the descriptions of the asset types.
+namespace Jaldanex.Guide.Studio.Model.Asset
+{
+    public interface IAsset
+    {
+        /// <summary>The asset's file, relative to the project folder.</summary>
+        string Path { get; }
+
+        /// <summary>The type of the asset, as its description names it.</summary>
+        string Type { get; }
+    }
+
+    public interface IAssetDescription
+    {
+        string Type { get; }
+    }
+}

@@ -1,0 +1,54 @@
+// Stand-in for the Studio editor (host program, not in this repository): the kinds of the standard types
+// (events, datapool item types, event parameter types) and the types the Studio offers for each.
+using System.Collections.Generic;
+using System.Linq;
+using Jaldanex.Guide.Studio.Model.Elements;
+using Jaldanex.Guide.Studio.Model.Elements.Event;
+using Jaldanex.Guide.Studio.TypeSystem;
+
+namespace Jaldanex.Guide.Studio.StandardTypes
+{
+    public static class TypeExtensions
+    {
+        private static readonly string[] ModelTypes = { "project", "language", "widget", "view", Namespace.TYPE, Event.TYPE, "eventgroup" };
+
+        extension(IType type)
+        {
+            /// <summary>The name a new element of the type gets, and the type's name in menus.</summary>
+            public string DefaultName => type.Name;
+        }
+
+        public static bool IsEventType(this IType type)
+        {
+            return type?.Name == Event.TYPE;
+        }
+
+        /// <summary>Whether a datapool item may have the type: every type that is not one of the model's own.</summary>
+        public static bool IsDpItemType(this IType type)
+        {
+            return type != null && !ModelTypes.Contains(type.Name);
+        }
+
+        public static bool IsAssignableFrom(this IType type, IType other)
+        {
+            return type != null && other != null && type.Name == other.Name;
+        }
+
+        /// <summary>The type whose values can have variants (languages, skins), or null.</summary>
+        public static IType FindVariantableBaseType(this IType type)
+        {
+            return type.IsDpItemType() ? type : null;
+        }
+
+        public static IEnumerable<IType> GetDatapoolTypes(this ITypeManager typeManager)
+        {
+            return ((typeManager as TypeManager)?.Types ?? Enumerable.Empty<IType>()).Where(IsDpItemType).OrderBy(t => t.Name);
+        }
+
+        /// <summary>The types an event parameter may have: the datapool types that are not lists.</summary>
+        public static IEnumerable<IType> GetEventParametersPropertyTypes(this ITypeManager typeManager)
+        {
+            return typeManager.GetDatapoolTypes().Where(t => !(t is IListType));
+        }
+    }
+}
