@@ -8,7 +8,7 @@ using Jaldanex.Guide.Monitor.Service;
 namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 {
     [Export(typeof(IDockableComponentFactory))]
-    internal class DockableScriptingViewModelFactory : IDockableComponentFactory
+    public class DockableScriptingViewModelFactory : IDockableComponentFactory
     {
         internal const string SCRIPTING_CONTENT_ID = "scripting_content_id";
         private readonly IScriptingService _scriptingService;

@@ -35,7 +35,7 @@ using Jaldanex.Guide.Utilities;
 
 namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 {
-    internal class ScriptingComponentViewModel : ViewModel, IPersistency, IScriptLogger, IMessageLogged, IScriptingComponentViewModel
+    public class ScriptingComponentViewModel : ViewModel, IPersistency, IScriptLogger, IMessageLogged, IScriptingComponentViewModel
     {
         #region CommandMethods
 

@@ -17,7 +17,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
     /// <summary>
     /// Restore and save persistency values for <see cref="ScriptingComponentViewModel"/>.
     /// </summary>
-    internal static class ScriptingViewModelPersistency
+    public static class ScriptingViewModelPersistency
     {
         public static Type DataType
         {

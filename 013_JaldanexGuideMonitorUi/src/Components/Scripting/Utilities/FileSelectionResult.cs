@@ -1,6 +1,6 @@
 namespace Jaldanex.Guide.Monitor.Ui.Components.Scripting.Utilities
 {
-    internal class FileSelectionResult
+    public class FileSelectionResult
     {
         /// <summary>
         /// Determines if the user has selected a file.

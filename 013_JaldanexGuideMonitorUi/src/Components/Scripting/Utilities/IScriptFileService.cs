@@ -1,6 +1,6 @@
 namespace Jaldanex.Guide.Monitor.Ui.Components.Scripting.Utilities
 {
-    internal interface IScriptFileService
+    public interface IScriptFileService
     {
         /// <summary>
         /// Open a dialog for the user to select a file.
