@@ -17,6 +17,17 @@ namespace Jaldanex.Guide.Studio.Target.Integration.Rendering
             _containerHandle = container.CreateStorage();
         }
 
+        public void LoadSceneConfigurationBoot(in NativeModelConfiguration configuration)
+        {
+            ScenesApi.LoadSceneConfigurationBoot(_factoryHandle.Handle, in configuration);
+        }
+
+        public void LoadCoreCreated() => ScenesApi.LoadCoreCreated(_factoryHandle.Handle);
+
+        public void LoadCoreModelValid() => ScenesApi.LoadCoreModelValid(_factoryHandle.Handle);
+
+        public void Shutdown() => ScenesApi.Shutdown(_factoryHandle.Handle);
+
         public void Dispose()
         {
             _factoryHandle.Dispose();

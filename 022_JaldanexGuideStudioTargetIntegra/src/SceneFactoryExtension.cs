@@ -11,6 +11,11 @@ namespace Jaldanex.Guide.Studio.Target.Integration.Rendering
 
         public ISceneFactory SceneFactory => _sceneFactory;
 
+        public SceneFactoryExtension(IRuntimeModel model, DependencyContainerHandle container) : base(model)
+        {
+            _sceneFactory = new SceneFactory(in container);
+        }
+
         public override void Init()
         {
             base.Init();

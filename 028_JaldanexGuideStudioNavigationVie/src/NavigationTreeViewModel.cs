@@ -4,6 +4,7 @@ using System.Windows.Input;
 using Jaldanex.Guide.Ui.Behaviors;
 using Jaldanex.Guide.Ui.Mvvm;
 using Jaldanex.Guide.Studio.Model.Elements;
+using Jaldanex.Guide.Studio.Mvvm;
 
 namespace Jaldanex.Guide.Studio.Navigation.ViewModels
 {

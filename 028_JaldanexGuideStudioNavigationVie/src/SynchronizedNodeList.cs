@@ -8,6 +8,7 @@
  */
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Utilities;
+using Jaldanex.Guide.Studio.Model.Notification;
 using Jaldanex.Guide.Ui.Mvvm;
 using Jaldanex.Guide.Utilities;
 using LanguageExt;

@@ -8,6 +8,7 @@ using Jaldanex.Guide.Studio.Model;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Datapool;
 using Jaldanex.Guide.Studio.Model.Session;
+using Jaldanex.Guide.Studio.ObjectDatabase;
 using Jaldanex.Guide.Utilities;
 
 namespace StudioExample
@@ -18,7 +19,8 @@ namespace StudioExample
     internal sealed class StudioHost
     {
         public CompositionContainer Container { get; set; }
-        public ProjectContext Project { get; set; }
+        private ProjectContext _project;
+        public ProjectContext Project => _project ?? (_project = ProjectFile.Load(ProjectPath));
         public string ProjectPath { get; set; }
         public string[] Arguments { get; set; }
     }
@@ -31,6 +33,8 @@ namespace StudioExample
             {
                 ["export"] = ("<folder> [language ...]   writes one XLIFF file per language (default: all but the default language)", ExportLanguages),
                 ["import"] = ("<file.xliff> ...          reads filled XLIFF files into the project file and writes an import log", ImportLanguages),
+                ["load-legacy"] = ("<stored version>          (a project saved before 6.8: file and *.gdata below it) lists its objects", LegacyJobs.Load),
+                ["migrate"] = ("<stored version>              (a project saved before 6.8) loads and migrates it, writes <project>_Migration_Logger.txt", LegacyJobs.Migrate),
             };
 
         private static int Main(string[] args)
@@ -49,10 +53,11 @@ namespace StudioExample
             // The Studio's own services (here: the file service of the Guide core) beside the plug-ins.
             var catalog = new AggregateCatalog(
                 new DirectoryCatalog(AppContext.BaseDirectory, "Jaldanex.Guide.Studio.*.dll"),
-                new TypeCatalog(typeof(FileService)));
+                new TypeCatalog(typeof(FileService), typeof(ObjectDatabaseFactory), typeof(ObjectDatabaseCopier)));
             using (var container = new CompositionContainer(catalog))
             {
-                var host = new StudioHost { Container = container, Project = ProjectFile.Load(args[1]), ProjectPath = args[1], Arguments = args.Skip(2).ToArray() };
+                Jaldanex.Guide.PluginLoader.Container.Instance = container;
+                var host = new StudioHost { Container = container, ProjectPath = args[1], Arguments = args.Skip(2).ToArray() };
                 return command.Run(host);
             }
         }

@@ -112,6 +112,7 @@ namespace Studio.Migration.Tests
         [Theory]
         [InlineData("@version 6.6.0.1\n2 GtfScreen { }\n", "main.gdata")]
         [InlineData("@version 6.0.0.1\n2 GtfScreen { name : string = ; }\n", "line 2, column 31 of 'main.gdata'")]
+        [InlineData("@version 6.0.0.1\n2 GtfScreen { link : objectref<A, B> = @1; }\n", "Invalid argument count")]
         public void RefusesAFileItCannotRead(string screen, string expectedMessage)
         {
             var projectFile = Write("demo.gproject", Project60, ("main.gdata", screen));

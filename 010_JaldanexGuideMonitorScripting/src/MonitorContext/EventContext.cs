@@ -48,7 +48,7 @@ namespace Jaldanex.Guide.Monitor.Scripting.MonitorContext
         private void OnEventReceived(object sender, EventReceivedArgs e)
         {
             var runtimeEvent = e.Event;
-            _taskResultHandler.SetResult(runtimeEvent.EventModel.EventId.ToString(), runtimeEvent);
+            _taskResultHandler.SetResult(runtimeEvent.EventModel.GroupId + ":" + runtimeEvent.EventModel.EventId, runtimeEvent);
         }
 
         private List<ModelValue> CreateModelValuesFromParameters(
@@ -139,12 +139,12 @@ namespace Jaldanex.Guide.Monitor.Scripting.MonitorContext
             _scriptLogger.LogInfo($"Wait for event '{name.ItemName}'");
 
             var taskCompletionSource =
-                _taskResultHandler.CreateTaskCompletionSource(eventModel.EventId.ToString());
+                _taskResultHandler.CreateTaskCompletionSource(eventModel.GroupId + ":" + eventModel.EventId);
             var runtimeEvent = await taskCompletionSource.Task;
             return runtimeEvent;
         }
 
-        private Model.Event.Event ResolveEvent(QualifiedIdentifier qualifiedIdentifier)
+        private Monitor.Model.Event.Event ResolveEvent(QualifiedIdentifier qualifiedIdentifier)
         {
             try
             {

@@ -24,7 +24,7 @@ namespace Jaldanex.Guide.Monitor.Scripting.MonitorContext
 
         public CancellationToken CancellationToken => _cancellationTokenSource.Token;
 
-        public Model.Model Model => _modelService.Model;
+        public Monitor.Model.Model Model => _modelService.Model;
 
         public MonitorContext(CancellationTokenSource tokenSource, IModelService modelService,
             IScriptLogger scriptLogger, IDatapoolContext datapoolContext, IEventContext eventContext,
@@ -48,7 +48,7 @@ namespace Jaldanex.Guide.Monitor.Scripting.MonitorContext
 
         public Task Write(string text)
         {
-            _scriptLogger.LogMessage(text, Severity.Write);
+            _scriptLogger.LogMessage(text, Output.Severity.Write);
             return Task.FromResult(0);
         }
 

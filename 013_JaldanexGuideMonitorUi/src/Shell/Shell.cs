@@ -34,6 +34,14 @@ namespace Jaldanex.Guide.Monitor.Ui.Shell
         }
 
 
+        public void Shutdown()
+        {
+            _windowManager.LastWindowClosed -= OnLastWindowClosed;
+
+            // Closing the window saves its layout and panel state on the way.
+            _uiDispatcher.Invoke(_windowManager.CloseAllWindows);
+        }
+
         private void OpenShell()
         {
             if (_windowManager != null)

@@ -5,7 +5,7 @@ namespace Jaldanex.Guide.Studio.Migration.From60
 	using Persistence;
 	using Persistence.Load;
 	using Persistence.Load.DynamicTypes;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	/// <summary>
 	/// Adds 'comment' column to 'message_configuration' and 'library_configuration' types

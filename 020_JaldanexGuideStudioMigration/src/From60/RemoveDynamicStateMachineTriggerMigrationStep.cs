@@ -2,7 +2,7 @@ namespace Jaldanex.Guide.Studio.Migration.From60
 {
 	using System.ComponentModel.Composition;
 	using Persistence;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	/// <summary>
 	/// Dynamic state machine is no longer supported so migration step removes its activate and deactivate trigger properties

@@ -2,7 +2,7 @@ namespace Jaldanex.Guide.Studio.Migration.From60
 {
 	using System.ComponentModel.Composition;
 	using Persistence;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	/// <summary>
 	/// 'lineSeparators' are not supported anymore so simply remove the property

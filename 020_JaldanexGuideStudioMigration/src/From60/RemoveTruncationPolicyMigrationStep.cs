@@ -3,7 +3,7 @@ namespace Jaldanex.Guide.Studio.Migration.From60
 	using System.ComponentModel.Composition;
 	using ObjectDatabase.Value;
 	using Persistence;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	/// <summary>
 	/// If 'truncationPolicy' is set to a policy which is no longer supported, change

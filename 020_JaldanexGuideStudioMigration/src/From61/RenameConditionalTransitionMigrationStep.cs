@@ -2,7 +2,7 @@ namespace Jaldanex.Guide.Studio.Migration.From61
 {
 	using System.ComponentModel.Composition;
 	using Persistence;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	/// <summary>
 	/// The model will be simplified by removing type names 'conditional' and replacing with 'choice'. Also transitions will be fixed to reference the

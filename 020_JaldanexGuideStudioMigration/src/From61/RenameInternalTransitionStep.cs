@@ -2,7 +2,7 @@ namespace Jaldanex.Guide.Studio.Migration.From61
 {
 	using System.ComponentModel.Composition;
 	using Persistence;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	/// <summary>
 	/// Transforms prefixless internal transition container and items to state machine prefixed ones

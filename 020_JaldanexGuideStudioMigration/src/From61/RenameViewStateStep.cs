@@ -2,7 +2,7 @@ namespace Jaldanex.Guide.Studio.Migration.From61
 {
 	using System.ComponentModel.Composition;
 	using Persistence;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	[Export(typeof(IMigrationStep))]
 	internal class RenameViewStateStep : IMigrationStep

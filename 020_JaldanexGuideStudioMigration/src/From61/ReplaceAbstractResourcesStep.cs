@@ -17,7 +17,7 @@ namespace Jaldanex.Guide.Studio.Migration.From61
 		internal const string FONT_SIZE_PROPERTY_NAME = "size";
 		internal const string NEW_RESOURCE_SUFFIX = "_resource";
 
-		public Utilities.ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion61;
+		public Guide.Utilities.ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion61;
 
 		public void Migrate(IMigrationObject migrationObject)
 		{

@@ -5,7 +5,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
 	using Persistence;
 	using Persistence.Load;
 	using Persistence.Load.DynamicTypes;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	[Export(typeof(IMigrationStep))]
 	public class AddGammaCorrectionToSceneGraphWidgetStep : IOrderedMigrationStep

@@ -5,7 +5,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
 	using Persistence;
 	using Persistence.Load;
 	using Persistence.Load.DynamicTypes;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	/// <summary>
 	/// Adds sRGB property to emissive, ambient and specular texture features

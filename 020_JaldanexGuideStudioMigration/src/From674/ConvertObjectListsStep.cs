@@ -7,7 +7,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
 	using ObjectDatabase.Reference;
 	using ObjectDatabase.Value;
 	using Persistence;
-	using Utilities;
+	using Jaldanex.Guide.Utilities;
 
 	[Export(typeof(IMigrationStep))]
 	public class ConvertObjectListsStep : IOrderedMigrationStep

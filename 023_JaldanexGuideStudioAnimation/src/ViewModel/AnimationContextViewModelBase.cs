@@ -9,10 +9,10 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
     using System.Windows.Data;
     using System.Windows.Input;
     using Prism.Commands;
-    using Model.Elements;
-    using Model.Elements.Value;
-    using Model.Elements.Widget;
-    using Model.Actions.Widget;
+    using Jaldanex.Guide.Studio.Model.Elements;
+    using Jaldanex.Guide.Studio.Model.Elements.Value;
+    using Jaldanex.Guide.Studio.Model.Elements.Widget;
+    using Jaldanex.Guide.Studio.Model.Actions.Widget;
     using Editor.Property.Links;
     using Utilities;
     using Workbench.Selection;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Input;
@@ -14,7 +15,7 @@ using Jaldanex.Guide.Ui.Mvvm;
 using Jaldanex.Resources.Icons;
 
 namespace Jaldanex.Guide.Studio.Animation.ViewModel {
-    public interface IVtaListViewModel : IViewModel {
+    public interface IVtaListViewModel : IViewModel, IDisposable {
 
         /// <summary>
         /// The header of <see cref="IVtaListViewModel"/>.

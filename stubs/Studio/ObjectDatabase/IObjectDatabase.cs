@@ -10,6 +10,12 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
     public interface IVersion
     {
         string Name { get; }
+
+        /// <summary>The version this one was made from, or null.</summary>
+        IVersion Parent { get; }
+
+        /// <summary>The objects the version's transaction changed.</summary>
+        IEnumerable<Change.IChange> Changes { get; }
     }
 
     public interface IObjectDatabase

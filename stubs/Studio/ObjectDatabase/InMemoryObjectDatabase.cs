@@ -30,12 +30,19 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
 
         private sealed class Version : IVersion
         {
-            public Version(string name)
+            public Version(string name, IVersion parent)
             {
                 Name = name;
+                Parent = parent;
             }
 
             public string Name { get; }
+
+            public IVersion Parent { get; }
+
+            public readonly List<Change.IChange> ChangeList = new List<Change.IChange>();
+
+            public IEnumerable<Change.IChange> Changes => ChangeList;
         }
 
         private sealed class InMemoryDatabase : IObjectDatabase
@@ -61,7 +68,7 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
 
             public ITransaction BeginTransaction(string name, IObjectDatabaseView view, object tag)
             {
-                var version = new Version(name);
+                var version = new Version(name, _database.Versions.LastOrDefault());
                 _database.Versions.Add(version);
                 return new Transaction(_database, view, version);
             }
@@ -228,6 +235,7 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
                     throw new ArgumentException("No object " + id + ".", nameof(id));
                 }
 
+                ((Version)Version).ChangeList.Add(new Change.ObjectChange(id));
                 return obj;
             }
 

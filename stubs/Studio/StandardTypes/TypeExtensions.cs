@@ -8,7 +8,7 @@ using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.StandardTypes
 {
-    public static class TypeExtensions
+    public static partial class TypeExtensions
     {
         private static readonly string[] ModelTypes = { "project", "language", "widget", "view", Namespace.TYPE, Event.TYPE, "eventgroup" };
 

@@ -15,6 +15,8 @@ namespace Jaldanex.Guide.Studio.TypeSystem
 
     public interface ITypeManager
     {
+        IEnumerable<IType> Types { get; }
+
         IType FindType(string name);
     }
 

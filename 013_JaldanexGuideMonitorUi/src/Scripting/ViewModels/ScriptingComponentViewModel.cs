@@ -5,8 +5,7 @@
  * so later changes, renames and deletions recompile or clear the list. Start and stop share one
  * command: while a run is awaited, IsScriptRunning and the running row's flag stay set until the
  * run's finally block resets them. Every status line passes through this instance as its own
- * logger, and LogMessage keeps the raw entry in ScriptOutputs while raising MessageLogged with
- * formatted text.
+ * logger, and LogMessage raises MessageLogged with formatted text.
  */
 using System;
 using System.Collections.Generic;
@@ -21,7 +20,6 @@ using System.Windows.Input;
 using Prism.Commands;
 using Prism.Mvvm;
 using Jaldanex.Guide.Monitor.Scripting;
-using Jaldanex.Guide.Monitor.Scripting.Exceptions;
 using Jaldanex.Guide.Monitor.Scripting.Model;
 using Jaldanex.Guide.Monitor.Scripting.Output;
 using Jaldanex.Guide.Monitor.Ui.Components.Scripting.Utilities;
@@ -115,10 +113,6 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
         public void LogMessage(string message, Severity severity)
         {
             DateTime timestamp = DateTime.Now;
-            ScriptOutput outputMessage = new ScriptOutput(message, severity) { TimeStamp = timestamp };
-            // ScriptOutputs keeps the unformatted message with its timestamp, and only listeners
-            // of MessageLogged see the formatted line.
-            ScriptOutputs.Add(outputMessage);
 
             StringBuilder formattedMessage = new StringBuilder(_scriptOutputFormat);
 
@@ -367,15 +361,9 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
                 return;
             }
 
-            // The type checks are exact. A ScriptExecutionException logs only its message, a
-            // TaskCanceledException logs nothing, and every other type, including subclasses of
-            // these two, logs the full ToString with a trailing blank line.
-            if (ex.GetType() == typeof(ScriptExecutionException))
-            {
-                LogMessage(ex.Message, Severity.Error);
-                return;
-            }
-
+            // The script reports its own execution errors. Here a TaskCanceledException logs
+            // nothing, and every other type, including its subclasses, logs the full ToString with
+            // a trailing blank line.
             if (ex.GetType() != typeof(TaskCanceledException))
             {
                 LogMessage("Exception occured", Severity.Error);
@@ -386,9 +374,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
 
         private void ClearScriptOutputs()
         {
-            ScriptOutputs.Clear();
-            // ClearMessages lets listeners that built text from MessageLogged clear it, matching
-            // the emptied collection.
+            // ClearMessages lets listeners that built text from MessageLogged clear it.
             ClearMessages.Raise(this, EventArgs.Empty);
         }
 
@@ -431,8 +417,6 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
         public ObservableCollection<ScriptLocation> ScriptLocations { get; private set; }
 
         public ObservableCollection<ScriptMethodViewModel> ScriptMembers { get; private set; }
-
-        public ObservableCollection<ScriptOutput> ScriptOutputs { get; private set; }
 
         public ICommand SelectScriptFileCommand { get; private set; }
 
@@ -499,7 +483,6 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
         {
             ScriptMembers = new ObservableCollection<ScriptMethodViewModel>();
             ScriptLocations = new ObservableCollection<ScriptLocation>();
-            ScriptOutputs = new ObservableCollection<ScriptOutput>();
 
             _scriptingService = scriptingService;
             _scriptFileService = scriptFileService;

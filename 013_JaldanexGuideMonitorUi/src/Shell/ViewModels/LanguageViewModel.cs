@@ -14,6 +14,7 @@ using System.Windows.Input;
 using Jaldanex.Guide.Monitor.Model;
 using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Service.AspectService;
+using Jaldanex.Guide.Utilities;
 using Prism.Commands;
 using Prism.Mvvm;
 using Language = Jaldanex.Guide.Monitor.Model.Language;

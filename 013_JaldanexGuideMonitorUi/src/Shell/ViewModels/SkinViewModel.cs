@@ -13,6 +13,7 @@ using System.Windows.Input;
 using Jaldanex.Guide.Monitor.Model;
 using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Service.AspectService;
+using Jaldanex.Guide.Utilities;
 using Prism.Commands;
 using Prism.Mvvm;
 

@@ -1,6 +1,7 @@
 using System.Globalization;
 using Jaldanex.Guide.Monitor.Model.Value;
 using Jaldanex.Guide.Monitor.Utilities;
+using Jaldanex.Guide.Utilities;
 
 namespace Jaldanex.Guide.Monitor.Ui.Values.ViewModels
 {
@@ -25,7 +26,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Values.ViewModels
 
         protected override string ConvertToDisplayedValue(ModelValue value)
         {
-            return ((float)value.Value).ConvertToFormattedString();
+            return FloatFormatter.ConvertToFormattedString((float)value.Value);
         }
 
         private ParserResult<float> TryParseFloat(string value)

@@ -5,7 +5,7 @@ namespace Jaldanex.Guide.Studio.Migration.From61.Replace3dEffect
 		private const string FEATURES = "features";
 		private readonly string _objectName;
 
-		public abstract Utilities.ApplicationVersion SourceVersion { get; }
+		public abstract Guide.Utilities.ApplicationVersion SourceVersion { get; }
 
 		protected ReplaceEffectWidgetMigrationStep(string objName)
 		{

@@ -5,7 +5,7 @@ namespace Jaldanex.Guide.Studio.Migration.From61.Replace3dEffect
 	[Export(typeof(IMigrationStep))]
 	public class ReplaceMaterialEffectMigrationStep : ReplaceEffectWidgetMigrationStep
 	{
-		public override Utilities.ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion61;
+		public override Guide.Utilities.ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion61;
 
 		public ReplaceMaterialEffectMigrationStep()
 			: base("GtfMaterial3DEffect")

@@ -4,7 +4,7 @@ using Jaldanex.Guide.Studio.Model.Asset;
 
 namespace Jaldanex.Guide.Studio.Tools.DnD
 {
-    public static class DragDropExtensions
+    public static class AssetDragDropExtensions
     {
         /// <summary>The asset dragged from the asset library, or null.</summary>
         public static IAsset GetAsset(this IDataObject dataObject)

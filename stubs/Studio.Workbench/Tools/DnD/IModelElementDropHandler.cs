@@ -27,6 +27,19 @@ namespace Jaldanex.Guide.Studio.Tools.DnD
 
     public class ModelElementDropEventArgs
     {
+        public ModelElementDropEventArgs()
+        {
+        }
+
+        public ModelElementDropEventArgs(IProjectContext projectContext, IModelElement targetElement, IDataObject dropData, DropOrder dropOrder)
+        {
+            ProjectContext = projectContext;
+            TargetElement = targetElement;
+            DropData = dropData;
+            DropOrder = dropOrder;
+            ActualDropOrder = dropOrder;
+        }
+
         public IProjectContext ProjectContext { get; set; }
 
         /// <summary>The element dropped onto.</summary>

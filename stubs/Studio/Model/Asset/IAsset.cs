@@ -1,5 +1,7 @@
 // Stand-in for the Studio editor (host program, not in this repository): the assets of a project (files
 // under its resource folder) and the descriptions of the asset types.
+using System.Collections.Generic;
+
 namespace Jaldanex.Guide.Studio.Model.Asset
 {
     public interface IAsset
@@ -14,5 +16,8 @@ namespace Jaldanex.Guide.Studio.Model.Asset
     public interface IAssetDescription
     {
         string Type { get; }
+
+        /// <summary>The file extensions of the type, lower case with the dot.</summary>
+        IEnumerable<string> Filters { get; }
     }
 }

@@ -6,13 +6,16 @@ using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.Model.Elements
 {
-    public interface IModelElement
+    public interface IModelElement : IModelPart
     {
         ObjectId Id { get; }
 
         IModelElement Parent { get; }
 
         IType ResolveType(IProjectContext projectContext);
+
+        /// <summary>Raised when the element is taken from the model.</summary>
+        event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;
     }
 
     public interface INamedModelElement : IModelElement
@@ -20,8 +23,9 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         string Name { get; }
     }
 
-    public interface IWidgetTemplate : IModelElement
+    public interface IWidgetTemplate : INamedModelElement
     {
+        Widget.IWidget Root { get; }
     }
 
     public static class ModelElementExtensions

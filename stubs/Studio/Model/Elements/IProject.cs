@@ -42,6 +42,11 @@ namespace Jaldanex.Guide.Studio.Model.Elements
 
         /// <summary>The project's folder.</summary>
         string Location { get; }
+
+        IUpdatingObjectDatabaseView DatabaseView { get; }
+
+        /// <summary>The target runtime that renders the project's scenes.</summary>
+        Target.Integration.IRuntimeModel RuntimeModel { get; }
     }
 
     /// <summary>A project in memory: its children are its languages, datapool items and views.</summary>
@@ -106,5 +111,9 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         public ITypeManager TypeManager { get; }
 
         public string Location { get; set; }
+
+        public IUpdatingObjectDatabaseView DatabaseView { get; set; }
+
+        public Target.Integration.IRuntimeModel RuntimeModel { get; set; }
     }
 }

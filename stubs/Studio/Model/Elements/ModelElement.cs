@@ -67,7 +67,10 @@ namespace Jaldanex.Guide.Studio.Model.Elements
             }
 
             child.Parent = null;
+            child.LifeCycleChanged?.Invoke(child, new LifeCycleEventArgs(false));
         }
+
+        public event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;
 
         protected ModelList<T> CreateList<T>()
         {
@@ -76,9 +79,14 @@ namespace Jaldanex.Guide.Studio.Model.Elements
             return list;
         }
 
+        /// <summary>Raised for a property change of any element, after the element's own event.</summary>
+        public static event PropertyChangedEventHandler ModelChanged;
+
         protected void OnPropertyChanged(string propertyName)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            var args = new PropertyChangedEventArgs(propertyName);
+            PropertyChanged?.Invoke(this, args);
+            ModelChanged?.Invoke(this, args);
         }
 
         public IEnumerable<ModelElement> Descendants()

@@ -28,6 +28,10 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         IModelList<IEvent> Events { get; }
 
         IModelList<IDpItem> DpItems { get; }
+
+        IList<StateMachine.IStateMachine> StateMachines { get; }
+
+        IList<IWidgetTemplate> Templates { get; }
     }
 
     [Flags]
@@ -64,6 +68,13 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         public IModelList<IEvent> Events => _events;
 
         public IModelList<IDpItem> DpItems => _dpItems;
+
+        public IList<StateMachine.IStateMachine> StateMachines => _stateMachines ?? (_stateMachines = CreateList<StateMachine.IStateMachine>());
+
+        public IList<IWidgetTemplate> Templates => _templates ?? (_templates = CreateList<IWidgetTemplate>());
+
+        private ModelList<StateMachine.IStateMachine> _stateMachines;
+        private ModelList<IWidgetTemplate> _templates;
 
         /// <summary>Adds a namespace, event or datapool item to the list of its kind.</summary>
         public void AddPart(IModelPart part)

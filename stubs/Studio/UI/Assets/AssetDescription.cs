@@ -22,6 +22,8 @@ namespace Jaldanex.Guide.Studio.UI.Assets
 
         public IList<string> Extensions { get; }
 
+        public IEnumerable<string> Filters => Extensions;
+
         public string Icon { get; }
     }
 }

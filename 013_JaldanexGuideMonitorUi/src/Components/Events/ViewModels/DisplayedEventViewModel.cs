@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Jaldanex.Guide.Monitor.Model.Event;
+using Event = Jaldanex.Guide.Monitor.Model.Event;
 using Jaldanex.Guide.Monitor.Model.Value;
 using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Ui.Components.Namespace.ViewModels;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Jaldanex.Guide.Monitor.Model.Event;
+using Event = Jaldanex.Guide.Monitor.Model.Event;
 using Jaldanex.Guide.Monitor.Model.Value;
 using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Ui.Components.Namespace;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
 using Jaldanex.Guide.Monitor.Model.Event;
+using Event = Jaldanex.Guide.Monitor.Model.Event;
 using Jaldanex.Guide.Monitor.Properties;
 using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Ui.Docking;

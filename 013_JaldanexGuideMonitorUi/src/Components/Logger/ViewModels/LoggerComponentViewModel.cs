@@ -139,7 +139,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Logger.ViewModels
                     var toastDetails = new ToastNotification
                     {
                         Header = Resources.LoggerViewTitle, Content = Resources.Logger_LogLimit_Reached,
-                        Priority = ToastNotificationPriority.Highest
+                        Priority = ToastNotificationPriority.Warning
                     };
                     notifier.Show(toastDetails);
                     _toastIsShown = true;
@@ -167,7 +167,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Logger.ViewModels
 
         private void ToggleAutoScroll()
         {
-            _isAutoScrollEnabled = !_isAutoScrollEnabled;
+            IsAutoScrollEnabled = !_isAutoScrollEnabled;
         }
 
         private bool LogEntryFilter(object entry)

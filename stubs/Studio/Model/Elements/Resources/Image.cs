@@ -13,6 +13,10 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Resources
 
     public class Image : IImage
     {
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        public event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;
+
         public string File { get; set; }
 
         public ObjectId Id { get; set; }
@@ -27,6 +31,10 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Resources
 
     public class Font : IModelElement
     {
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        public event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;
+
         public int Size { get; set; }
 
         public ObjectId Id { get; set; }

@@ -84,6 +84,10 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
         private readonly Dictionary<string, IWidgetPropertyHandle> _handles = new Dictionary<string, IWidgetPropertyHandle>();
         private readonly Dictionary<IWidgetPropertyHandle, ModelValue> _values = new Dictionary<IWidgetPropertyHandle, ModelValue>();
 
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        public event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;
+
         public ObjectId Id { get; set; }
 
         public IModelElement Parent { get; set; }

@@ -1,0 +1,58 @@
+// Stand-in for the Studio editor (host program, not in this repository): namespaces of the Studio that
+// the plug-ins' files import, where those files use no type of theirs. Each namespace is declared here
+// with one marker type so that the imports resolve.
+namespace Jaldanex.Guide.Studio.Common
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Workbench.Services
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Model.Elements.States
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Controller.Events
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.PluginController
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Editor.Property.Element
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Msg.Consumer
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Assets.Models
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

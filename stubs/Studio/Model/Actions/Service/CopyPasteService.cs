@@ -1,0 +1,101 @@
+// Stand-in for the Studio editor (host program, not in this repository): copy and paste of events and
+// datapool items through the Studio's own clipboard; a pasted copy gets a free name in the target namespace.
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Threading.Tasks;
+using Jaldanex.Guide.Studio.Model.Elements;
+using Jaldanex.Guide.Studio.Model.Elements.Datapool;
+using Jaldanex.Guide.Studio.Model.Elements.Event;
+using Jaldanex.Guide.Studio.ObjectDatabase;
+
+namespace Jaldanex.Guide.Studio.Model.Actions.Service
+{
+    /// <summary>What lies on the clipboard.</summary>
+    public class CopyContext
+    {
+        /// <summary>The name of the copied element's type.</summary>
+        public string ElementType { get; set; }
+
+        public IModelElement Element { get; set; }
+    }
+
+    public class PasteContext
+    {
+        /// <summary>Whether what lies on the clipboard may be pasted here; null: anything.</summary>
+        public Func<CopyContext, bool> TargetPredicate { get; set; }
+
+        public IModelElement TargetElement { get; set; }
+
+        public IProjectContext ProjectContext { get; set; }
+    }
+
+    public interface ICopyPasteService
+    {
+        bool CanCopy(IProjectContext projectContext, IModelElement element);
+
+        Task Copy(IProjectContext projectContext, IModelElement element);
+
+        bool CanPaste(PasteContext context);
+
+        Task<IModelElement> Paste(PasteContext context);
+    }
+
+    [Export(typeof(ICopyPasteService))]
+    public class CopyPasteService : ICopyPasteService
+    {
+        private static CopyContext _clipboard;
+
+        public bool CanCopy(IProjectContext projectContext, IModelElement element)
+        {
+            return element is Event || element is DpItem;
+        }
+
+        public Task Copy(IProjectContext projectContext, IModelElement element)
+        {
+            _clipboard = new CopyContext { ElementType = ((ModelElement)element).TypeName, Element = element };
+            return Task.CompletedTask;
+        }
+
+        public bool CanPaste(PasteContext context)
+        {
+            return _clipboard != null && context.TargetElement is Namespace
+                   && (context.TargetPredicate == null || context.TargetPredicate(_clipboard));
+        }
+
+        public Task<IModelElement> Paste(PasteContext context)
+        {
+            if (!CanPaste(context))
+            {
+                return Task.FromResult<IModelElement>(null);
+            }
+
+            var target = (Namespace)context.TargetElement;
+            return ModelAction.Execute(context.ProjectContext, session =>
+            {
+                IModelPart copy = CreateCopy(_clipboard.Element);
+                ((ModelElement)copy).Name = ModelNames.MakeUnique(((ModelElement)copy).Name, ModelNames.NamesOfKind(target, copy));
+                target.AddPart(copy);
+                session.SaveHierarchy(target);
+                return (IModelElement)copy;
+            });
+        }
+
+        private static IModelPart CreateCopy(IModelElement element)
+        {
+            if (element is Event @event)
+            {
+                var copy = new Event(new ObjectId(), @event.Name) { EventGroup = @event.EventGroup };
+                foreach (var parameter in @event.Parameters)
+                {
+                    copy.AddParameter(new EventParameter(new ObjectId(), parameter.Name, parameter.Type));
+                }
+
+                return copy;
+            }
+
+            var item = (DpItem)element;
+            return new DpItem(new ObjectId(), item.Name, item.TypeName) { ItemType = item.ItemType, Value = item.Value };
+        }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the Studio editor (host program, not in this repository): the type of a widget, root widgets
+// (a view's or template's top widget) and curve widgets (animation curves kept among a widget's children).
+using Jaldanex.Guide.Studio.TargetTypes;
+using Jaldanex.Guide.Studio.TypeSystem;
+
+namespace Jaldanex.Guide.Studio.Model.Elements.Widget
+{
+    public static class WidgetKinds
+    {
+        extension(IWidget widget)
+        {
+            public IWidgetType WidgetType => new WidgetType((widget as Widget)?.TypeName);
+        }
+
+        /// <summary>The widget has no widget above it.</summary>
+        public static bool IsRootWidget(this IWidget widget)
+        {
+            return !(widget.Parent is IWidget);
+        }
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Model.StandardTypes
+{
+    public static class TypeManagerWidgetExtensions
+    {
+        public const string CURVE_PREFIX = "curve";
+
+        public static bool IsCurveType(this ITypeManager typeManager, IWidgetType widgetType)
+        {
+            return widgetType?.Name != null && widgetType.Name.StartsWith(CURVE_PREFIX);
+        }
+    }
+}

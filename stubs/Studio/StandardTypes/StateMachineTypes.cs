@@ -1,0 +1,34 @@
+// Stand-in for the Studio editor (host program, not in this repository): the Studio's standard types of
+// state machines and templates, and what a type tells about its elements.
+using Jaldanex.Guide.Studio.Model.Elements;
+using Jaldanex.Guide.Studio.Model.Elements.StateMachine;
+using Jaldanex.Guide.Studio.TypeSystem;
+
+namespace Jaldanex.Guide.Studio.StandardTypes
+{
+    public static partial class TypeExtensions
+    {
+        public const string STATE_MACHINE = "statemachine";
+        public const string DYNAMIC_STATE_MACHINE = "dynamic_statemachine";
+
+        public static bool IsMainStateMachine(this IType type)
+        {
+            return type?.Name == STATE_MACHINE;
+        }
+
+        public static bool IsDynamicStateMachine(this IType type)
+        {
+            return type?.Name == DYNAMIC_STATE_MACHINE;
+        }
+
+        public static bool IsMain(this IStateMachine stateMachine, IProjectContext projectContext)
+        {
+            return stateMachine.ResolveType(projectContext).IsMainStateMachine();
+        }
+
+        public static bool IsDynamic(this IStateMachine stateMachine, IProjectContext projectContext)
+        {
+            return stateMachine.ResolveType(projectContext).IsDynamicStateMachine();
+        }
+    }
+}
