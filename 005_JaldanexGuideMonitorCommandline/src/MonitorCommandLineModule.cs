@@ -115,7 +115,7 @@ namespace Jaldanex.Guide.Monitor.Commandline
             catch (ScriptExecutorException e)
             {
                 // rethrow to propagate inner message
-                throw e;
+                throw;
             }
             catch (Exception e)
             {

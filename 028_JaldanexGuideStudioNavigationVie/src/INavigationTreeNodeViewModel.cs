@@ -9,7 +9,7 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
     /// The outline tree contains model elements, but for organizational purposes we use represent elements that are not
     /// model elements using tree nodes. A tree is made of tree nodes.
     /// </summary>
-    public interface INavigationTreeNodeViewModel : Ui.Mvvm.IViewModel
+    public interface INavigationTreeNodeViewModel : Ui.Mvvm.IViewModel, System.IDisposable
     {
         /// <summary>
         /// The header of this node

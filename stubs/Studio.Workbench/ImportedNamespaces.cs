@@ -8,13 +8,6 @@ namespace Jaldanex.Guide.Studio.Common
     }
 }
 
-namespace Jaldanex.Guide.Studio.Workbench.Services
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Jaldanex.Guide.Studio.Model.Elements.States
 {
     internal static class NamespaceMarker

@@ -131,18 +131,23 @@ namespace Jaldanex.Guide.Studio.Photoshop.Tests
         [Fact]
         public void DecodesRawRleAndZipChannels()
         {
-            // 2 x 2 layer: red raw, green RLE (row byte counts first), blue ZIP.
-            byte[] raw = new PsdBytes().I16(0).Raw(1, 2, 3, 4).ToArray();
-            byte[] rle = new PsdBytes().I16(1).I16(2).I16(3).Raw(0xFF, 9, 0x01, 6, 7).ToArray();
-            byte[] zip = new PsdBytes().I16(2).Raw(PsdBytes.Zip(new byte[] { 10, 20, 30, 40 })).ToArray();
-            var records = new PsdBytes().Layer(0, 0, 2, 2, "Pixels", 0, new byte[0], (0, raw.Length), (1, rle.Length), (2, zip.Length));
-            byte[] file = PsdBytes.File(3, 2, 2, 8, ColorMode.Rgb, LayerSection(records, 1, raw, rle, zip), new byte[0]);
+            // 100 x 100 layer: red raw, green RLE (row byte counts first, each row "repeat 9 100 times"),
+            // blue ZIP of data that does not inflate in one read.
+            byte[] pixels = new byte[100 * 100];
+            new Random(1).NextBytes(pixels);
+            byte[] raw = new PsdBytes().I16(0).Raw(pixels).ToArray();
+            var rle = new PsdBytes().I16(1);
+            for (int row = 0; row < 100; row++) rle.I16(2);
+            for (int row = 0; row < 100; row++) rle.Raw(0x9D, 9);
+            byte[] zip = new PsdBytes().I16(2).Raw(PsdBytes.Zip(pixels)).ToArray();
+            var records = new PsdBytes().Layer(0, 0, 100, 100, "Pixels", 0, new byte[0], (0, raw.Length), (1, rle.ToArray().Length), (2, zip.Length));
+            byte[] file = PsdBytes.File(3, 100, 100, 8, ColorMode.Rgb, LayerSection(records, 1, raw, rle.ToArray(), zip), new byte[0]);
 
             byte[][] channels = DecodeLastLayer(file);
 
-            Assert.Equal(new byte[] { 1, 2, 3, 4 }, channels[0]);
-            Assert.Equal(new byte[] { 9, 9, 6, 7 }, channels[1]);
-            Assert.Equal(new byte[] { 10, 20, 30, 40 }, channels[2]);
+            Assert.Equal(pixels, channels[0]);
+            Assert.Equal(Enumerable.Repeat((byte)9, 100 * 100), channels[1]);
+            Assert.Equal(pixels, channels[2]);
         }
 
         [Theory]

@@ -34,7 +34,8 @@ namespace Jaldanex.Guide.Launcher
         protected virtual CompositionContainer CreateContainer()
         {
             var catalog = new AggregateCatalog(_pluginFolders.Select(folder => new DirectoryCatalog(folder)));
-            var container = new CompositionContainer(catalog);
+            // Thread safe: the UI thread resolves views from it while the modules start on theirs.
+            var container = new CompositionContainer(catalog, true);
             _provideExports(container);
             return container;
         }

@@ -20,11 +20,11 @@ namespace Jaldanex.Guide.Monitor.Commandline.Output
         {
             switch (severity)
             {
-                case Severity.Information:
+                case Severity.Info:
                     _logger.Info(message);
                     break;
-                case Severity.Debug:
-                    _logger.Debug(message);
+                case Severity.Write:
+                    _logger.Info(message);
                     break;
                 case Severity.Error:
                     _logger.Error(message);

@@ -47,8 +47,8 @@ namespace Jaldanex.Guide.Monitor.Commandline.ScriptExecutor
 
         private bool IsScriptExecutable(IScript scriptToExecute)
         {
-            bool printResult = scriptToExecute.LoadErrors == null || scriptToExecute.LoadErrors.Count == 0 ||
-                               scriptToExecute.CompilerErrors == null || scriptToExecute.CompilerErrors.Count == 0;
+            bool printResult = (scriptToExecute.LoadErrors == null || scriptToExecute.LoadErrors.Count == 0) &&
+                               (scriptToExecute.CompilerErrors == null || scriptToExecute.CompilerErrors.Count == 0);
 
             return printResult;
         }

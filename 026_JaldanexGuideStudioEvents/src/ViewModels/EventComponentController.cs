@@ -262,10 +262,10 @@ namespace Jaldanex.Guide.Studio.Events.ViewModels
             NamespaceFilter namespaceFilter = viewModel.NamespaceSelector.CurrentNamespaceFilter;
             switch (namespaceFilter)
             {
-                case NamespaceFilter.Subnamespaces:
+                case NamespaceFilter.IncludeSubnamespaces:
                     viewModel.VirtualEventList = EventViewModelListBuilder.Create(@namespace, projectContext, this, _taskManager, _eventService, viewModel, _dispatcher, _renameController);
                     break;
-                case NamespaceFilter.HideFilter:
+                case NamespaceFilter.AllNameSpaces:
                     viewModel.VirtualEventList = EventViewModelListBuilder.Create(viewModel.ProjectContext.Project.RootNamespace, projectContext, this, _taskManager, _eventService, viewModel, _dispatcher, _renameController);
                     break;
                 default:

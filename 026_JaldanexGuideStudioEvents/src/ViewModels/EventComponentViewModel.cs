@@ -174,7 +174,7 @@ namespace Jaldanex.Guide.Studio.Events.ViewModels
             _componentController.Init(this);
 
             InitCommands();
-            NamespaceSelector.CurrentNamespaceFilter = NamespaceFilter.Component;
+            NamespaceSelector.CurrentNamespaceFilter = NamespaceFilter.SelectedNamespace;
         }
 
         protected override void Dispose(bool disposing)
@@ -249,7 +249,7 @@ namespace Jaldanex.Guide.Studio.Events.ViewModels
         private bool CanMoveEvents()
         {
             IEnumerable<IEvent> events = GetSelectedEvents();
-            return _componentController.CanMoveEvents(this, events);
+            return _componentController.CanMoveEvents(this, events, null);
         }
 
         private async void MoveEvents()
@@ -284,7 +284,7 @@ namespace Jaldanex.Guide.Studio.Events.ViewModels
         private async void Drop(DropEventArgs args)
         {
             IEnumerable<IEvent> draggedEvents = GetEvents(args);
-            IEnumerable<IEvent> droppedEvents = await _componentController.MoveEventsAsync(this, draggedEvents, SelectedNamespace);
+            IEnumerable<IEvent> droppedEvents = await _componentController.MoveEventsAsync(this, draggedEvents, SelectedNamespace, null);
 
             FocusMovedEvent(droppedEvents.FirstOrDefault());
         }

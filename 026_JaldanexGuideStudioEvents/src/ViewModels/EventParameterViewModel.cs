@@ -97,7 +97,7 @@ namespace Jaldanex.Guide.Studio.Events.ViewModels
             ModelAction.Execute(_projectContext, (IWriteSession session) =>
             {
                 _eventService.RemoveParameter(session, Event, Parameter);
-            }, ExecutionMode.Default);
+            }, Model.Actions.ExecutionMode.Default);
         }
 
         /// <summary>

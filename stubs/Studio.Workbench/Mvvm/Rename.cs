@@ -19,6 +19,7 @@ namespace Jaldanex.Guide.Studio.Mvvm
     public enum RenameMode
     {
         None,
+        Off = None,
         Local,
         Global,
         RenameDeactivateOnFocusLoss

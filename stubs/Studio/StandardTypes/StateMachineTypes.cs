@@ -20,7 +20,15 @@ namespace Jaldanex.Guide.Studio.StandardTypes
         {
             return type?.Name == DYNAMIC_STATE_MACHINE;
         }
+    }
+}
 
+namespace Jaldanex.Guide.Studio.Model.StandardTypes
+{
+    using Jaldanex.Guide.Studio.StandardTypes;
+
+    public static class StateMachineExtensions
+    {
         public static bool IsMain(this IStateMachine stateMachine, IProjectContext projectContext)
         {
             return stateMachine.ResolveType(projectContext).IsMainStateMachine();

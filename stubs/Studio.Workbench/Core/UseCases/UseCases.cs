@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using System.Threading.Tasks;
-using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Ui.Mvvm;
 
 namespace Jaldanex.Guide.Studio.Core.UseCases
@@ -20,25 +18,6 @@ namespace Jaldanex.Guide.Studio.Core.UseCases
     public interface IUseCaseFactory
     {
         T CreateUseCaseManager<T>(IViewModel owner) where T : class, IUseCaseManager;
-    }
-
-    /// <summary>Moves model parts (namespaces, events, datapool items) into another namespace.</summary>
-    public interface IChangeNamespaceManager : IUseCaseManager
-    {
-        IProjectContext ProjectContext { get; set; }
-
-        /// <summary>The target namespace; null: the user picks it.</summary>
-        INamespace Destination { get; set; }
-
-        IEnumerable<IModelPart> ModelParts { get; set; }
-
-        IControlAnchor DialogAnchor { get; set; }
-
-        IEnumerable<IModelPart> MovedModelParts { get; }
-
-        bool CanRun();
-
-        Task Run();
     }
 
     [Export(typeof(IUseCaseFactory))]

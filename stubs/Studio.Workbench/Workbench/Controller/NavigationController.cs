@@ -12,6 +12,9 @@ namespace Jaldanex.Guide.Studio.Workbench.Controller
     public interface INavigationController
     {
         void OpenInNew(IModelPart part, string partFactoryId, IWorkbenchViewModel workbench);
+
+        /// <summary>Opens the part's element in the editor.</summary>
+        void JumpTo(IModelPart part, IWorkbenchViewModel workbench);
     }
 
     [Export(typeof(INavigationController))]
@@ -36,6 +39,14 @@ namespace Jaldanex.Guide.Studio.Workbench.Controller
             DockablePartViewModelBase newPart = factory.CreatePart(workbench, WorkbenchPartId.CreateNew(partFactoryId));
             workbench.Parts.Add(newPart);
             newPart.GetService<INavigationService>()?.NavigateTo(part);
+        }
+
+        public void JumpTo(IModelPart part, IWorkbenchViewModel workbench)
+        {
+            if (part != null && workbench != null)
+            {
+                workbench.ActiveEditor = new EditorViewModel(part);
+            }
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Jaldanex.Guide.Properties
     /// The main window's bounds; the shell window binds to them and the shell's persistency
     /// stores them with the model's settings.
     /// </summary>
-    internal sealed class WindowPosition : ApplicationSettingsBase
+    public sealed class WindowPosition : ApplicationSettingsBase
     {
         public static WindowPosition Default { get; } = (WindowPosition)Synchronized(new WindowPosition());
 

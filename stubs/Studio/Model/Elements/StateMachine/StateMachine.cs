@@ -13,10 +13,6 @@ namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
     {
     }
 
-    public class LogicTag : IStateTag
-    {
-    }
-
     /// <summary>An element that holds states.</summary>
     public interface IStateBase : INamedModelElement
     {
@@ -111,7 +107,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
     {
     }
 
-    public class StateMachine : ModelElement, IStateMachine, IStateBase<LogicTag>
+    public class StateMachine : ModelElement, IStateMachine, IStateBase<Specialized.Logic>
     {
         public StateMachine(ObjectId id, string name, string typeName) : base(id, name, typeName)
         {
@@ -197,5 +193,18 @@ namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
 
             return transition.GetEvent()?.Name ?? string.Empty;
         }
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine.Specialized
+{
+    /// <summary>The tag of logic state machines.</summary>
+    public class Logic : IStateTag
+    {
+    }
+
+    /// <summary>The tag of haptic state machines.</summary>
+    public class Haptic : IStateTag
+    {
     }
 }

@@ -6,7 +6,7 @@ using Jaldanex.Guide.Studio.Model.Elements.Value;
 
 namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 {
-    public interface IWidgetPropertyHandle
+    public interface IWidgetPropertyHandle : IModelPart
     {
         string Name { get; }
     }
@@ -27,6 +27,8 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 
     public class WidgetPropertyHandle : IWidgetPropertyHandle
     {
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
         public WidgetPropertyHandle(string name)
         {
             Name = name;

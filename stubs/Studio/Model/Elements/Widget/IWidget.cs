@@ -9,9 +9,11 @@ using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 {
-    public interface IWidget : IPropertyContainer, INamedModelElement
+    public interface IWidget : IPropertyContainer, INamedElement
     {
         new string Name { get; set; }
+
+        TargetTypes.IWidgetType WidgetType { get; }
 
         new IModelElement Parent { get; set; }
     }
@@ -121,21 +123,41 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
         public void SetPropertyValue(IWidgetPropertyHandle property, ModelValue value)
         {
             _values[property] = value;
+            RaisePropertyChanged(property.Name);
+        }
+
+        /// <summary>Tells of a change of the property of that name (the Studio's property names are lower case).</summary>
+        protected void RaisePropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
     }
 
     public class Widget : InMemoryPropertyContainer, IBaseWidget
     {
+        private string _name;
+
         public Widget(string typeName)
         {
             TypeName = typeName;
+            WidgetType = new TargetTypes.WidgetType(typeName);
         }
 
         public string TypeName { get; }
 
-        public string Name { get; set; }
+        public TargetTypes.IWidgetType WidgetType { get; }
 
-        public IList<IWidget> Children { get; } = new List<IWidget>();
+        public string Name
+        {
+            get => _name;
+            set
+            {
+                _name = value;
+                RaisePropertyChanged("name");
+            }
+        }
+
+        public IList<IWidget> Children { get; } = new System.Collections.ObjectModel.ObservableCollection<IWidget>();
 
         public IList<IFeature> Features { get; } = new List<IFeature>();
 

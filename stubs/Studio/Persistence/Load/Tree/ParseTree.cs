@@ -1,6 +1,6 @@
 // Stand-in for the Studio editor (host program, not in this repository): the parse tree of a stored
 // project, which the Studio's project loader builds through an IParseTreeFactory that it hands to the
-// loaders. Its color method takes WPF's Color and is left to the WPF side.
+// loaders. Its color method takes WPF's Color, so only the net48 build declares it.
 using System.Collections.Generic;
 
 namespace Jaldanex.Guide.Studio.Persistence.Load.Tree
@@ -77,5 +77,8 @@ namespace Jaldanex.Guide.Studio.Persistence.Load.Tree
         ParsedValue CreateParsedObjectReference(Location location, ParsedType type, ParsedObjectId id);
         ParsedList CreateParsedList(Location location, ParsedType type, IList<ParsedValue> items);
         ParsedPropertyReference CreateParsedPropertyReference(Location location, ParsedType type, ParsedObjectId id, string propertyName);
+#if NETFRAMEWORK
+        ParsedValue CreateParsedColor(Location location, System.Windows.Media.Color value);
+#endif
     }
 }
