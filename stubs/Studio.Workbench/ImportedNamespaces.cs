@@ -29,13 +29,6 @@ namespace Jaldanex.Guide.Studio.PluginController
     }
 }
 
-namespace Jaldanex.Guide.Studio.Editor.Property.Element
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Jaldanex.Guide.Msg.Consumer
 {
     internal static class NamespaceMarker
@@ -44,6 +37,55 @@ namespace Jaldanex.Guide.Msg.Consumer
 }
 
 namespace Jaldanex.Guide.Studio.Assets.Models
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.PluginController.Plugins
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.TaskManager.Tasks
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.UserNotifications
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Workbench.Contract
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.Controller.ListFilter
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Reactive.PropertyChanged
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Schema.Guidex
 {
     internal static class NamespaceMarker
     {

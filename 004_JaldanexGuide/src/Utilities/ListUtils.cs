@@ -23,7 +23,7 @@ namespace Jaldanex.Guide.Utilities
         /// <summary>
         /// Disposes every disposable element of the sequence.
         /// </summary>
-        public static void DisposeEnumerable(IEnumerable enumerable)
+        public static void DisposeEnumerable(this IEnumerable enumerable)
         {
             if (enumerable == null)
             {

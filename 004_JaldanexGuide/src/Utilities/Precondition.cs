@@ -34,7 +34,7 @@ namespace Jaldanex.Guide.Utilities
         /// <summary>
         /// Casts the value to <typeparamref name="T"/>, throwing <see cref="ArgumentException"/> where it is not one.
         /// </summary>
-        public static T As<T>(object value, string name)
+        public static T As<T>(this object value, string name)
         {
             if (value is T result)
             {

@@ -15,6 +15,7 @@ using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Value;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.Mvvm;
+using Jaldanex.Guide.Studio.TaskManager;
 using Jaldanex.Guide.Ui.ViewModels;
 using Jaldanex.Guide.Utilities;
 using Prism.Commands;

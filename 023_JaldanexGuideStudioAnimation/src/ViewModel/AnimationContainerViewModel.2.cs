@@ -6,7 +6,6 @@ using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.Animation.View.FocusScopes;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
-using Jaldanex.Guide.Studio.Studio.Mvvm.ViewModels;
 using Jaldanex.Guide.Studio.Workbench.Selection;
 using Jaldanex.Guide.Ui.Mvvm;
 

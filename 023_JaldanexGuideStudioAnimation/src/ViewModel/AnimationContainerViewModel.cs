@@ -19,6 +19,7 @@ using Jaldanex.Guide.Ui.ViewModels;
 using Jaldanex.Guide.Ui.Tools;
 using Jaldanex.Guide.Utilities;
 using Prism.Commands;
+using ExecutionMode = Jaldanex.Guide.Studio.Model.Actions.ExecutionMode;
 using Jaldanex.Guide.Studio.Mvvm;
 
 namespace Jaldanex.Guide.Studio.Animation.ViewModel

@@ -13,7 +13,6 @@ using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Value;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.PropertiesPanel.Service.FocusScope;
-using Jaldanex.Guide.Studio.Studio.Mvvm.ViewModels;
 using Jaldanex.Guide.Studio.Workbench.Selection;
 using Jaldanex.Guide.Ui.Mvvm;
 

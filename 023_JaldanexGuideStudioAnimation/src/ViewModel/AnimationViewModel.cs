@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Jaldanex.Guide.Studio.AnimationEditor;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
+using Jaldanex.Guide.Studio.Mvvm;
 using Jaldanex.Guide.Ui.Behaviors;
 using Jaldanex.Guide.Utilities;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
-using Jaldanex.Guide.Studio.Studio.Mvvm.ViewModels;
 using Jaldanex.Guide.Ui.Mvvm;
 
 namespace Jaldanex.Guide.Studio.Animation.ViewModel {

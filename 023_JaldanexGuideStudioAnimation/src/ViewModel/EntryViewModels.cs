@@ -7,12 +7,9 @@ using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.Mvvm;
 using Jaldanex.Guide.Studio.Property.Editor;
-using Jaldanex.Guide.Studio.Studio.Mvvm.Commands;
-using Jaldanex.Guide.Studio.Studio.Mvvm.ViewModels;
 using Jaldanex.Guide.Studio.UiFramework.Services;
 using Jaldanex.Guide.Ui.Behaviors;
 using Jaldanex.Guide.Ui.Mvvm;
-using Jaldanex.Resources.Icons;
 
 namespace Jaldanex.Guide.Studio.Animation.ViewModel {
     public interface IVtaListViewModel : IViewModel, IDisposable {

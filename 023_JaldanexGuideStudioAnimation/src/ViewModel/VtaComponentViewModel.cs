@@ -5,6 +5,7 @@
  */
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.AnimationEditor;
+using Jaldanex.Guide.Studio.Model.Actions;
 using Jaldanex.Guide.Studio.Model.Actions.Service;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;

@@ -19,6 +19,7 @@ using Jaldanex.Guide.Ui.Mvvm;
 using Jaldanex.Guide.Ui.ViewModels;
 using Jaldanex.Guide.Utilities;
 using Prism.Commands;
+using ExecutionMode = Jaldanex.Guide.Studio.Model.Actions.ExecutionMode;
 
 namespace Jaldanex.Guide.Studio.Animation.ViewModel
 {

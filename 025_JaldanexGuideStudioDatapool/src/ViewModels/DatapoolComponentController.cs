@@ -188,7 +188,7 @@ namespace Jaldanex.Guide.Studio.Datapool.ViewModels
             var itemsToDelete = viewModel.GetSelectedDpItems().ToList();
             await ModelAction.Execute(viewModel.ProjectContext,
                 session => _modelElementService.DeleteElements(session, viewModel.ProjectContext, itemsToDelete),
-                ExecutionMode.Asynchronous);
+                Model.Actions.ExecutionMode.Asynchronous);
 
             viewModel.RequestFocus();
         }
@@ -424,12 +424,12 @@ namespace Jaldanex.Guide.Studio.Datapool.ViewModels
         {
             switch (viewModel.NamespaceSelector.CurrentNamespaceFilter)
             {
-                case NamespaceFilter.Direct:
+                case NamespaceFilter.IncludeSubnamespaces:
                     var items = new NamespacePartList<IDpItem>(@namespace);
                     return VirtualListBuilder.Create<DpItemViewModel, VirtualDpListItem, IDpItem>(items,
                         item => new VirtualDpListItem((IDpItem)item, viewModel.ProjectContext, this, _taskManager,
                             _dispatcher, viewModel), true);
-                case NamespaceFilter.All:
+                case NamespaceFilter.AllNameSpaces:
                     var allItems = new NamespacePartList<IDpItem>(viewModel.ProjectContext.Project.RootNamespace);
                     return VirtualListBuilder.Create<DpItemViewModel, VirtualDpListItem, IDpItem>(allItems,
                         item => new VirtualDpListItem((IDpItem)item, viewModel.ProjectContext, this, _taskManager,
@@ -746,7 +746,7 @@ namespace Jaldanex.Guide.Studio.Datapool.ViewModels
             {
                 _datapoolService.SetDatapoolLink(session, linkViewModel.ProjectContext, sourceItem, targetItem, index);
                 linkViewModel.Dispose();
-            }, ExecutionMode.Synchronous);
+            }, Model.Actions.ExecutionMode.Synchronous);
         }
 
         private async Task OnRemoveDatapoolLink(ISourceIndicatorActionsViewModel viewModel)

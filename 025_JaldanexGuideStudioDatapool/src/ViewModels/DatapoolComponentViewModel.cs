@@ -200,7 +200,7 @@ namespace Jaldanex.Guide.Studio.Datapool.ViewModels
             InitCommands();
 
             // Init after _selectionProducer.
-            NamespaceSelector.CurrentNamespaceFilter = NamespaceFilter.Current;
+            NamespaceSelector.CurrentNamespaceFilter = NamespaceFilter.SelectedNamespace;
         }
 
         protected override void Dispose(bool disposing)

@@ -54,7 +54,8 @@ namespace Jaldanex.Guide.Studio.Namespaces.ViewModels
         public bool CanRun()
         {
             var parts = ModelParts?.ToList() ?? new List<IModelPart>();
-            if (!parts.Any() || !parts.All(part => part.IsValid()))
+            // The root namespace lies in no namespace and stays where it is.
+            if (!parts.Any() || !parts.All(part => part.IsValid() && part.GetNamespace() != null))
             {
                 return false;
             }

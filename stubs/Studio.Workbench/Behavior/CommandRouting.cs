@@ -60,10 +60,6 @@ namespace Jaldanex.Guide.Studio.Behavior
                         args.CanExecute = current.Target?.CanExecute(args.Parameter ?? current.Parameter) ?? false;
                         args.Handled = true;
                     }));
-                foreach (InputGesture gesture in (current.Command as RoutedUICommand)?.InputGestures ?? new InputGestureCollection())
-                {
-                    element.InputBindings.Add(new InputBinding(current.Command, gesture));
-                }
             }
         }
     }

@@ -124,14 +124,14 @@ namespace Jaldanex.Guide.Studio.Behavior
 
         private static void OnDragOver(object sender, System.Windows.DragEventArgs e)
         {
-            var args = new DropEventArgs(ItemAt(e.OriginalSource), e.Data);
+            DropEventArgs args = CreateDropArgs(e);
             e.Effects = GetDropCommand((DependencyObject)sender).CanExecute(args) ? DragDropEffects.Move : DragDropEffects.None;
             e.Handled = true;
         }
 
         private static void OnDrop(object sender, System.Windows.DragEventArgs e)
         {
-            var args = new DropEventArgs(ItemAt(e.OriginalSource), e.Data);
+            DropEventArgs args = CreateDropArgs(e);
             ICommand command = GetDropCommand((DependencyObject)sender);
             if (command.CanExecute(args))
             {
@@ -139,6 +139,16 @@ namespace Jaldanex.Guide.Studio.Behavior
             }
 
             e.Handled = true;
+        }
+
+        /// <summary>The drop onto the item under the mouse, before, after or into it by where on the item the mouse is.</summary>
+        private static DropEventArgs CreateDropArgs(System.Windows.DragEventArgs e)
+        {
+            var target = e.OriginalSource as FrameworkElement;
+            Tools.DnD.DropOrder order = target == null
+                ? Tools.DnD.DropOrder.Into
+                : OrderDropEventArgs.GetOrder(e.GetPosition(target).Y, target.ActualHeight);
+            return new OrderDropEventArgs(ItemAt(e.OriginalSource), e.Data, order);
         }
 
         /// <summary>The DataContext of the element under the mouse.</summary>

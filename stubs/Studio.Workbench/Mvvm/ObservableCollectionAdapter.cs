@@ -1,19 +1,22 @@
 // Stand-in for the Studio editor (host program, not in this repository): a list of view models made from a
-// list of model items; it follows the source's changes when the source tells of them.
+// list of model items; it follows the source's changes when the source tells of them (through the
+// dispatcher, when it is given one). The plug-ins find it in Jaldanex.Guide.Studio.Model.Elements.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
+using Jaldanex.Guide.Utilities;
 
-namespace Jaldanex.Guide.Ui.Mvvm
+namespace Jaldanex.Guide.Studio.Model.Elements
 {
     public class ObservableCollectionAdapter<TTarget, TSource> : ObservableCollection<TTarget>, IDisposable
     {
         private readonly IEnumerable<TSource> _source;
         private readonly Func<TSource, TTarget> _create;
         private readonly Action<TTarget> _dispose;
+        private readonly IDispatcher _dispatcher;
 
         public ObservableCollectionAdapter(IEnumerable<TSource> source, Func<TSource, TTarget> create, Action<TTarget> dispose)
         {
@@ -25,6 +28,12 @@ namespace Jaldanex.Guide.Ui.Mvvm
             {
                 notifying.CollectionChanged += OnSourceChanged;
             }
+        }
+
+        public ObservableCollectionAdapter(IEnumerable<TSource> source, IDispatcher dispatcher, Func<TSource, TTarget> create, Action<TTarget> dispose)
+            : this(source, create, dispose)
+        {
+            _dispatcher = dispatcher;
         }
 
         public void Dispose()
@@ -48,6 +57,18 @@ namespace Jaldanex.Guide.Ui.Mvvm
         }
 
         private void OnSourceChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (_dispatcher != null)
+            {
+                _dispatcher.Invoke(() => Apply(e));
+            }
+            else
+            {
+                Apply(e);
+            }
+        }
+
+        private void Apply(NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {

@@ -22,7 +22,14 @@ namespace Jaldanex.Guide.Studio.Mvvm
         Off = None,
         Local,
         Global,
-        RenameDeactivateOnFocusLoss
+        RenameDeactivateOnFocusLoss,
+        Rename,
+        GlobalRename,
+        Single,
+        Multi,
+
+        /// <summary>A new element: its name is shown for renaming, highlighted.</summary>
+        ForceHighlight
     }
 
     public class RenameInfo

@@ -48,6 +48,8 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
     /// <summary>A view that follows the changes of its transactions.</summary>
     public interface IUpdatingObjectDatabaseView : IObjectDatabaseView
     {
+        /// <summary>Raised when a transaction of the view ends.</summary>
+        event EventHandler VersionCompleted;
     }
 
     /// <summary>Changes the database; a change to a missing object or property throws ArgumentException.</summary>

@@ -85,6 +85,10 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
 
             public IVersion CheckedOutVersion { get; private set; }
 
+            public event EventHandler VersionCompleted;
+
+            public void RaiseVersionCompleted() => VersionCompleted?.Invoke(this, EventArgs.Empty);
+
             private Dictionary<ObjectId, StoredObject> Objects => ((InMemoryDatabase)Controller.Database).Objects;
 
             public void Checkout(IVersion version)
@@ -226,6 +230,7 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
 
             public void Dispose()
             {
+                (View as View)?.RaiseVersionCompleted();
             }
 
             private StoredObject Get(ObjectId id)

@@ -1,5 +1,5 @@
 // Stand-in for the Studio editor (host program, not in this repository): the Studio's standard types of
-// state machines and templates, and what a type tells about its elements.
+// state machines and templates, what a type tells about its elements, and base types.
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.StateMachine;
 using Jaldanex.Guide.Studio.TypeSystem;
@@ -20,6 +20,13 @@ namespace Jaldanex.Guide.Studio.StandardTypes
         {
             return type?.Name == DYNAMIC_STATE_MACHINE;
         }
+
+        /// <summary>The type a derived type is made from; the stand-in's types derive from none.</summary>
+        public static IType FindResolvedBaseType(this IType type) => type;
+
+        public static IType FindWidgetPropertyBaseType(this IType type) => type;
+
+        public static IType FindDatapoolBaseType(this IType type) => type;
     }
 }
 

@@ -6,6 +6,8 @@ namespace Jaldanex.Guide.Studio.TargetTypes
 {
     public interface IWidgetType : IType
     {
+        /// <summary>The name a new widget of the type gets.</summary>
+        string DefaultName { get; }
     }
 
     public class WidgetType : ModelType, IWidgetType
@@ -13,5 +15,11 @@ namespace Jaldanex.Guide.Studio.TargetTypes
         public WidgetType(string name) : base(name)
         {
         }
+
+        public string DefaultName => Name;
+
+        /// <summary>The property values a new widget of the type gets.</summary>
+        public System.Collections.Generic.IDictionary<string, Model.Elements.Value.ModelValue> DefaultValues { get; } =
+            new System.Collections.Generic.Dictionary<string, Model.Elements.Value.ModelValue>();
     }
 }

@@ -28,7 +28,7 @@ namespace Jaldanex.Guide.Studio.TaskManager
     }
 
     [Export(typeof(ITaskManager))]
-    public class TaskManager : ITaskManager
+    public class StudioTaskManager : ITaskManager
     {
         public Task<T> ExecuteParallel<T>(IAction<T> action)
         {

@@ -7,6 +7,9 @@ namespace Jaldanex.Guide.Studio.TypeSystem
     public interface IType
     {
         string Name { get; }
+
+        /// <summary>Whether values of the other type may be used where this type is expected (in the stand-in: the same type).</summary>
+        bool IsAssignableFrom(IType other);
     }
 
     public interface IListType : IType
@@ -28,6 +31,11 @@ namespace Jaldanex.Guide.Studio.TypeSystem
         }
 
         public string Name { get; }
+
+        public bool IsAssignableFrom(IType other)
+        {
+            return other != null && other.Name == Name;
+        }
     }
 
     public class ListModelType : ModelType, IListType

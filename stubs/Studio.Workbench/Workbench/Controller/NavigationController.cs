@@ -15,6 +15,8 @@ namespace Jaldanex.Guide.Studio.Workbench.Controller
 
         /// <summary>Opens the part's element in the editor.</summary>
         void JumpTo(IModelPart part, IWorkbenchViewModel workbench);
+
+        bool CanJumpTo(IModelPart part);
     }
 
     [Export(typeof(INavigationController))]
@@ -39,6 +41,11 @@ namespace Jaldanex.Guide.Studio.Workbench.Controller
             DockablePartViewModelBase newPart = factory.CreatePart(workbench, WorkbenchPartId.CreateNew(partFactoryId));
             workbench.Parts.Add(newPart);
             newPart.GetService<INavigationService>()?.NavigateTo(part);
+        }
+
+        public bool CanJumpTo(IModelPart part)
+        {
+            return part != null;
         }
 
         public void JumpTo(IModelPart part, IWorkbenchViewModel workbench)

@@ -3,6 +3,7 @@
 using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
+using Jaldanex.Guide.Studio.Editor.Property.Editor;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Datapool;
 using Jaldanex.Guide.Studio.TaskManager;
@@ -14,14 +15,14 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
 {
     public class DpItemValueViewModel : ViewModel
     {
-        private object _editor;
+        private ValueEditorViewModel _editor;
 
         public IDpItem DatapoolItem { get; set; }
 
         public IProjectContext ProjectContext { get; set; }
 
         /// <summary>The editor of the item's value.</summary>
-        public object Editor
+        public ValueEditorViewModel Editor
         {
             get => _editor;
             set => SetProperty(ref _editor, value);
@@ -74,6 +75,12 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
         {
             Item.PropertyChanged -= OnItemChanged;
             base.DisposeData(data);
+        }
+
+        /// <summary>The item's name, by which lists sort.</summary>
+        public override string ToString()
+        {
+            return Item?.Name ?? string.Empty;
         }
 
         private void OnItemChanged(object sender, PropertyChangedEventArgs e)

@@ -56,6 +56,9 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
 
         ObservableCollection<DockablePartViewModelBase> Parts { get; }
 
+        /// <summary>The part in front.</summary>
+        DockablePartViewModelBase ActivePart { get; set; }
+
         /// <summary>The editor in front; setting it raises <see cref="ActiveEditorChanged"/>.</summary>
         IEditorViewModel ActiveEditor { get; set; }
 

@@ -18,6 +18,7 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
         private readonly Action _resetFilter;
         private readonly Action<IModelPart> _openInNew;
         private IModelPart _hiddenPart;
+        private bool _isInOtherNamespace;
 
         /// <param name="isTextFiltered">Whether the part passes the text filter.</param>
         /// <param name="isNamespaceFiltered">Whether the part's namespace is shown.</param>
@@ -34,7 +35,7 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
             CloseCommand = new DelegateCommand(() => HiddenPart = null);
         }
 
-        /// <summary>The part the filter hides, while the notice shows; else null.</summary>
+        /// <summary>The part the text filter hides, while the notice shows; else null.</summary>
         public IModelPart HiddenPart
         {
             get => _hiddenPart;
@@ -46,6 +47,13 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
         }
 
         public bool IsNoticeVisible => HiddenPart != null;
+
+        /// <summary>Whether the hidden part lies outside the namespaces the list shows, too.</summary>
+        public bool IsInOtherNamespace
+        {
+            get => _isInOtherNamespace;
+            private set => SetProperty(ref _isInOtherNamespace, value);
+        }
 
         public ICommand ResetFilterCommand { get; }
 
@@ -62,11 +70,10 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
             }
             else
             {
+                IsInOtherNamespace = !_isNamespaceFiltered(part);
                 HiddenPart = part;
             }
         }
-
-        public bool IsShown(IModelPart part) => _isTextFiltered(part) && _isNamespaceFiltered(part);
 
         public void OpenInNew(IModelPart part)
         {

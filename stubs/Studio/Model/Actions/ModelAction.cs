@@ -27,10 +27,13 @@ namespace Jaldanex.Guide.Studio.Model.Actions
             return Task.CompletedTask;
         }
 
-        /// <summary>Runs the change in a new write session; the task gives what the change created.</summary>
-        public static Task<T> Execute<T>(IProjectContext projectContext, Func<IWriteSession, T> change, ExecutionMode mode = ExecutionMode.Default)
+        /// <summary>Runs the change in a new write session; the task gives what the change created. As in the Studio,
+        /// where the change runs apart from the UI, the task ends after the work the change queued on the UI thread.</summary>
+        public static async Task<T> Execute<T>(IProjectContext projectContext, Func<IWriteSession, T> change, ExecutionMode mode = ExecutionMode.Default)
         {
-            return Task.FromResult(change(new WriteSession()));
+            T created = change(new WriteSession());
+            await Task.Yield();
+            return created;
         }
     }
 }

@@ -77,6 +77,11 @@ namespace Jaldanex.Guide.Studio.Model.Actions
 
         public void DeleteElements(IWriteSession session, IProjectContext projectContext, IEnumerable<IModelElement> elements)
         {
+            foreach (var element in elements.Where(e => !(e is ModelElement)).ToList())
+            {
+                Widget.AnimationModel.Remove(session, element);
+            }
+
             foreach (var element in elements.OfType<ModelElement>().ToList())
             {
                 if (element.Parent is ModelElement parent && !(element is INamespace ns && ns.IsRoot()))

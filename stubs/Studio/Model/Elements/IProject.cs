@@ -112,7 +112,14 @@ namespace Jaldanex.Guide.Studio.Model.Elements
 
         public string Location { get; set; }
 
-        public IUpdatingObjectDatabaseView DatabaseView { get; set; }
+        /// <summary>A view on an empty in-memory database unless the host sets another.</summary>
+        public IUpdatingObjectDatabaseView DatabaseView { get; set; } = CreateDatabaseView();
+
+        private static IUpdatingObjectDatabaseView CreateDatabaseView()
+        {
+            var factory = new ObjectDatabaseFactory();
+            return factory.CreateUpdatingView(factory.CreateController(factory.CreateDatabase()));
+        }
 
         public Target.Integration.IRuntimeModel RuntimeModel { get; set; }
     }

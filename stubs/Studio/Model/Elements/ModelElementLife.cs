@@ -1,15 +1,14 @@
 // Stand-in for the Studio editor (host program, not in this repository): whether a model element still
 // belongs to its project (deleted elements are cut off from it).
-using System.Linq;
 
 namespace Jaldanex.Guide.Studio.Model.Elements
 {
     public static class ModelElementLife
     {
-        extension(IModelElement element)
+        extension(IModelPart part)
         {
-            /// <summary>The walk up the element's parents reaches a project.</summary>
-            public bool IsAlive => element.ToHierarchy().First() is IProject;
+            /// <summary>The walk up the part's parents reaches a project.</summary>
+            public bool IsAlive => part.IsValid();
         }
     }
 }

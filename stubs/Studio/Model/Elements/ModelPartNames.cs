@@ -1,5 +1,5 @@
 // Stand-in for the Studio editor (host program, not in this repository): the name of any model element as
-// the Studio shows it: a named element's name, else its type's name.
+// the Studio shows it: a named element's name, else its type's name; and the name of any model part.
 namespace Jaldanex.Guide.Studio.Model.Elements
 {
     public static class ModelPartNames
@@ -14,6 +14,22 @@ namespace Jaldanex.Guide.Studio.Model.Elements
             return element is INamedModelElement named && !string.IsNullOrEmpty(named.Name)
                 ? named.Name
                 : element.ResolveType(projectContext)?.Name ?? string.Empty;
+        }
+
+        /// <summary>The name of any part: an element's part name, a property's name, a script place's script.</summary>
+        public static string ToElementName(this IModelPart part, IProjectContext projectContext)
+        {
+            switch (part)
+            {
+                case IModelElement element:
+                    return element.ToPartName(projectContext);
+                case Widget.IWidgetPropertyHandle property:
+                    return property.Name;
+                case Script.TextLocationPart location:
+                    return location.Parent.ToPartName(projectContext);
+                default:
+                    return part?.ToString() ?? string.Empty;
+            }
         }
     }
 }

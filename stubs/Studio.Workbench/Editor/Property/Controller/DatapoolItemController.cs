@@ -15,8 +15,15 @@ namespace Jaldanex.Guide.Studio.Editor.Property.Controller
     [Export(typeof(IDatapoolItemController))]
     public class DatapoolItemController : IDatapoolItemController
     {
+        /// <summary>Gives the view model an editor of its item's value; an editor it has already shows the present value.</summary>
         public void Init(IProjectContext projectContext, DpItemValueViewModel viewModel)
         {
+            if (viewModel.Editor?.Item == viewModel.DatapoolItem)
+            {
+                viewModel.Editor.Refresh();
+                return;
+            }
+
             viewModel.Editor = new ValueEditorViewModel(viewModel.DatapoolItem) { Parent = viewModel };
         }
     }

@@ -44,6 +44,13 @@ namespace Jaldanex.Guide.Studio.Editor.Property.Editor
             }
         }
 
+        /// <summary>Tells the view that the value changed.</summary>
+        public void Refresh()
+        {
+            OnPropertyChanged(nameof(Text));
+            OnPropertyChanged(nameof(Details));
+        }
+
         public bool IsExpanded
         {
             get => _isExpanded;

@@ -48,17 +48,27 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Service
 
         public bool CanCopy(IProjectContext projectContext, IModelElement element)
         {
-            return element is Event || element is DpItem;
+            return element is Event || element is DpItem || Widget.AnimationModel.CanCopy(element) || WidgetCopy.CanCopy(element);
         }
 
         public Task Copy(IProjectContext projectContext, IModelElement element)
         {
-            _clipboard = new CopyContext { ElementType = ((ModelElement)element).TypeName, Element = element };
+            _clipboard = new CopyContext { ElementType = (element as ModelElement)?.TypeName, Element = element };
             return Task.CompletedTask;
         }
 
         public bool CanPaste(PasteContext context)
         {
+            if (_clipboard != null && Widget.AnimationModel.CanCopy(_clipboard.Element))
+            {
+                return Widget.AnimationModel.CanPaste(_clipboard.Element, context.TargetElement);
+            }
+
+            if (_clipboard != null && WidgetCopy.CanCopy(_clipboard.Element))
+            {
+                return WidgetCopy.CanPaste(_clipboard.Element, context.TargetElement);
+            }
+
             return _clipboard != null && context.TargetElement is Namespace
                    && (context.TargetPredicate == null || context.TargetPredicate(_clipboard));
         }
@@ -68,6 +78,16 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Service
             if (!CanPaste(context))
             {
                 return Task.FromResult<IModelElement>(null);
+            }
+
+            if (Widget.AnimationModel.CanCopy(_clipboard.Element))
+            {
+                return ModelAction.Execute(context.ProjectContext, session => Widget.AnimationModel.Paste(session, _clipboard.Element, context.TargetElement));
+            }
+
+            if (WidgetCopy.CanCopy(_clipboard.Element))
+            {
+                return ModelAction.Execute(context.ProjectContext, session => WidgetCopy.Paste(session, _clipboard.Element, context.TargetElement));
             }
 
             var target = (Namespace)context.TargetElement;

@@ -4,6 +4,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.StateMachine;
+using Jaldanex.Guide.Studio.Model.Elements.StateMachine.Specialized;
 using Jaldanex.Guide.Studio.Model.Session;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 using Jaldanex.Guide.Studio.TypeSystem;

@@ -17,8 +17,16 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
         IWidget CreateWidget(IWriteSession session, IProjectContext projectContext, IWidget parent, IWidgetType widgetType,
             string name, int x, int y, int index, Action<IWidget> init);
 
+        /// <summary>Links the property to another widget property.</summary>
+        void SetWidgetPropertyLink(IWriteSession session, IProjectContext projectContext, IPropertyContainer container, IWidgetPropertyHandle property,
+            IPropertyContainer targetContainer, IWidgetPropertyHandle targetProperty);
+
+        /// <summary>Links the property to a datapool item (the index into a list item; null: the whole item).</summary>
+        void SetDatapoolLink(IWriteSession session, IProjectContext projectContext, IPropertyContainer container, IWidgetPropertyHandle property,
+            Elements.Datapool.IDpItem item, Elements.Value.ModelValue index);
+
         IWidgetTemplate CreateTemplate(IWriteSession session, IProjectContext projectContext, INamespace @namespace,
-            Elements.Templates.ITemplateType templateType);
+            Jaldanex.Guide.Studio.TypeSystem.ITemplateType templateType);
 
         /// <summary>Creates a template as a copy of the template.</summary>
         IWidgetTemplate CreateTemplateTemplate(IWriteSession session, IProjectContext projectContext, INamespace @namespace,
@@ -39,6 +47,10 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
             var widget = new Elements.Widget.Widget(widgetType?.Name) { Name = name ?? widgetType?.Name, Parent = parent };
             widget.SetPropertyValue(widget.FindPropertyByName("x"), new Elements.Value.IntModelValue(x));
             widget.SetPropertyValue(widget.FindPropertyByName("y"), new Elements.Value.IntModelValue(y));
+            foreach (var value in (widgetType as WidgetType)?.DefaultValues ?? new Dictionary<string, Elements.Value.ModelValue>())
+            {
+                widget.SetPropertyValue(widget.FindPropertyByName(value.Key), value.Value);
+            }
             IList<IWidget> children = parent.GetChildren();
             children.Insert(index < 0 || index > children.Count ? children.Count : index, widget);
             init?.Invoke(widget);

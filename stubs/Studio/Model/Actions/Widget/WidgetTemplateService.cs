@@ -7,6 +7,7 @@ using Jaldanex.Guide.Studio.Model.Elements.Templates;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.Model.Session;
 using Jaldanex.Guide.Studio.ObjectDatabase;
+using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.Model.Actions.Widget
 {

@@ -8,19 +8,12 @@ using Jaldanex.Guide.Studio.ObjectDatabase;
 
 namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
 {
-    /// <summary>Tells the kind of a state machine (e.g. logic or haptic).</summary>
-    public interface IStateTag
-    {
-    }
+    using Specialized;
 
     /// <summary>An element that holds states.</summary>
     public interface IStateBase : INamedModelElement
     {
         IList<IState> States { get; }
-    }
-
-    public interface IStateBase<TTag> : IStateBase where TTag : IStateTag
-    {
     }
 
     public interface IState : INamedModelElement
@@ -80,6 +73,12 @@ namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
     public interface ITransitionBase : IModelElement
     {
         IEvent Event { get; }
+
+        /// <summary>The script that decides whether the transition fires, or null.</summary>
+        Script.IScriptFunction Condition { get; }
+
+        /// <summary>The script run when the transition fires, or null.</summary>
+        Script.IScriptFunction Action { get; }
     }
 
     public interface ITransition : ITransitionBase
@@ -95,19 +94,11 @@ namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
     {
     }
 
-    public interface IChoiceTransition<TTag> : IChoiceTransition where TTag : IStateTag
-    {
-    }
-
     public interface IDefaultTransition : ITransitionBase
     {
     }
 
-    public interface IDefaultTransition<TTag> : IDefaultTransition where TTag : IStateTag
-    {
-    }
-
-    public class StateMachine : ModelElement, IStateMachine, IStateBase<Specialized.Logic>
+    public class StateMachine : ModelElement, IStateMachine, ICompoundState<Logic>
     {
         public StateMachine(ObjectId id, string name, string typeName) : base(id, name, typeName)
         {
@@ -161,6 +152,10 @@ namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
         }
 
         public IEvent Event { get; set; }
+
+        public Script.IScriptFunction Condition { get; set; }
+
+        public Script.IScriptFunction Action { get; set; }
     }
 
     public static class StateOperations
@@ -198,6 +193,31 @@ namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine
 
 namespace Jaldanex.Guide.Studio.Model.Elements.StateMachine.Specialized
 {
+    /// <summary>Tells the kind of a state machine (e.g. logic or haptic).</summary>
+    public interface IStateTag
+    {
+    }
+
+    public interface IStateBase<TTag> : IStateBase where TTag : IStateTag
+    {
+    }
+
+    public interface ICompoundState<TTag> : ICompoundState, IStateBase<TTag> where TTag : IStateTag
+    {
+    }
+
+    public interface ITransitionBase<TTag> : ITransitionBase where TTag : IStateTag
+    {
+    }
+
+    public interface IChoiceTransition<TTag> : IChoiceTransition, ITransitionBase<TTag> where TTag : IStateTag
+    {
+    }
+
+    public interface IDefaultTransition<TTag> : IDefaultTransition, ITransitionBase<TTag> where TTag : IStateTag
+    {
+    }
+
     /// <summary>The tag of logic state machines.</summary>
     public class Logic : IStateTag
     {

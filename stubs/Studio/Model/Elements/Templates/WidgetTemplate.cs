@@ -10,11 +10,6 @@ using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.Model.Elements.Templates
 {
-    /// <summary>A widget type templates can be made of; as a value type it carries the template policy.</summary>
-    public interface ITemplateType : IWidgetType
-    {
-    }
-
     public class TemplateType : WidgetType, ITemplateType, IValueType
     {
         private readonly Dictionary<System.Type, object> _attached = new Dictionary<System.Type, object>();
@@ -60,6 +55,14 @@ namespace Jaldanex.Guide.Studio.TargetTypes
 {
     /// <summary>Attached to the widget types that templates can be made of.</summary>
     public class WidgetTemplateTypePolicy
+    {
+    }
+}
+
+namespace Jaldanex.Guide.Studio.TypeSystem
+{
+    /// <summary>A widget type templates can be made of; as a value type it carries the template policy.</summary>
+    public interface ITemplateType : TargetTypes.IWidgetType
     {
     }
 }

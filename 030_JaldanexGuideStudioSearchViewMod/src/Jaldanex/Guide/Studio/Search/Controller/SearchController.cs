@@ -475,7 +475,7 @@ namespace Jaldanex.Guide.Studio.Search.Controller
         public void ShowSearchOverlay(SearchBoxViewModel searchBoxViewModel, object overlay, object anchor)
         {
             var workbenchViewModel = searchBoxViewModel.FindTypedViewModel<IWorkbenchViewModel>();
-            _windowManager.ShowOverlay(overlay, workbenchViewModel, anchor);
+            _windowManager.ShowOverlay(overlay, workbenchViewModel, anchor, false);
         }
 
         public void HideSearchOverlay(SearchOverlayViewModel searchOverlayViewModel)

@@ -1,0 +1,80 @@
+/*
+ * Selection in the editors' trees: SelectedItem binds the selected row both ways (a row the view model
+ * selects is looked up among the expanded items and selected), SelectionChangedCommand runs with the newly
+ * selected item.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace Jaldanex.Guide.Studio.Animation.View
+{
+    public static class TreeViewSelection
+    {
+        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.RegisterAttached(
+            "SelectedItem", typeof(object), typeof(TreeViewSelection),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged));
+
+        public static readonly DependencyProperty SelectionChangedCommandProperty = DependencyProperty.RegisterAttached(
+            "SelectionChangedCommand", typeof(ICommand), typeof(TreeViewSelection), new PropertyMetadata(null, OnCommandChanged));
+
+        public static object GetSelectedItem(DependencyObject d) => d.GetValue(SelectedItemProperty);
+
+        public static void SetSelectedItem(DependencyObject d, object value) => d.SetValue(SelectedItemProperty, value);
+
+        public static ICommand GetSelectionChangedCommand(DependencyObject d) => (ICommand)d.GetValue(SelectionChangedCommandProperty);
+
+        public static void SetSelectionChangedCommand(DependencyObject d, ICommand value) => d.SetValue(SelectionChangedCommandProperty, value);
+
+        private static void OnCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            Attach((TreeView)d);
+        }
+
+        private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var tree = (TreeView)d;
+            Attach(tree);
+            if (e.NewValue != null && !Equals(tree.SelectedItem, e.NewValue) && Find(tree, e.NewValue) is TreeViewItem item)
+            {
+                item.IsSelected = true;
+                item.BringIntoView();
+            }
+        }
+
+        private static void Attach(TreeView tree)
+        {
+            tree.SelectedItemChanged -= OnTreeSelectedItemChanged;
+            tree.SelectedItemChanged += OnTreeSelectedItemChanged;
+        }
+
+        private static void OnTreeSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            var tree = (TreeView)sender;
+            SetSelectedItem(tree, e.NewValue);
+            ICommand command = GetSelectionChangedCommand(tree);
+            if (command != null && command.CanExecute(e.NewValue))
+            {
+                command.Execute(e.NewValue);
+            }
+        }
+
+        private static TreeViewItem Find(ItemsControl parent, object item)
+        {
+            if (parent.ItemContainerGenerator.ContainerFromItem(item) is TreeViewItem found)
+            {
+                return found;
+            }
+
+            foreach (object child in parent.Items)
+            {
+                if (parent.ItemContainerGenerator.ContainerFromItem(child) is TreeViewItem container && Find(container, item) is TreeViewItem inner)
+                {
+                    return inner;
+                }
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System.Windows;
+using System.Windows.Controls;
+using Jaldanex.Guide.Studio.Navigation.ViewModels;
+using Jaldanex.Guide.Ui.ViewModels;
+
+namespace Jaldanex.Guide.Studio.Navigation.Views
+{
+    /// <summary>
+    /// The views of the navigation panels; a node selected in a tree is handed to the tree's select command.
+    /// </summary>
+    public partial class NavigationViews : ResourceDictionary
+    {
+        public NavigationViews()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Selects the item and builds its menu: open, the node's context menu items (the Studio's standard
+        /// commands, routed to the tree), converting a choice transition and jumping to the origin template.
+        /// </summary>
+        private void OnItemContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            var item = (TreeViewItem)sender;
+            if (!(item.DataContext is INavigationTreeNodeViewModel node) || !(item.Tag is NavigationTreeViewModel tree))
+            {
+                return;
+            }
+
+            item.IsSelected = true;
+            var menu = new ContextMenu { PlacementTarget = item };
+            menu.Items.Add(new MenuItem { Header = "Open", Command = tree.OpenCommand });
+            foreach (IMenuItemViewModel menuItem in node.ContextMenuItems)
+            {
+                menu.Items.Add(new MenuItem
+                {
+                    Header = menuItem.Header,
+                    Command = menuItem.Command,
+                    CommandParameter = menuItem.CommandParameter,
+                    CommandTarget = item
+                });
+            }
+
+            menu.Items.Add(new MenuItem { Header = "Convert to else transition", Command = tree.ConvertToElseTransitionCommand });
+            menu.Items.Add(new MenuItem { Header = "Jump to origin template", Command = tree.JumpToOriginTemplateCommand });
+            item.ContextMenu = menu;
+            e.Handled = true;
+        }
+
+        private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            var tree = ((FrameworkElement)sender).DataContext as NavigationTreeViewModel;
+            if (tree?.SelectCommand?.CanExecute(e.NewValue) == true)
+            {
+                tree.SelectCommand.Execute(e.NewValue);
+            }
+        }
+    }
+}
