@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using Jaldanex.Guide.Studio.Navigation.ViewModels;
 using Jaldanex.Guide.Ui.ViewModels;
 
@@ -22,7 +23,7 @@ namespace Jaldanex.Guide.Studio.Navigation.Views
         private void OnItemContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
             var item = (TreeViewItem)sender;
-            if (!(item.DataContext is INavigationTreeNodeViewModel node) || !(item.Tag is NavigationTreeViewModel tree))
+            if (NearestItem(e.OriginalSource as DependencyObject) != item || !(item.DataContext is INavigationTreeNodeViewModel node) || !(item.Tag is NavigationTreeViewModel tree))
             {
                 return;
             }
@@ -44,7 +45,16 @@ namespace Jaldanex.Guide.Studio.Navigation.Views
             menu.Items.Add(new MenuItem { Header = "Convert to else transition", Command = tree.ConvertToElseTransitionCommand });
             menu.Items.Add(new MenuItem { Header = "Jump to origin template", Command = tree.JumpToOriginTemplateCommand });
             item.ContextMenu = menu;
-            e.Handled = true;
+        }
+
+        private static TreeViewItem NearestItem(DependencyObject element)
+        {
+            while (element != null && !(element is TreeViewItem))
+            {
+                element = element is Visual ? VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            }
+
+            return (TreeViewItem)element;
         }
 
         private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
