@@ -91,8 +91,9 @@ namespace Jaldanex.Guide.Monitor.Utilities
         private IEnumerable<Model.State> GetStateMachineChildren(string stateMachineName)
         {
             var statesToCheck = States.ToList();
-            var stateMachineState = States.Where(state => state.ParentId == -1 && state.Name == stateMachineName);
-            var stateMachineChildren = statesToCheck.Where(state => BelongsTo(statesToCheck, stateMachineState.First(), state));
+            var stateMachineState = States.FirstOrDefault(state => state.ParentId == -1 && state.Name == stateMachineName)
+                ?? throw new ConfigurationException($"State machine '{stateMachineName}' has no root state");
+            var stateMachineChildren = statesToCheck.Where(state => BelongsTo(statesToCheck, stateMachineState, state));
 
             return stateMachineChildren;
         }
