@@ -33,7 +33,9 @@ namespace Jaldanex.Guide.Studio.Model
                 new ModelType(LANGUAGE_PREFIX + "string"), new ModelType(LANGUAGE_PREFIX + "stringlist"),
                 new ModelType(TypeExtensions.VIEW), new ModelType("widget"),
                 new ModelType("int"), new ModelType("float"), new ModelType("bool"), new ModelType("font"),
-                new ModelType(Namespace.TYPE), new ModelType(Event.TYPE));
+                new ModelType(Namespace.TYPE), new ModelType(Event.TYPE),
+                new ModelType(Studio.StandardTypes.TypeExtensions.STATE_MACHINE), new ModelType(Studio.StandardTypes.TypeExtensions.DYNAMIC_STATE_MACHINE),
+                new Elements.Templates.TemplateType(Studio.StandardTypes.TypeExtensions.TEMPLATE_GROUP, true));
         }
 
         public static ProjectContext Load(string path)

@@ -11,6 +11,9 @@ namespace Jaldanex.Guide.Studio.StandardTypes
         public const string STATE_MACHINE = "statemachine";
         public const string DYNAMIC_STATE_MACHINE = "dynamic_statemachine";
 
+        /// <summary>The widget type of which templates are made (a group of widgets).</summary>
+        public const string TEMPLATE_GROUP = "group";
+
         public static bool IsMainStateMachine(this IType type)
         {
             return type?.Name == STATE_MACHINE;

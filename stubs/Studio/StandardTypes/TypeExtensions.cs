@@ -10,7 +10,8 @@ namespace Jaldanex.Guide.Studio.StandardTypes
 {
     public static partial class TypeExtensions
     {
-        private static readonly string[] ModelTypes = { "project", "language", "widget", "view", Namespace.TYPE, Event.TYPE, "eventgroup" };
+        private static readonly string[] ModelTypes = { "project", "language", "widget", "view", Namespace.TYPE, Event.TYPE, "eventgroup",
+            STATE_MACHINE, DYNAMIC_STATE_MACHINE, TEMPLATE_GROUP };
 
         extension(IType type)
         {
