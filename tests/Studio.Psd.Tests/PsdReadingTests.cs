@@ -150,6 +150,17 @@ namespace Jaldanex.Guide.Studio.Photoshop.Tests
             Assert.Equal(pixels, channels[2]);
         }
 
+        [Fact]
+        public void DecodesSixteenBitRleLittleEndian()
+        {
+            // 16 bits, one row "literal 01 02 01 03": 0x0102, 0x0103, decoded little-endian as raw and ZIP are.
+            byte[] rle = new PsdBytes().I16(1).I16(5).Raw(0x03, 0x01, 0x02, 0x01, 0x03).ToArray();
+            var records = new PsdBytes().Layer(0, 0, 1, 2, "Deep", 0, new byte[0], (0, rle.Length));
+            byte[] file = PsdBytes.File(3, 2, 1, 16, ColorMode.Rgb, LayerSection(records, 1, rle), new byte[0]);
+
+            Assert.Equal(new byte[] { 0x02, 0x01, 0x03, 0x01 }, DecodeLastLayer(file).Single());
+        }
+
         [Theory]
         // 16 bits: 0x0102, 0x0103 stored as differences; decoded little-endian.
         [InlineData(16, new byte[] { 0x01, 0x02, 0x00, 0x01 }, new byte[] { 0x02, 0x01, 0x03, 0x01 })]

@@ -23,7 +23,10 @@ namespace Jaldanex.Guide.Studio.Photoshop.Utils
                 index = HandleHeader(data, header, index, resultData);
             }
 
-            return resultData.ToArray();
+            // Like the raw and ZIP decoders, hand on values of more than one byte little-endian.
+            var result = resultData.ToArray();
+            EndiannessChanger.ChangeEndianness(result, BitDepthConverter.GetBytesPerValue(channel));
+            return result;
         }
 
         public bool CanDecode(CompressionType imageDataCompression, short bitDepth)
