@@ -69,10 +69,6 @@ namespace ICSharpCode.AvalonEdit.Editing
 
         public int Line => Location.Line;
 
-        public int Column => Location.Column;
-
-        public TextViewPosition Position => new TextViewPosition(Line, Column);
-
         public void BringCaretToView()
         {
             if (_textArea.Document != null)

@@ -27,8 +27,6 @@ namespace ICSharpCode.AvalonEdit.Document
         public int Line { get; }
 
         public int Column { get; }
-
-        public override string ToString() => $"(Line {Line}, Col {Column})";
     }
 
     /// <summary>A line of the document as it was when asked for.</summary>
@@ -99,15 +97,6 @@ namespace ICSharpCode.AvalonEdit.Document
         private readonly List<int> _lineStarts = new List<int> { 0 };
         private string _cachedText = string.Empty;
 
-        public TextDocument()
-        {
-        }
-
-        public TextDocument(string text)
-        {
-            Insert(0, text);
-        }
-
         public event EventHandler<DocumentChangeEventArgs> Changed;
 
         public event EventHandler TextChanged;
@@ -130,11 +119,7 @@ namespace ICSharpCode.AvalonEdit.Document
             return _text.ToString(offset, length);
         }
 
-        public string GetText(ISegment segment) => GetText(segment.Offset, segment.Length);
-
         public void Insert(int offset, string text) => Replace(offset, 0, text);
-
-        public void Remove(int offset, int length) => Replace(offset, length, string.Empty);
 
         public void Replace(int offset, int length, string text)
         {

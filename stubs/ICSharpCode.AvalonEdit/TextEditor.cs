@@ -69,8 +69,6 @@ namespace ICSharpCode.AvalonEdit
             SetCurrentValue(DocumentProperty, new TextDocument());
         }
 
-        public event EventHandler TextChanged;
-
         public event MouseEventHandler MouseHover
         {
             add => AddHandler(MouseHoverEvent, value);
@@ -144,7 +142,6 @@ namespace ICSharpCode.AvalonEdit
 
         protected virtual void OnTextChanged(EventArgs e)
         {
-            TextChanged?.Invoke(this, e);
         }
 
         private static void OnDocumentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

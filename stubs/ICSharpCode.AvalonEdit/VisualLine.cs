@@ -13,10 +13,7 @@ namespace ICSharpCode.AvalonEdit.Rendering
 {
     public enum KnownLayer
     {
-        Background,
-        Selection,
-        Text,
-        Caret
+        Background
     }
 
     public interface IVisualLineTransformer

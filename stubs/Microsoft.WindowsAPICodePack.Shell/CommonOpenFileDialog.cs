@@ -11,7 +11,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 {
     public enum CommonFileDialogResult
     {
-        None = 0,
         Ok = 1,
         Cancel = 2
     }
@@ -60,8 +59,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         public Collection<CommonFileDialogFilter> Filters { get; } = new Collection<CommonFileDialogFilter>();
 
         public string FileName => _fileNames.FirstOrDefault();
-
-        public IEnumerable<string> FileNames => _fileNames;
 
         public CommonFileDialogResult ShowDialog()
         {

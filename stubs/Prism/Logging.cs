@@ -11,9 +11,6 @@ namespace Prism.Logging
 
     public enum Priority
     {
-        None,
-        High,
-        Medium,
         Low
     }
 

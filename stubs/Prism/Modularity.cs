@@ -12,9 +12,6 @@ namespace Prism.Mef.Modularity
 
         public ModuleExportAttribute(Type moduleType) : base(ModuleContractName, typeof(object))
         {
-            ModuleType = moduleType;
         }
-
-        public Type ModuleType { get; }
     }
 }

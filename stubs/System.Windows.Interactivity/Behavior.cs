@@ -9,43 +9,16 @@ namespace System.Windows.Interactivity
 {
     public abstract class Behavior : Animatable
     {
-        private readonly Type _associatedType;
-
-        protected Behavior(Type associatedType)
-        {
-            _associatedType = associatedType;
-        }
-
         protected DependencyObject AssociatedObject { get; private set; }
 
         public void Attach(DependencyObject dependencyObject)
         {
-            if (dependencyObject == AssociatedObject)
-            {
-                return;
-            }
-            if (AssociatedObject != null)
-            {
-                throw new InvalidOperationException("The behavior is already attached to another object.");
-            }
-            if (dependencyObject != null && !_associatedType.IsInstanceOfType(dependencyObject))
-            {
-                throw new InvalidOperationException(
-                    $"{GetType().Name} can only be attached to a {_associatedType.Name}, not to a {dependencyObject.GetType().Name}.");
-            }
             AssociatedObject = dependencyObject;
-            if (dependencyObject != null)
-            {
-                OnAttached();
-            }
+            OnAttached();
         }
 
         public void Detach()
         {
-            if (AssociatedObject == null)
-            {
-                return;
-            }
             OnDetaching();
             AssociatedObject = null;
         }
@@ -66,10 +39,6 @@ namespace System.Windows.Interactivity
 
     public abstract class Behavior<T> : Behavior where T : DependencyObject
     {
-        protected Behavior() : base(typeof(T))
-        {
-        }
-
         protected new T AssociatedObject => (T)base.AssociatedObject;
     }
 }

@@ -20,10 +20,6 @@ namespace System.Windows.Interactivity
 
         public static BehaviorCollection GetBehaviors(DependencyObject obj)
         {
-            if (obj == null)
-            {
-                throw new ArgumentNullException(nameof(obj));
-            }
             var behaviors = (BehaviorCollection)obj.GetValue(BehaviorsProperty);
             if (behaviors == null)
             {

@@ -16,7 +16,6 @@ namespace Xceed.Wpf.AvalonDock.Controls
     {
         public LayoutPanelControl(LayoutPanel model, DockingManager manager)
         {
-            Model = model;
             bool horizontal = model.Orientation == Orientation.Horizontal;
             var children = model.Children.ToList();
             for (int i = 0; i < children.Count; i++)
@@ -33,8 +32,6 @@ namespace Xceed.Wpf.AvalonDock.Controls
                 AddCell(horizontal, new GridLength(1, GridUnitType.Star), CreateControl(children[i], manager));
             }
         }
-
-        public LayoutPanel Model { get; }
 
         private void AddCell(bool horizontal, GridLength size, UIElement element)
         {

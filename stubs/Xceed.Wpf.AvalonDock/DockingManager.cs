@@ -9,7 +9,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Xceed.Wpf.AvalonDock.Controls;
@@ -17,7 +16,6 @@ using Xceed.Wpf.AvalonDock.Layout;
 
 namespace Xceed.Wpf.AvalonDock
 {
-    [ContentProperty(nameof(Layout))]
     public class DockingManager : Control
     {
         public static readonly DependencyProperty LayoutProperty =
@@ -208,7 +206,6 @@ namespace Xceed.Wpf.AvalonDock
                     layout.RootPanel.Children.Add(new LayoutAnchorablePane(anchorable));
                 }
             }
-            strategy?.AfterInsertAnchorable(layout, anchorable);
         }
 
         private static IEnumerable<T> FindElements<T>(ILayoutElement element)

@@ -1,11 +1,8 @@
 // Stand-in for Xceed AvalonDock: the contents a layout shows. Content is the object shown (a view
 // model, presented through its data template); Title names its tab and ContentId identifies it in
 // a saved layout.
-using System.Windows.Markup;
-
 namespace Xceed.Wpf.AvalonDock.Layout
 {
-    [ContentProperty(nameof(Content))]
     public abstract class LayoutContent : LayoutElement
     {
         private object _content;

@@ -9,26 +9,19 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Controls;
-using System.Windows.Markup;
 
 namespace Xceed.Wpf.AvalonDock.Layout
 {
     public interface ILayoutElement : INotifyPropertyChanged
     {
         ILayoutContainer Parent { get; }
-
-        LayoutRoot Root { get; }
     }
 
     public interface ILayoutContainer : ILayoutElement
     {
         IEnumerable<ILayoutElement> Children { get; }
 
-        int ChildrenCount { get; }
-
         void RemoveChild(ILayoutElement element);
-
-        void ReplaceChild(ILayoutElement oldElement, ILayoutElement newElement);
     }
 
     public interface ILayoutContentSelector
@@ -84,7 +77,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
     }
 
     /// <summary>A container whose children are kept in an observable list.</summary>
-    [ContentProperty(nameof(Children))]
     public abstract class LayoutGroup<T> : LayoutElement, ILayoutContainer where T : class, ILayoutElement
     {
         private readonly ObservableCollection<T> _children = new ObservableCollection<T>();
@@ -136,7 +128,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
                 }
             }
             OnChildrenCollectionChanged();
-            RaisePropertyChanged(nameof(ChildrenCount));
             Root?.RaiseUpdated();
         }
 
@@ -233,18 +224,9 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
     public class LayoutDocumentPane : LayoutPaneBase<LayoutContent>
     {
-        public LayoutDocumentPane()
-        {
-        }
-
-        public LayoutDocumentPane(LayoutContent content)
-        {
-            Children.Add(content);
-        }
     }
 
     /// <summary>The top of a layout; its RootPanel holds everything shown.</summary>
-    [ContentProperty(nameof(RootPanel))]
     public class LayoutRoot : LayoutElement, ILayoutContainer
     {
         private LayoutPanel _rootPanel;
@@ -282,21 +264,11 @@ namespace Xceed.Wpf.AvalonDock.Layout
             get { yield return _rootPanel; }
         }
 
-        public int ChildrenCount => 1;
-
         public void RemoveChild(ILayoutElement element)
         {
             if (element == _rootPanel)
             {
                 RootPanel = null;
-            }
-        }
-
-        public void ReplaceChild(ILayoutElement oldElement, ILayoutElement newElement)
-        {
-            if (oldElement == _rootPanel)
-            {
-                RootPanel = (LayoutPanel)newElement;
             }
         }
 

@@ -1,10 +1,8 @@
 // Stand-in for Xceed AvalonDock: writes a DockingManager's layout as XML and reads it back. The XML
 // keeps the tree of panels and panes and, for each content, its Title, ContentId and anchorable
 // settings; the contents' objects are not written. On reading, LayoutSerializationCallback is raised
-// for each content so that the caller can supply its object; a content left without one, or whose
-// callback cancels, is dropped.
+// for each content so that the caller can supply its object; a content left without one is dropped.
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Controls;
@@ -13,12 +11,11 @@ using System.Xml.Linq;
 
 namespace Xceed.Wpf.AvalonDock.Layout.Serialization
 {
-    public class LayoutSerializationCallbackEventArgs : CancelEventArgs
+    public class LayoutSerializationCallbackEventArgs : EventArgs
     {
-        public LayoutSerializationCallbackEventArgs(LayoutContent model, object previousContent)
+        public LayoutSerializationCallbackEventArgs(LayoutContent model)
         {
             Model = model;
-            Content = previousContent;
         }
 
         public LayoutContent Model { get; }
@@ -63,14 +60,11 @@ namespace Xceed.Wpf.AvalonDock.Layout.Serialization
             Manager.SuspendAnchorablesSourceBinding = true;
             try
             {
-                var previous = Manager.Layout.Descendents().Where(c => c.ContentId != null)
-                    .GroupBy(c => c.ContentId).ToDictionary(g => g.Key, g => g.First().Content);
                 foreach (var content in layout.Descendents().ToList())
                 {
-                    previous.TryGetValue(content.ContentId ?? string.Empty, out object previousContent);
-                    var args = new LayoutSerializationCallbackEventArgs(content, previousContent);
+                    var args = new LayoutSerializationCallbackEventArgs(content);
                     LayoutSerializationCallback?.Invoke(this, args);
-                    if (args.Cancel || args.Content == null)
+                    if (args.Content == null)
                     {
                         content.Parent.RemoveChild(content);
                     }

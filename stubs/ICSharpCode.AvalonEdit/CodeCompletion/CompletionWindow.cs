@@ -10,7 +10,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
 
@@ -18,15 +17,11 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
 {
     public interface ICompletionData
     {
-        ImageSource Image { get; }
-
         /// <summary>The text the entry is matched by.</summary>
         string Text { get; }
 
         /// <summary>What the list shows for the entry.</summary>
         object Content { get; }
-
-        object Description { get; }
 
         double Priority { get; }
 

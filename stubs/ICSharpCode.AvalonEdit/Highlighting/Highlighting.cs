@@ -1,8 +1,8 @@
 // Stand-in for AvalonEdit: syntax highlighting. A definition holds named colours and the rules of
 // its main rule set, read from XSHD by HighlightingLoader; HighlightingManager keeps definitions by
 // name; a TextEditor whose SyntaxHighlighting is set colours each line through a
-// HighlightingColorizer. Rules work within one line: a span without an end, or whose end is not on
-// its line, runs to the line's end.
+// HighlightingColorizer. Rules work within one line: a span whose end is not on its line runs to the
+// line's end.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -15,15 +15,12 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 {
     public interface IHighlightingDefinition
     {
-        string Name { get; }
-
         /// <summary>The rules of the main rule set, in the order they are tried.</summary>
         IList<HighlightingRule> Rules { get; }
     }
 
     public interface IHighlightingDefinitionReferenceResolver
     {
-        IHighlightingDefinition GetDefinition(string name);
     }
 
     public class HighlightingColor
@@ -32,11 +29,7 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
         public Brush Foreground { get; set; }
 
-        public Brush Background { get; set; }
-
         public FontWeight? FontWeight { get; set; }
-
-        public FontStyle? FontStyle { get; set; }
     }
 
     /// <summary>
@@ -54,8 +47,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
     internal class HighlightingDefinition : IHighlightingDefinition
     {
-        public string Name { get; set; }
-
         public IList<HighlightingRule> Rules { get; } = new List<HighlightingRule>();
     }
 
@@ -136,15 +127,11 @@ namespace ICSharpCode.AvalonEdit.Highlighting
                 {
                     properties.SetForegroundBrush(color.Foreground);
                 }
-                if (color.Background != null)
-                {
-                    properties.SetBackgroundBrush(color.Background);
-                }
-                if (color.FontWeight.HasValue || color.FontStyle.HasValue)
+                if (color.FontWeight.HasValue)
                 {
                     var typeface = properties.Typeface;
-                    properties.SetTypeface(new Typeface(typeface.FontFamily, color.FontStyle ?? typeface.Style,
-                        color.FontWeight ?? typeface.Weight, typeface.Stretch));
+                    properties.SetTypeface(new Typeface(typeface.FontFamily, typeface.Style,
+                        color.FontWeight.Value, typeface.Stretch));
                 }
             });
         }
