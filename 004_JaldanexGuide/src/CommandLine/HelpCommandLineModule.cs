@@ -9,19 +9,16 @@ namespace Jaldanex.Guide.CommandLine
     class HelpCommandLineModule : GuideModule
     {
         private readonly HelpCommandLineOption _helpOption;
-        private readonly ICommandLineHelpPrinter _helpPrinter;
         private readonly ICommandLine _commandLine;
 
         [ImportingConstructor]
         public HelpCommandLineModule(IApplicationLifecycleManager lifecycleManager,
             HelpCommandLineOption helpOption,
-            ICommandLineHelpPrinter helpPrinter,
             ICommandLine commandLine)
             : base(lifecycleManager)
         {
-            _commandLine = commandLine;
             _helpOption = helpOption;
-            _helpPrinter = helpPrinter;
+            _commandLine = commandLine;
         }
 
         public override void StartUpComplete()

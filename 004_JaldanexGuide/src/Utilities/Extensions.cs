@@ -71,7 +71,7 @@ namespace Jaldanex.Guide.Utilities
         /// <summary>
         /// Formats a float with the fewest digits that read back to the same value, independent of the culture.
         /// </summary>
-        public static string ConvertToFormattedString(float value)
+        public static string ConvertToFormattedString(this float value)
         {
             return value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
         }

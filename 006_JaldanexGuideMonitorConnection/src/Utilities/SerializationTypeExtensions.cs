@@ -10,7 +10,7 @@ namespace Jaldanex.Guide.Monitor.Utilities
     /// <summary>
     ///     Reflection and look-up helpers of the serializers.
     /// </summary>
-    internal static class SerializationTypeExtensions
+    public static class SerializationTypeExtensions
     {
         /// <summary>
         ///     The properties marked with <see cref="SerializablePropertyAttribute" />, in their serialization order.

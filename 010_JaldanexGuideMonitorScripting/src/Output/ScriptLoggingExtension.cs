@@ -1,6 +1,6 @@
 namespace Jaldanex.Guide.Monitor.Scripting.Output
 {
-    internal static class ScriptLoggingExtension
+    public static class ScriptLoggingExtension
     {
         public static void LogInfo(this IScriptLogger logger, string message)
         {

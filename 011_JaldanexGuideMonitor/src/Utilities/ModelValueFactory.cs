@@ -37,7 +37,8 @@ namespace Jaldanex.Guide.Monitor.Utilities
             // Model type ids are the runtime's own, named in the configuration; ConfigurationService
             // hands them to the type provider, which knows the GTF value class of each name.
             var gtfType = _gtfTypeProvider.GetType(typeId);
-            return _gtfTypeToModelValueMap.TryGetValue(gtfType, out var create) ? create() : new ModelUnknownValue();
+            var create = _gtfTypeToModelValueMap.GetValueOrDefault(gtfType, () => new ModelUnknownValue());
+            return create();
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.ComponentModel.Composition;
-using System.Linq;
 using Jaldanex.Guide.Monitor.Service.Namespace;
 using Jaldanex.Guide.Monitor.Ui.Components.Namespace.ViewModels;
 using Jaldanex.Guide.Monitor.Utilities;
@@ -23,7 +22,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Namespace
             {
                 return new NamespaceViewModel(string.Empty, string.Empty);
             }
-            var path = NamespaceUtility.GetNamespacePathString(_namespaceService.GetNamespacePath(@namespace) ?? Enumerable.Empty<Model.Namespace>());
+            var path = NamespaceUtility.GetNamespacePathString(_namespaceService.GetNamespacePath(@namespace));
             return new NamespaceViewModel(@namespace.Name, path);
         }
 

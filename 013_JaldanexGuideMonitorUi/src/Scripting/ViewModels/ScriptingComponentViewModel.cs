@@ -232,14 +232,14 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
             catch (Exception ex)
             {
                 RemoveScriptInfos();
-                LogMessage(ex.Message, Severity.Error);
+                _scriptOutputLogger.LogError(ex.Message);
             }
         }
 
         private void ShowScriptMembers()
         {
             ScriptMembers.Clear();
-            DisplayMembers(_script.ScriptMethods ?? Enumerable.Empty<ScriptMethod>());
+            DisplayMembers(_script.ScriptMethods);
             SetInitialIndex();
             SetFileSelectedStateTo(ScriptMembers.Count > 0);
         }
@@ -366,7 +366,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.ViewModels
             // a trailing blank line.
             if (ex.GetType() != typeof(TaskCanceledException))
             {
-                LogMessage("Exception occured", Severity.Error);
+                _scriptOutputLogger.LogError("Exception occured");
                 LogUnformatted(ex.ToString());
                 LogUnformatted(Environment.NewLine);
             }

@@ -26,7 +26,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Values.ViewModels
 
         protected override string ConvertToDisplayedValue(ModelValue value)
         {
-            return FloatFormatter.ConvertToFormattedString((float)value.Value);
+            return ((float)value.Value).ConvertToFormattedString();
         }
 
         private ParserResult<float> TryParseFloat(string value)

@@ -32,8 +32,8 @@ namespace Jaldanex.Guide.Monitor.Ui.Values.ViewModels
 
         private IValueViewModel CreateValueViewModelInternal(ModelValue modelValue)
         {
-            Func<IValueViewModel> constructFunc = _modelValueTypeValueViewModelTypeMap.TryGetValue(modelValue.GetType(), out var create)
-                ? create : () => new UnknownValueViewModel();
+            Func<IValueViewModel> constructFunc = _modelValueTypeValueViewModelTypeMap.GetValueOrDefault(
+                modelValue.GetType(), () => new UnknownValueViewModel());
             
             IValueViewModel newValueViewModel = constructFunc();
             newValueViewModel.Value = modelValue;
