@@ -56,7 +56,7 @@ namespace ICSharpCode.AvalonEdit
                 new FrameworkPropertyMetadata(new ControlTemplate(typeof(TextEditor)) { VisualTree = border }));
         }
 
-        private static Binding FromTemplatedParent(DependencyProperty property)
+        internal static Binding FromTemplatedParent(DependencyProperty property)
         {
             return new Binding { Path = new PropertyPath(property), RelativeSource = RelativeSource.TemplatedParent };
         }

@@ -46,8 +46,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         // of the name the user confirms.
         private const string FolderSelectionName = "Folder Selection";
 
-        private string[] _fileNames = new string[0];
-
         public string Title { get; set; }
 
         public string InitialDirectory { get; set; }
@@ -58,7 +56,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
         public Collection<CommonFileDialogFilter> Filters { get; } = new Collection<CommonFileDialogFilter>();
 
-        public string FileName => _fileNames.FirstOrDefault();
+        public string FileName { get; private set; }
 
         public CommonFileDialogResult ShowDialog()
         {
@@ -83,9 +81,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
             {
                 return CommonFileDialogResult.Cancel;
             }
-            _fileNames = IsFolderPicker
-                ? new[] { Path.GetDirectoryName(dialog.FileName) }
-                : dialog.FileNames;
+            FileName = IsFolderPicker ? Path.GetDirectoryName(dialog.FileName) : dialog.FileName;
             return CommonFileDialogResult.Ok;
         }
 

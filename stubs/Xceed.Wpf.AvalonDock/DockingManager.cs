@@ -193,7 +193,7 @@ namespace Xceed.Wpf.AvalonDock
             var layout = Layout;
             ILayoutContainer destination = layout.Descendents().OfType<LayoutAnchorable>()
                 .Select(a => a.Parent).OfType<LayoutAnchorablePane>().FirstOrDefault()
-                ?? FindElements<LayoutAnchorablePane>(layout).FirstOrDefault();
+                ?? LayoutRoot.Flatten(layout).OfType<LayoutAnchorablePane>().FirstOrDefault();
             var strategy = LayoutUpdateStrategy;
             if (strategy == null || !strategy.BeforeInsertAnchorable(layout, anchorable, destination))
             {
@@ -204,21 +204,6 @@ namespace Xceed.Wpf.AvalonDock
                 else
                 {
                     layout.RootPanel.Children.Add(new LayoutAnchorablePane(anchorable));
-                }
-            }
-        }
-
-        private static IEnumerable<T> FindElements<T>(ILayoutElement element)
-        {
-            if (element is T match)
-            {
-                yield return match;
-            }
-            if (element is ILayoutContainer container)
-            {
-                foreach (var child in container.Children.SelectMany(FindElements<T>))
-                {
-                    yield return child;
                 }
             }
         }

@@ -278,7 +278,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
             return Flatten(this).OfType<LayoutContent>();
         }
 
-        private static IEnumerable<ILayoutElement> Flatten(ILayoutElement element)
+        internal static IEnumerable<ILayoutElement> Flatten(ILayoutElement element)
         {
             yield return element;
             if (element is ILayoutContainer container)

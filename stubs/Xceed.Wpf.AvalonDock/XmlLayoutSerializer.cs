@@ -128,21 +128,9 @@ namespace Xceed.Wpf.AvalonDock.Layout.Serialization
                     }
                     return panel;
                 case nameof(LayoutAnchorablePane):
-                    var anchorablePane = new LayoutAnchorablePane();
-                    foreach (var child in element.Elements().Select(Read).OfType<LayoutAnchorable>())
-                    {
-                        anchorablePane.Children.Add(child);
-                    }
-                    anchorablePane.SelectedContentIndex = (int)ReadDouble(element, nameof(anchorablePane.SelectedContentIndex), 0);
-                    return anchorablePane;
+                    return ReadPane(element, new LayoutAnchorablePane());
                 case nameof(LayoutDocumentPane):
-                    var documentPane = new LayoutDocumentPane();
-                    foreach (var child in element.Elements().Select(Read).OfType<LayoutContent>())
-                    {
-                        documentPane.Children.Add(child);
-                    }
-                    documentPane.SelectedContentIndex = (int)ReadDouble(element, nameof(documentPane.SelectedContentIndex), 0);
-                    return documentPane;
+                    return ReadPane(element, new LayoutDocumentPane());
                 case nameof(LayoutAnchorable):
                     var anchorable = new LayoutAnchorable
                     {
@@ -158,6 +146,16 @@ namespace Xceed.Wpf.AvalonDock.Layout.Serialization
                 default:
                     throw new XmlException($"<{element.Name.LocalName}> is not a layout element.");
             }
+        }
+
+        private static LayoutPaneBase<T> ReadPane<T>(XElement element, LayoutPaneBase<T> pane) where T : LayoutContent
+        {
+            foreach (var child in element.Elements().Select(Read).OfType<T>())
+            {
+                pane.Children.Add(child);
+            }
+            pane.SelectedContentIndex = (int)ReadDouble(element, nameof(pane.SelectedContentIndex), 0);
+            return pane;
         }
 
         private static LayoutContent ReadContent(XElement element, LayoutContent content)

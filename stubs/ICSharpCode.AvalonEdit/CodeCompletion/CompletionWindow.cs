@@ -174,21 +174,12 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
         static CompletionWindow()
         {
             var border = new FrameworkElementFactory(typeof(Border));
-            border.SetBinding(Border.BackgroundProperty, FromTemplatedParent(BackgroundProperty));
-            border.SetBinding(Border.BorderBrushProperty, FromTemplatedParent(BorderBrushProperty));
-            border.SetBinding(Border.BorderThicknessProperty, FromTemplatedParent(BorderThicknessProperty));
+            border.SetBinding(Border.BackgroundProperty, TextEditor.FromTemplatedParent(BackgroundProperty));
+            border.SetBinding(Border.BorderBrushProperty, TextEditor.FromTemplatedParent(BorderBrushProperty));
+            border.SetBinding(Border.BorderThicknessProperty, TextEditor.FromTemplatedParent(BorderThicknessProperty));
             border.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
             TemplateProperty.OverrideMetadata(typeof(CompletionWindow),
                 new FrameworkPropertyMetadata(new ControlTemplate(typeof(CompletionWindow)) { VisualTree = border }));
-        }
-
-        private static System.Windows.Data.Binding FromTemplatedParent(DependencyProperty property)
-        {
-            return new System.Windows.Data.Binding
-            {
-                Path = new PropertyPath(property),
-                RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent
-            };
         }
 
         public CompletionWindow(TextArea textArea)
