@@ -11,13 +11,8 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
     /// </summary>
     public abstract class AbstractTransitionPreviewFactory<TTag> : ISearchPreviewFactory where TTag : IStateTag
     {
-        private readonly IEditorFactoryService _editorFactoryService;
-        private readonly IModelPathController _modelPathController;
-
         protected AbstractTransitionPreviewFactory(IEditorFactoryService editorFactoryService, IModelPathController controller)
         {
-            _editorFactoryService = editorFactoryService;
-            _modelPathController = controller;
         }
 
         public bool CanHandleResult(IProjectContext projectContext, IModelPart modelPart) =>

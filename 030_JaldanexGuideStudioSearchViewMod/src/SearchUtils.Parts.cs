@@ -1,4 +1,5 @@
 using Jaldanex.Guide.Studio.Model.Elements;
+using Jaldanex.Guide.Studio.Model.Elements.Widget;
 
 namespace Jaldanex.Guide.Studio.Search.ViewModels
 {
@@ -9,7 +10,7 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
         /// </summary>
         public static IWidgetTemplate GetTemplate(IModelPart modelPart)
         {
-            return modelPart?.GetNearest<IWidgetTemplate>();
+            return modelPart?.GetRootTemplate();
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the target engine (native renderer, not rebuilt here): the handles of its objects and the
 // storage that releases them.
 using System;
-using System.Threading;
 
 namespace Jaldanex.Guide.Studio.Target.Integration
 {
@@ -26,8 +25,6 @@ namespace Jaldanex.Guide.Studio.Target.Integration.Utils
     /// <summary>Owns a handle until disposed.</summary>
     public sealed class HandleStorage<T> : IDisposable where T : struct, INativeHandle
     {
-        private int _disposed;
-
         public HandleStorage(T handle)
         {
             Handle = handle;
@@ -35,11 +32,8 @@ namespace Jaldanex.Guide.Studio.Target.Integration.Utils
 
         public T Handle { get; }
 
-        public bool IsDisposed => _disposed != 0;
-
         public void Dispose()
         {
-            Interlocked.Exchange(ref _disposed, 1);
         }
     }
 

@@ -7,21 +7,16 @@ using Jaldanex.Guide.Utilities;
 
 namespace Jaldanex.Guide.Studio.Animation.ViewModel
 {
-    internal abstract class ConstantNumericalCurvePreviewFactory : CurvePreviewFactory
+    internal abstract class ConstantNumericalCurvePreviewFactory : FunctionCurvePreviewFactory
     {
         protected ConstantNumericalCurvePreviewFactory(IDispatcher dispatcher)
             : base(dispatcher)
         {
         }
 
-        public override ICurvePreviewViewModel CreatePreview(IWidget curve)
+        protected override ICurveFunction CreateFunction(IWidget curve, int duration)
         {
-            return new CurvePreviewViewModel(curve, CreateFunction, Dispatcher);
-        }
-
-        private static ICurveFunction CreateFunction(IWidget curve, int duration)
-        {
-            double value = GetPlainValue<object>("value", curve);
+            double value = Get(curve, "value");
             return new LinearInterpolationCurveFunction(value, value, duration);
         }
     }

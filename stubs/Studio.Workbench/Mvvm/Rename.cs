@@ -53,7 +53,6 @@ namespace Jaldanex.Guide.Studio.Mvvm
         private readonly IProjectContext _projectContext;
         private readonly Func<IEnumerable<INamedElement>> _siblings;
         private readonly IRenameController _renameController;
-        private readonly IDispatcher _dispatcher;
         private string _name;
         private string _editName;
         private IReadOnlyList<string> _nameHighlightParts;
@@ -67,7 +66,6 @@ namespace Jaldanex.Guide.Studio.Mvvm
             _projectContext = projectContext;
             _siblings = siblings;
             _renameController = renameController;
-            _dispatcher = dispatcher;
             ActivateRenameCommand = new DelegateCommand(() => ActivateRename(RenameMode.Local));
             ActivateGlobalRenameCommand = new DelegateCommand(() => ActivateRename(RenameMode.Global));
         }

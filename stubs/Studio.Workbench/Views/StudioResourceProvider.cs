@@ -1,5 +1,6 @@
 // Stand-in for the Studio editor (host program, not in this repository): hands the Studio's shared view
-// resources to the Studio, which merges every exported resource provider's dictionaries.
+// resources and the views of the widget property link overlays to the Studio, which merges every exported
+// resource provider's dictionaries.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -12,7 +13,11 @@ namespace Jaldanex.Guide.Studio.Views
     {
         public IEnumerable<Uri> GetResourceUris()
         {
-            return new[] { new Uri("Studio.Workbench;component/Views/StudioResources.xaml", UriKind.Relative) };
+            return new[]
+            {
+                new Uri("Studio.Workbench;component/Views/StudioResources.xaml", UriKind.Relative),
+                new Uri("Studio.Workbench;component/Views/AnimationLinkResources.xaml", UriKind.Relative)
+            };
         }
     }
 }

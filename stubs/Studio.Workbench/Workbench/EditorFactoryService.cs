@@ -8,19 +8,15 @@ namespace Jaldanex.Guide.Studio.Workbench
 {
     public interface IEditorFactoryService
     {
-        bool CanCreateEditor(IProjectContext projectContext, IModelPart part);
-
         IEditorViewModel CreateEditor(IProjectContext projectContext, IModelPart part);
     }
 
     [Export(typeof(IEditorFactoryService))]
     public class EditorFactoryService : IEditorFactoryService
     {
-        public bool CanCreateEditor(IProjectContext projectContext, IModelPart part) => part is IModelElement;
-
         public IEditorViewModel CreateEditor(IProjectContext projectContext, IModelPart part)
         {
-            return CanCreateEditor(projectContext, part) ? new EditorViewModel(part) : null;
+            return part is IModelElement ? new EditorViewModel(part) : null;
         }
     }
 }

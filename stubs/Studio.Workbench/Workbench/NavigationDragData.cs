@@ -22,8 +22,6 @@ namespace Jaldanex.Guide.Studio.Workbench
 
         public static void SetDragItem(this IDataObject data, object item) => data.SetData(DRAG_ITEM, item);
 
-        public static object GetDragItem(this IDataObject data) => data.GetData(DRAG_ITEM);
-
         public static void SetModelElement(this IDataObject data, IModelElement element) => data.SetData(typeof(IModelElement), element);
 
         public static IModelElement GetModelElement(this IDataObject data) => data.GetData(typeof(IModelElement)) as IModelElement;

@@ -173,12 +173,13 @@ namespace Jaldanex.Guide.Studio.ObjectDatabase
             public IProperty AddProperty(ObjectId objectId, string name, IValue value)
             {
                 var obj = Get(objectId);
-                return InsertProperty(objectId, obj.PropertyList.Count, name, value);
+                return Insert(obj, obj.PropertyList.Count, obj.LastPropertyId + 1, name, value);
             }
 
             public IProperty InsertProperty(ObjectId objectId, int index, string name, IValue value)
             {
-                return Insert(Get(objectId), index, Get(objectId).LastPropertyId + 1, name, value);
+                var obj = Get(objectId);
+                return Insert(obj, index, obj.LastPropertyId + 1, name, value);
             }
 
             public IProperty AddProperty(ObjectId objectId, int propertyId, string name, IValue value)

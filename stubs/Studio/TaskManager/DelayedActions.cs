@@ -47,7 +47,6 @@ namespace Jaldanex.Guide.Studio.TaskManager
 
     public class ActionLimiter<T>
     {
-        private readonly ITaskManager _taskManager;
         private readonly object _lock = new object();
         private int _delay;
         private DelegateAction<T> _action;
@@ -55,7 +54,6 @@ namespace Jaldanex.Guide.Studio.TaskManager
 
         public ActionLimiter(ITaskManager taskManager)
         {
-            _taskManager = taskManager;
         }
 
         public void Init(int delay, DelegateAction<T> action)

@@ -98,12 +98,10 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
     /// <summary>The navigation service of a part with a filtered list.</summary>
     public class NavigateToFilteredViewModelService : INavigationService
     {
-        private readonly IViewModel _owner;
         private readonly NavigateToFilteredViewModel _navigateToFiltered;
 
         public NavigateToFilteredViewModelService(IViewModel owner, NavigateToFilteredViewModel navigateToFiltered)
         {
-            _owner = owner;
             _navigateToFiltered = navigateToFiltered;
         }
 

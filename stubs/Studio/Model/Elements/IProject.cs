@@ -64,11 +64,6 @@ namespace Jaldanex.Guide.Studio.Model.Elements
 
         public IModelList<IEventGroup> EventGroups => _eventGroups;
 
-        public IEventGroup AddEventGroup(IEventGroup eventGroup)
-        {
-            return Add(_eventGroups, eventGroup);
-        }
-
         public IModelList<ILanguage> Languages => this;
 
         IList<ILanguage> IModelList<ILanguage>.Items => Children.OfType<ILanguage>().ToList();

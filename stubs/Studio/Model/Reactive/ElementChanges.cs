@@ -14,7 +14,7 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
         /// <summary>The property changes of the element and of the elements below it; none for null.</summary>
         public static IObservable<ModelChange> OnModelChanged(this IModelElement element)
         {
-            return new ChangeObservable(onChange =>
+            return new ModelChanges.Observable(onChange =>
             {
                 System.ComponentModel.PropertyChangedEventHandler handler = (sender, args) =>
                 {
@@ -24,7 +24,7 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
                     }
                 };
                 ModelElement.ModelChanged += handler;
-                return new ChangeSubscription(() => ModelElement.ModelChanged -= handler);
+                return new ModelChanges.Subscription(() => ModelElement.ModelChanged -= handler);
             });
         }
 
@@ -45,66 +45,18 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
 
         public static IDisposable Subscribe(this IObservable<ModelChange> changes, Action<ModelChange> onChange)
         {
-            return changes.Subscribe(new ChangeObserver(onChange));
+            return changes.Subscribe(new ModelChanges.Observer(onChange));
         }
 
-        private static IObservable<ModelChange> Where(this IObservable<ModelChange> changes, Func<ModelChange, bool> predicate)
+        internal static IObservable<ModelChange> Where(this IObservable<ModelChange> changes, Func<ModelChange, bool> predicate)
         {
-            return new ChangeObservable(onChange => changes.Subscribe(new ChangeObserver(change =>
+            return new ModelChanges.Observable(onChange => changes.Subscribe(new ModelChanges.Observer(change =>
             {
                 if (predicate(change))
                 {
                     onChange(change);
                 }
             })));
-        }
-
-        private sealed class ChangeObservable : IObservable<ModelChange>
-        {
-            private readonly Func<Action<ModelChange>, IDisposable> _subscribe;
-
-            public ChangeObservable(Func<Action<ModelChange>, IDisposable> subscribe)
-            {
-                _subscribe = subscribe;
-            }
-
-            public IDisposable Subscribe(IObserver<ModelChange> observer) => _subscribe(observer.OnNext);
-        }
-
-        private sealed class ChangeObserver : IObserver<ModelChange>
-        {
-            private readonly Action<ModelChange> _onNext;
-
-            public ChangeObserver(Action<ModelChange> onNext)
-            {
-                _onNext = onNext;
-            }
-
-            public void OnNext(ModelChange value) => _onNext(value);
-
-            public void OnError(Exception error)
-            {
-            }
-
-            public void OnCompleted()
-            {
-            }
-        }
-
-        private sealed class ChangeSubscription : IDisposable
-        {
-            private Action _dispose;
-
-            public ChangeSubscription(Action dispose)
-            {
-                _dispose = dispose;
-            }
-
-            public void Dispose()
-            {
-                _dispose?.Invoke();
-                _dispose = null;
-            }
         }
     }
 }

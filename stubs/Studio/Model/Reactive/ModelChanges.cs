@@ -2,6 +2,7 @@
 // of a project's model elements.
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements;
 
 namespace Jaldanex.Guide.Studio.Model.Reactive
@@ -28,7 +29,7 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
             {
                 PropertyChangedEventHandler handler = (sender, args) =>
                 {
-                    if (sender is IModelElement element && element.ToHierarchy().Contains(project))
+                    if (sender is IModelElement element && element.ToHierarchy().Any(e => ReferenceEquals(e, project)))
                     {
                         observer(new ModelChange(element, args.PropertyName));
                     }
@@ -40,13 +41,7 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
 
         public static IObservable<ModelChange> WherePropertyChanged<T>(this IObservable<ModelChange> changes, string propertyName)
         {
-            return new Observable(observer => changes.Subscribe(new Observer(change =>
-            {
-                if (change.Element is T && change.PropertyName == propertyName)
-                {
-                    observer(change);
-                }
-            })));
+            return changes.Where(change => change.Element is T && change.PropertyName == propertyName);
         }
 
         public static IDisposable Subscribe(this IObservable<ModelChange> changes, Action onChange)
@@ -54,20 +49,7 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
             return changes.Subscribe(new Observer(change => onChange()));
         }
 
-        private static bool Contains(this System.Collections.Generic.IEnumerable<IModelElement> elements, IProject project)
-        {
-            foreach (IModelElement element in elements)
-            {
-                if (ReferenceEquals(element, project))
-                {
-                    return true;
-                }
-            }
-
-            return false;
-        }
-
-        private sealed class Observable : IObservable<ModelChange>
+        internal sealed class Observable : IObservable<ModelChange>
         {
             private readonly Func<Action<ModelChange>, IDisposable> _subscribe;
 
@@ -82,7 +64,7 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
             }
         }
 
-        private sealed class Observer : IObserver<ModelChange>
+        internal sealed class Observer : IObserver<ModelChange>
         {
             private readonly Action<ModelChange> _onNext;
 
@@ -102,7 +84,7 @@ namespace Jaldanex.Guide.Studio.Model.Reactive
             }
         }
 
-        private sealed class Subscription : IDisposable
+        internal sealed class Subscription : IDisposable
         {
             private Action _dispose;
 

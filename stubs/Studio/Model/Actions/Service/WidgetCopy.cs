@@ -36,7 +36,8 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Service
             return copy;
         }
 
-        private static IWidget Copy(IWidget widget)
+        /// <summary>The widget with its properties and children, in no parent.</summary>
+        internal static IWidget Copy(IWidget widget)
         {
             var copy = new Elements.Widget.Widget(((Elements.Widget.Widget)widget).TypeName) { Name = widget.Name };
             foreach (IWidgetPropertyHandle property in widget.GetProperties())

@@ -138,7 +138,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
                 var configuration = (IViewTransitionAnimationConfiguration)target.Parent;
                 var list = ListOf(animation);
                 var siblings = list.Cast<IViewTransitionAnimation>().Select(a => a.Animation.Name);
-                var container = CopyWidget(animation.Animation);
+                var container = Service.WidgetCopy.Copy(animation.Animation);
                 container.Name = ModelNames.MakeUnique(container.Name, siblings);
                 ViewTransitionAnimation copy = animation is IChangeAnimation change ? new ChangeAnimation(container, change.Target.Value)
                     : animation is IEntryAnimation ? new EntryAnimation(container)
@@ -151,7 +151,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
             }
 
             var parent = (Elements.Widget.IWidget)target;
-            var curve = CopyWidget((Elements.Widget.IWidget)copied);
+            var curve = Service.WidgetCopy.Copy((Elements.Widget.IWidget)copied);
             curve.Name = ModelNames.MakeUnique(curve.Name, parent.GetChildren().Select(c => c.Name));
             curve.Parent = parent;
             parent.GetChildren().Add(curve);
@@ -172,24 +172,6 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
                 parent.GetChildren().Remove(widget);
                 session.Save(parent);
             }
-        }
-
-        private static Elements.Widget.Widget CopyWidget(Elements.Widget.IWidget widget)
-        {
-            var copy = new Elements.Widget.Widget(widget.WidgetType?.Name) { Name = widget.Name };
-            foreach (var property in widget.GetProperties())
-            {
-                copy.SetPropertyValue(copy.FindPropertyByName(property.Name), widget.GetPropertyValue(property));
-            }
-
-            foreach (var child in widget.GetChildren())
-            {
-                var childCopy = CopyWidget(child);
-                childCopy.Parent = copy;
-                copy.Children.Add(childCopy);
-            }
-
-            return copy;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
         public IWidgetTemplate CreateTemplateTemplate(IWriteSession session, IProjectContext projectContext, INamespace @namespace,
             IWidgetTemplate template)
         {
-            return AddTemplate(session, @namespace, template.Name, CopyWidget(template.Root));
+            return AddTemplate(session, @namespace, template.Name, Service.WidgetCopy.Copy(template.Root));
         }
 
         /// <summary>A widget may not move into itself or below itself.</summary>
@@ -49,24 +49,6 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
             ((Namespace)@namespace).Add((ModelList<IWidgetTemplate>)@namespace.Templates, (IWidgetTemplate)template);
             session.SaveHierarchy(@namespace);
             return template;
-        }
-
-        private static IWidget CopyWidget(IWidget widget)
-        {
-            var copy = new Elements.Widget.Widget(((Elements.Widget.Widget)widget).TypeName) { Name = widget.Name };
-            foreach (IWidgetPropertyHandle property in widget.GetProperties())
-            {
-                copy.SetPropertyValue(copy.FindPropertyByName(property.Name), widget.GetPropertyValue(property));
-            }
-
-            foreach (IWidget child in widget.GetChildren())
-            {
-                IWidget childCopy = CopyWidget(child);
-                childCopy.Parent = copy;
-                copy.Children.Add(childCopy);
-            }
-
-            return copy;
         }
     }
 }

@@ -11,13 +11,19 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Resources
         string File { get; }
     }
 
-    public class Image : IImage
+    /// <summary>A resource element of the type the name gives, held by a widget property.</summary>
+    public abstract class ResourceElement : IModelElement
     {
+        private readonly string _typeName;
+
+        protected ResourceElement(string typeName)
+        {
+            _typeName = typeName;
+        }
+
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;
-
-        public string File { get; set; }
 
         public ObjectId Id { get; set; }
 
@@ -25,25 +31,25 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Resources
 
         public IType ResolveType(IProjectContext projectContext)
         {
-            return projectContext.TypeManager.FindType("image");
+            return projectContext.TypeManager.FindType(_typeName);
         }
     }
 
-    public class Font : IModelElement
+    public class Image : ResourceElement, IImage
     {
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        public Image() : base("image")
+        {
+        }
 
-        public event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;
+        public string File { get; set; }
+    }
+
+    public class Font : ResourceElement
+    {
+        public Font() : base("font")
+        {
+        }
 
         public int Size { get; set; }
-
-        public ObjectId Id { get; set; }
-
-        public IModelElement Parent { get; set; }
-
-        public IType ResolveType(IProjectContext projectContext)
-        {
-            return projectContext.TypeManager.FindType("font");
-        }
     }
 }

@@ -43,11 +43,8 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Value
     /// <summary>Whether a value can be turned into a script (and a script back into values): a list makes a multi-line script.</summary>
     public class ModelValueScriptConversionVisitor : IModelValueVisitor<ModelValueScriptConversionType>
     {
-        private readonly IProjectContext _projectContext;
-
         public ModelValueScriptConversionVisitor(IProjectContext projectContext)
         {
-            _projectContext = projectContext;
         }
 
         public ModelValueScriptConversionType Visit(ModelValue value)

@@ -157,15 +157,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
         /// <summary>The widget a property container (a widget or a feature of one) belongs to.</summary>
         public static IWidget GetWidget(this IPropertyContainer container)
         {
-            for (IModelElement current = container; current != null; current = current.Parent)
-            {
-                if (current is IWidget widget)
-                {
-                    return widget;
-                }
-            }
-
-            return null;
+            return container.GetNearest<IWidget>();
         }
 
         public static bool IsView(this IWidget widget)
