@@ -123,9 +123,11 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
             _selectionProducer.Selection = ModelSelection.FromParts(tree.SelectedNode?.Element);
         }
 
+        /// <summary>Follows the new editor and takes its current selection (none without an editor or a selection).</summary>
         private void OnActiveEditorChangedForSelection(object sender, ActiveEditorChangedEventArgs e)
         {
             FollowEditorSelection(e.NewEditor);
+            UpdateSelection(_editorSelection?.Source, _editorSelection?.Selection ?? ModelSelection.Empty);
         }
 
         private void FollowEditorSelection(IEditorViewModel editor)

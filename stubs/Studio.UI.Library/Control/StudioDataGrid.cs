@@ -1,8 +1,9 @@
 // Stand-in for the Studio editor (host program, not in this repository): the Studio's data grid. Beside
 // the Guide grid it hands the view model the selection (SelectionChangedCommand, with a list typed as the
 // command asks), a command that scrolls an item into view (BringIntoViewCommand, bound OneWayToSource),
-// opens a cell's editor when the view model asks (CellEditTrigger) and edits a column's cell through the
-// view model's IEditableCell that the column's EditorPath names on the row item.
+// opens a cell's editor when the view model asks (CellEditTrigger), gives a template column's editor the
+// focus and edits a column's cell through the view model's IEditableCell that the column's EditorPath names
+// on the row item.
 using System;
 using System.Collections;
 using System.Linq;
@@ -10,9 +11,11 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 using Jaldanex.Guide.Studio.Mvvm;
 using Jaldanex.Guide.Ui.Controls;
 using Prism.Commands;
+using Xceed.Wpf.Toolkit.Core.Utilities;
 
 namespace Jaldanex.Guide.Studio.Control
 {
@@ -81,6 +84,22 @@ namespace Jaldanex.Guide.Studio.Control
             if (!e.Cancel)
             {
                 FindEditor(e.Row.Item, e.Column)?.BeginEdit(e.EditingEventArgs as RoutedEventArgs);
+            }
+        }
+
+        /// <summary>A template column's editor (the rename box) takes the focus once it is shown, as a text column's does.</summary>
+        protected override void OnPreparingCellForEdit(DataGridPreparingCellForEditEventArgs e)
+        {
+            base.OnPreparingCellForEdit(e);
+            if (e.Column is DataGridTemplateColumn)
+            {
+                FrameworkElement cellEditor = e.EditingElement;
+                Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
+                {
+                    var editor = VisualTreeHelperEx.FindDescendantByType(cellEditor, typeof(System.Windows.Controls.Control), false) as System.Windows.Controls.Control;
+                    editor?.Focus();
+                    (editor as TextBox)?.SelectAll();
+                }));
             }
         }
 

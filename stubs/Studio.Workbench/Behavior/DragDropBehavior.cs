@@ -1,10 +1,12 @@
 // Stand-in for the Studio editor (host program, not in this repository): drag and drop in the Studio's
 // lists and trees. A view sets DragDropBehavior.StartDragCommand and DropCommand on a control; the
-// behavior hands the view model the item under the mouse (its DataContext) and the dragged data.
+// behavior hands the view model the item under the mouse (the item of its item container) and the dragged data.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using Jaldanex.Guide.Studio.Model.Elements;
@@ -93,9 +95,11 @@ namespace Jaldanex.Guide.Studio.Behavior
             }
         }
 
+        /// <summary>A drag starts on an item only: not on a scroll bar, a column splitter or a text box in an item.</summary>
         private static void OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            ((DependencyObject)sender).SetValue(DragStartProperty, e.GetPosition((IInputElement)sender));
+            Point? start = ItemAt(sender, e.OriginalSource) == null ? (Point?)null : e.GetPosition((IInputElement)sender);
+            ((DependencyObject)sender).SetValue(DragStartProperty, start);
         }
 
         private static void OnMouseMove(object sender, MouseEventArgs e)
@@ -114,7 +118,7 @@ namespace Jaldanex.Guide.Studio.Behavior
             }
 
             element.SetValue(DragStartProperty, null);
-            var args = new DragEventArgs(ItemAt(e.OriginalSource), element);
+            var args = new DragEventArgs(ItemAt(element, e.OriginalSource), element);
             ICommand command = GetStartDragCommand(element);
             if (command.CanExecute(args))
             {
@@ -124,14 +128,14 @@ namespace Jaldanex.Guide.Studio.Behavior
 
         private static void OnDragOver(object sender, System.Windows.DragEventArgs e)
         {
-            DropEventArgs args = CreateDropArgs(e);
+            DropEventArgs args = CreateDropArgs(sender, e);
             e.Effects = GetDropCommand((DependencyObject)sender).CanExecute(args) ? DragDropEffects.Move : DragDropEffects.None;
             e.Handled = true;
         }
 
         private static void OnDrop(object sender, System.Windows.DragEventArgs e)
         {
-            DropEventArgs args = CreateDropArgs(e);
+            DropEventArgs args = CreateDropArgs(sender, e);
             ICommand command = GetDropCommand((DependencyObject)sender);
             if (command.CanExecute(args))
             {
@@ -142,24 +146,33 @@ namespace Jaldanex.Guide.Studio.Behavior
         }
 
         /// <summary>The drop onto the item under the mouse, before, after or into it by where on the item the mouse is.</summary>
-        private static DropEventArgs CreateDropArgs(System.Windows.DragEventArgs e)
+        private static DropEventArgs CreateDropArgs(object sender, System.Windows.DragEventArgs e)
         {
             var target = e.OriginalSource as FrameworkElement;
             Tools.DnD.DropOrder order = target == null
                 ? Tools.DnD.DropOrder.Into
                 : OrderDropEventArgs.GetOrder(e.GetPosition(target).Y, target.ActualHeight);
-            return new OrderDropEventArgs(ItemAt(e.OriginalSource), e.Data, order);
+            return new OrderDropEventArgs(ItemAt(sender, e.OriginalSource), e.Data, order);
         }
 
-        /// <summary>The DataContext of the element under the mouse.</summary>
-        private static object ItemAt(object source)
+        /// <summary>
+        /// The item of the item container under the mouse: a row, list or tree item of the control (a tree
+        /// item's children included); null outside the items and in a text box of an item.
+        /// </summary>
+        private static object ItemAt(object control, object source)
         {
-            for (var current = source as DependencyObject; current != null;
+            for (var current = source as DependencyObject; current != null && current != control;
                  current = current is Visual ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current))
             {
-                if (current is FrameworkElement element && element.DataContext != null)
+                if (current is TextBoxBase)
                 {
-                    return element.DataContext;
+                    return null;
+                }
+
+                ItemsControl owner = ItemsControl.ItemsControlFromItemContainer(current);
+                if (owner != null && (owner == control || owner is TreeViewItem))
+                {
+                    return owner.ItemContainerGenerator.ItemFromContainer(current);
                 }
             }
 

@@ -1,6 +1,8 @@
-// Stand-in for the Studio editor (host program, not in this repository): the Studio's controls. The text box
-// that renames a tree item: it commits its text with Enter (or on focus loss) through RenameCommand with a
-// RenameInfo, and Escape ends the rename.
+// Stand-in for the Studio editor (host program, not in this repository): the Studio's controls. The in-place
+// rename box of a tree item: it shows while RenameMode is set, with the bound name (Text) selected and the
+// focus. Enter, or losing the focus, commits its text through RenameCommand with a RenameInfo; Escape ends the
+// rename. In RenameDeactivateOnFocusLoss mode (a new element that may keep its given name) losing the focus
+// ends the rename without one.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -16,6 +18,11 @@ namespace Jaldanex.Guide.Studio.Control
         public static readonly DependencyProperty RenameModeProperty = DependencyProperty.Register(
             nameof(RenameMode), typeof(RenameMode), typeof(RenameTextBox),
             new FrameworkPropertyMetadata(RenameMode.Off, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnRenameModeChanged));
+
+        public RenameTextBox()
+        {
+            Visibility = Visibility.Collapsed;
+        }
 
         public ICommand RenameCommand
         {
@@ -48,7 +55,11 @@ namespace Jaldanex.Guide.Studio.Control
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
         {
             base.OnLostKeyboardFocus(e);
-            if (RenameMode != RenameMode.Off)
+            if (RenameMode == RenameMode.RenameDeactivateOnFocusLoss)
+            {
+                RenameMode = RenameMode.Off;
+            }
+            else if (RenameMode != RenameMode.Off)
             {
                 Commit();
             }
@@ -71,6 +82,8 @@ namespace Jaldanex.Guide.Studio.Control
             textBox.Visibility = (RenameMode)e.NewValue == RenameMode.Off ? Visibility.Collapsed : Visibility.Visible;
             if (textBox.Visibility == Visibility.Visible)
             {
+                // Starts from the bound name, not from what an ended rename left.
+                textBox.GetBindingExpression(TextProperty)?.UpdateTarget();
                 textBox.Dispatcher.BeginInvoke(new System.Action(() =>
                 {
                     textBox.Focus();

@@ -1,10 +1,11 @@
 // Stand-in for the Studio editor (host program, not in this repository): the editors of the workbench.
-// The stand-in has one plain editor, which shows a model part and offers the services registered on it;
-// the editor controller opens it as the workbench's active editor.
+// The stand-in has one plain editor, which shows a model part, publishes it as its selection and offers the
+// services registered on it; the editor controller opens it as the workbench's active editor.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Studio.Model.Elements;
+using Jaldanex.Guide.Studio.Workbench.Selection;
 using Jaldanex.Guide.Studio.Workbench.ViewModels;
 using Jaldanex.Guide.Ui.Mvvm;
 
@@ -39,6 +40,7 @@ namespace Jaldanex.Guide.Studio.Workbench.ViewModels
         public EditorViewModel(IModelPart content)
         {
             Content = content;
+            RegisterService<ISelectionProducer>(new SelectionProducer("studio_editor") { Selection = ModelSelection.FromParts(content) });
         }
 
         public IModelPart Content { get; }
