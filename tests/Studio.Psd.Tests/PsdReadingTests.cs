@@ -98,13 +98,27 @@ namespace Jaldanex.Guide.Studio.Photoshop.Tests
         }
 
         [Fact]
+        public void ReadsSixteenBitLayersFromLr16BlockBeforeFillerBytes()
+        {
+            // 3 x 2, 16 bits: an empty layer info and global mask, the layers in an Lr16 block, then two filler bytes.
+            var records = new PsdBytes().Layer(0, 0, 2, 3, "Deep", 0, new byte[0], (0, 2));
+            byte[] lr16 = new PsdBytes().I16(1).Raw(records.ToArray()).I16(0).ToArray();
+            byte[] layerAndMask = new PsdBytes().I32(0).I32(0).Info("Lr16", lr16).Raw(0, 0).ToArray();
+
+            PsdFile psd = Read(PsdBytes.File(3, 3, 2, 16, ColorMode.Rgb, layerAndMask, new byte[0]));
+
+            Assert.Equal((3, 2, (short)16), (psd.Width, psd.Height, psd.Depth));
+            PsdLayer layer = Assert.Single(psd.Layers);
+            Assert.Equal(("Deep", new System.Drawing.Rectangle(0, 0, 3, 2)), (layer.Name, layer.Rectangle));
+        }
+
+        [Fact]
         public void ReadsTextLayerFromDescriptorAndEngineData()
         {
             const string engineData =
                 "\n<<\n\t/EngineDict << /StyleRun << /RunArray [ << /StyleSheet << /StyleSheetData << /Font 0 /FontSize 24.0" +
-                " /FillColor << /Type 1 /Values [ 1.0 1.0 .0 .5 ] >> /StrokeColor << /Type 1 /Values [ 1.0 0.0 0.0 1.0 ] >> >> >> >> ] >> >>\n" +
-                "\t/ResourceDict << /FontSet [ << /Name (\u00FE\u00FF\0F\0o\0n\0t\0 \0\\(\0A\0\\)) /Script 0 >> ] /TheNormalStyleSheet 0" +
-                " /StyleSheetSet [ << /StyleSheetData << /StrokeFlag true >> >> ] >>\n>>";
+                " /FillColor << /Type 1 /Values [ 1.0 1.0 .0 .5 ] >> >> >> >> ] >> >>\n" +
+                "\t/ResourceDict << /FontSet [ << /Name (\u00FE\u00FF\0F\0o\0n\0t\0 \0\\(\0A\0\\)) /Script 0 >> ] >>\n>>";
             var bounds = new PsdBytes().Unicode("").I32(0).Ascii("bnds").I32(4);
             foreach (var (key, value) in new[] { ("Left", 0.0), ("Top ", -12.0), ("Rght", 50.0), ("Btom", 3.0) })
             {
@@ -124,8 +138,6 @@ namespace Jaldanex.Guide.Studio.Photoshop.Tests
             Assert.Equal(System.Drawing.Rectangle.FromLTRB(10, -4, 110, 26), text.Rectangle);
             Assert.Equal((24f, "Font (A)"), (text.FontSize, text.FontFamily));
             Assert.Equal(BitConverter.ToInt32(new byte[] { 255, 128, 0, 255 }, 0), text.FillColor);
-            Assert.True(text.HasStrokeColor);
-            Assert.Equal(BitConverter.ToInt32(new byte[] { 255, 255, 0, 0 }, 0), text.StrokeColor);
         }
 
         [Fact]

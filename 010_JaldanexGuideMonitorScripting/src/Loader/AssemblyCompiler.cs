@@ -43,7 +43,11 @@ namespace Jaldanex.Guide.Monitor.Scripting.Loader
             var sourceText = _sourceExtractor.GetSourceText(fileName);
             var result = provider.CompileAssemblyFromSource(parameters, sourceText);
             // The compiler read a temporary copy of the source: report the script's own file.
-            foreach (CompilerError error in result.Errors) error.FileName = fileName;
+            foreach (CompilerError error in result.Errors)
+            {
+                error.FileName = fileName;
+            }
+
             var scriptAssembly = BuildScriptAssembly(result);
 
             return scriptAssembly;

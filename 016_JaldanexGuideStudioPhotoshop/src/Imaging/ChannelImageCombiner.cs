@@ -39,14 +39,19 @@ namespace Jaldanex.Guide.Studio.Photoshop.Imaging
         {
             int bytes = bitDepth / 8;
             bool isCmyk = ColorMode == ColorMode.Cmyk;
-            byte[] c0 = GetData(channels, 0), c1 = GetData(channels, 1), c2 = GetData(channels, 2);
-            byte[] c3 = GetData(channels, 3), alpha = GetData(channels, -1);
+            byte[] c0 = GetData(channels, 0);
+            byte[] c1 = GetData(channels, 1);
+            byte[] c2 = GetData(channels, 2);
+            byte[] c3 = GetData(channels, 3);
+            byte[] alpha = GetData(channels, -1);
             byte[] pixels = new byte[GetStrideForPixelFormat(width, pixelFormat) * height];
 
             for (int i = 0; i < width * height; i++)
             {
                 int index = i * bytes;
-                double r = Sample(c0, index, bytes), g = Sample(c1, index, bytes), b = Sample(c2, index, bytes);
+                double r = Sample(c0, index, bytes);
+                double g = Sample(c1, index, bytes);
+                double b = Sample(c2, index, bytes);
                 if (isCmyk)
                 {
                     double k = Sample(c3, index, bytes);

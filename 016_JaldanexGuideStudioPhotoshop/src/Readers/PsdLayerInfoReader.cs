@@ -8,6 +8,9 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
     [Export(typeof(IPsdLayerInfoReader))]
     internal class PsdLayerInfoReader : IPsdLayerInfoReader
     {
+        private const string BIM_SIGNATURE = "8BIM";
+        private const int ADDITIONAL_INFO_HEADER_LENGTH = 12;
+
         private readonly IPsdLayerRecordReader _layerRecordReader;
         private readonly IAdditionalLayerInfoReader _additionalLayerInfoReader;
 
@@ -45,8 +48,18 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
 
         private void ReadAdditionalLayerInformation(Stream stream, PsdFile psdFile, IPsdImportLogger importLogger, long endPosition, PsdBinaryReader binaryReader)
         {
-            while (stream.Position < endPosition)
+            // The section may end in zero filler bytes: stop where no whole block with its signature is left.
+            while (endPosition - stream.Position >= ADDITIONAL_INFO_HEADER_LENGTH && IsAdditionalInfoNext(binaryReader))
+            {
                 _additionalLayerInfoReader.ReadAdditionalLayerInfoWithPadding(binaryReader, psdFile, null, importLogger);
+            }
+        }
+
+        private bool IsAdditionalInfoNext(IPsdBinaryReader binaryReader)
+        {
+            string signature = binaryReader.ReadString(4);
+            binaryReader.BaseStream.Seek(-4, SeekOrigin.Current);
+            return signature.Equals(BIM_SIGNATURE);
         }
 
         public void ReadLayerInformation(Stream stream, PsdFile psdFile, IPsdImportLogger importLogger, IPsdBinaryReader binaryReader)

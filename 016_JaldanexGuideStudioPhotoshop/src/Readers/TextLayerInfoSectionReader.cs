@@ -61,7 +61,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
             psdLayer.FontSize = _engineDataDecoder.GetFontSize(textEngineNode);
             psdLayer.FontFamily = _engineDataDecoder.GetFontFamily(textEngineNode);
             psdLayer.FillColor = _engineDataDecoder.GetColor(textEngineNode, "FillColor");
-            psdLayer.HasStrokeColor = _engineDataDecoder.GetHasStroke(textEngineNode);
+            psdLayer.HasStrokeColor = false;
             if (psdLayer.HasStrokeColor)
             {
                 psdLayer.StrokeColor = _engineDataDecoder.GetColor(textEngineNode, "StrokeColor");

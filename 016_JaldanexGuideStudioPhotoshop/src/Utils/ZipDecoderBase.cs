@@ -25,7 +25,11 @@ namespace Jaldanex.Guide.Studio.Photoshop.Utils
 
                     result = new byte[length];
 
-                    for (int read = 0, n = 1; read < length && n > 0; read += n) n = deflateStream.Read(result, read, length - read);
+                    int read = deflateStream.Read(result, 0, length);
+                    for (int count = read; read < length && count > 0; read += count)
+                    {
+                        count = deflateStream.Read(result, read, length - read);
+                    }
                 }
             }
 
