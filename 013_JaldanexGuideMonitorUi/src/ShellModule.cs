@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 using Jaldanex.Guide.Module;
+using Jaldanex.Guide.Monitor.Service;
 using Jaldanex.Guide.Monitor.Ui.Shell;
 using Jaldanex.Guide.Ui.Tools;
 using Prism.Mef.Modularity;
@@ -21,11 +22,14 @@ namespace Jaldanex.Guide.Monitor.Ui
         [ImportingConstructor]
         public ShellModule(IApplicationLifecycleManager lifecycleManager,
             Lazy<IUiFramework> uiFrameWork,
-            Lazy<IShell> shell)
+            Lazy<IShell> shell,
+            ISettingsService settingsService)
             : base(lifecycleManager)
         {
             _wpfUiFrameWork = uiFrameWork;
             _shell = shell;
+            // The saved UI language, for the threads that make the window and its views.
+            settingsService.Initialize(null);
         }
 
         public override void StartUpComplete()
