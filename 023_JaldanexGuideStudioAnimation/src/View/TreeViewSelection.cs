@@ -1,7 +1,7 @@
 /*
  * Selection in the editors' trees: SelectedItem binds the selected row both ways (a row the view model
  * selects is looked up among the expanded items and selected), SelectionChangedCommand runs with the newly
- * selected item.
+ * selected item. The tree is hooked when the binding gives its first value, also while that stays null.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -13,7 +13,7 @@ namespace Jaldanex.Guide.Studio.Animation.View
     {
         public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.RegisterAttached(
             "SelectedItem", typeof(object), typeof(TreeViewSelection),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged));
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged, AttachOnCoerce));
 
         public static readonly DependencyProperty SelectionChangedCommandProperty = DependencyProperty.RegisterAttached(
             "SelectionChangedCommand", typeof(ICommand), typeof(TreeViewSelection), new PropertyMetadata(null, OnCommandChanged));
@@ -31,10 +31,15 @@ namespace Jaldanex.Guide.Studio.Animation.View
             Attach((TreeView)d);
         }
 
+        private static object AttachOnCoerce(DependencyObject d, object value)
+        {
+            Attach((TreeView)d);
+            return value;
+        }
+
         private static void OnSelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var tree = (TreeView)d;
-            Attach(tree);
             if (e.NewValue != null && !Equals(tree.SelectedItem, e.NewValue) && Find(tree, e.NewValue) is TreeViewItem item)
             {
                 item.IsSelected = true;

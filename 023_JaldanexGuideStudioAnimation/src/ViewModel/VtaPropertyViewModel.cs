@@ -74,6 +74,7 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
                 if (SetProperty(ref _selectedItem, value, nameof(SelectedItem)))
                 {
                     ((DelegateCommand)JumpToCommand).RaiseCanExecuteChanged();
+                    DelegateCommandExtensions.RaiseCanExecuteChanged(DeleteCommand, CopyCommand, PasteCommand, ActivateRenameCommand, ActivateRenameGlobalCommand);
 
                     if (_selectedItem == null)
                     {
