@@ -1,11 +1,15 @@
 /*
  * Commits what is typed into a text box of the editors when Enter is pressed or the box loses the focus:
  * RenameCommand gets the text as a RenameInfo (a name), Command runs once the binding has taken the text
- * (e.g. an order). Escape puts the bound text back.
+ * (e.g. an order). Escape puts the bound text back. RenameMode is bound both ways to the view model's: when
+ * the view model activates a rename (also again after a refused name), the bound name is put back and the box
+ * focused with its text selected; the commit sends that mode (Rename while none is active) and ends it.
  */
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 using Jaldanex.Guide.Studio.Mvvm;
 
 namespace Jaldanex.Guide.Studio.Animation.View.FocusScopes
@@ -18,6 +22,10 @@ namespace Jaldanex.Guide.Studio.Animation.View.FocusScopes
         public static readonly DependencyProperty CommandProperty = DependencyProperty.RegisterAttached(
             "Command", typeof(ICommand), typeof(FocusLossCommit), new PropertyMetadata(null, OnChanged));
 
+        public static readonly DependencyProperty RenameModeProperty = DependencyProperty.RegisterAttached(
+            "RenameMode", typeof(RenameMode), typeof(FocusLossCommit),
+            new FrameworkPropertyMetadata(RenameMode.None, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnRenameModeChanged));
+
         public static ICommand GetRenameCommand(DependencyObject d) => (ICommand)d.GetValue(RenameCommandProperty);
 
         public static void SetRenameCommand(DependencyObject d, ICommand value) => d.SetValue(RenameCommandProperty, value);
@@ -26,6 +34,10 @@ namespace Jaldanex.Guide.Studio.Animation.View.FocusScopes
 
         public static void SetCommand(DependencyObject d, ICommand value) => d.SetValue(CommandProperty, value);
 
+        public static RenameMode GetRenameMode(DependencyObject d) => (RenameMode)d.GetValue(RenameModeProperty);
+
+        public static void SetRenameMode(DependencyObject d, RenameMode value) => d.SetValue(RenameModeProperty, value);
+
         private static void OnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var box = (TextBox)d;
@@ -33,6 +45,20 @@ namespace Jaldanex.Guide.Studio.Animation.View.FocusScopes
             box.KeyDown -= OnKeyDown;
             box.LostKeyboardFocus += OnLostFocus;
             box.KeyDown += OnKeyDown;
+        }
+
+        private static void OnRenameModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var box = (TextBox)d;
+            if ((RenameMode)e.NewValue != RenameMode.None)
+            {
+                box.GetBindingExpression(TextBox.TextProperty)?.UpdateTarget();
+                box.Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() =>
+                {
+                    box.Focus();
+                    box.SelectAll();
+                }));
+            }
         }
 
         private static void OnKeyDown(object sender, KeyEventArgs e)
@@ -46,6 +72,7 @@ namespace Jaldanex.Guide.Studio.Animation.View.FocusScopes
             else if (e.Key == Key.Escape)
             {
                 box.GetBindingExpression(TextBox.TextProperty)?.UpdateTarget();
+                box.SetCurrentValue(RenameModeProperty, RenameMode.None);
                 e.Handled = true;
             }
         }
@@ -57,7 +84,9 @@ namespace Jaldanex.Guide.Studio.Animation.View.FocusScopes
 
         private static void Commit(TextBox box)
         {
-            var info = new RenameInfo(box.Text, RenameMode.Rename);
+            RenameMode mode = GetRenameMode(box);
+            box.SetCurrentValue(RenameModeProperty, RenameMode.None);
+            var info = new RenameInfo(box.Text, mode == RenameMode.None ? RenameMode.Rename : mode);
             ICommand rename = GetRenameCommand(box);
             if (rename != null && rename.CanExecute(info))
             {
