@@ -15,11 +15,6 @@ namespace Jaldanex.Guide.Studio.Target.Integration.Rendering
         Thumbnail RequestThumbnail(IWidget scene, IProjectContext projectContext);
 
         /// <summary>
-        /// Drops the thumbnail's bitmap so that it is rendered again.
-        /// </summary>
-        void MarkThumbnailDirty(Thumbnail thumbnail);
-
-        /// <summary>
         /// Tells that the thumbnail is no longer shown.
         /// </summary>
         void ReleaseThumbnail(Thumbnail thumbnail);

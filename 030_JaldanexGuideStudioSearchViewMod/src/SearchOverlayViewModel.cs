@@ -46,8 +46,6 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
         /// <summary>The results of the shown categories, sorted by category and name.</summary>
         public ListCollectionView ResultsView { get; }
 
-        public bool HasResults => !ResultsView.IsEmpty;
-
         public bool IsOpen
         {
             get => _isOpen;
@@ -135,7 +133,6 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
         internal void UpdateCategoryFilter(SearchCategory category)
         {
             ResultsView.Refresh();
-            OnPropertyChanged(nameof(HasResults));
         }
 
         internal void SelectFirstResult()
@@ -186,7 +183,6 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
             Title = title;
             SelectedResult = null;
             SelectedReference = null;
-            OnPropertyChanged(nameof(HasResults));
         }
     }
 }

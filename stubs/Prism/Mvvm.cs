@@ -35,21 +35,11 @@ namespace Prism.Mvvm
         }
     }
 
-    /// <summary>Finds the view model of a view through the resolvers the application sets.</summary>
+    /// <summary>Takes the view model resolvers the application sets; no view here asks for them.</summary>
     public static class ViewModelLocationProvider
     {
-        private static Func<Type, Type> _viewTypeToViewModelType;
-        private static Func<Type, object> _viewModelFactory = Activator.CreateInstance;
+        public static void SetDefaultViewTypeToViewModelTypeResolver(Func<Type, Type> resolver) { }
 
-        public static void SetDefaultViewTypeToViewModelTypeResolver(Func<Type, Type> resolver)
-        {
-            _viewTypeToViewModelType = resolver;
-        }
-
-        public static void SetDefaultViewModelFactory(Func<Type, object> factory)
-        {
-            _viewModelFactory = factory;
-        }
-
+        public static void SetDefaultViewModelFactory(Func<Type, object> factory) { }
     }
 }

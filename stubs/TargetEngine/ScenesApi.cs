@@ -1,7 +1,6 @@
 // Stand-in for the target engine (native renderer, not rebuilt here): the scene factory calls of its
-// native API. The stand-in keeps the stage each factory reached, nothing more.
+// native API. The stand-in hands out factory handles, nothing more.
 using System;
-using System.Collections.Concurrent;
 using System.Threading;
 
 namespace Jaldanex.Guide.Studio.Target.Integration.Scene
@@ -34,49 +33,29 @@ namespace Jaldanex.Guide.Studio.Target.Integration.Scene
         public int _gotoSecondEventId;
     }
 
-    public enum SceneFactoryState
-    {
-        Created,
-        ConfigurationBooted,
-        CoreCreated,
-        CoreModelValid,
-        ShutDown
-    }
-
     public static class ScenesApi
     {
-        private static readonly ConcurrentDictionary<IntPtr, SceneFactoryState> Factories = new ConcurrentDictionary<IntPtr, SceneFactoryState>();
         private static long _lastHandle;
 
         public static void CreateSceneFactory(in DependencyContainerHandle container, out SceneFactoryHandle factory)
         {
             factory = new SceneFactoryHandle(new IntPtr(Interlocked.Increment(ref _lastHandle)));
-            Factories[factory.Pointer] = SceneFactoryState.Created;
         }
 
         public static void LoadSceneConfigurationBoot(in SceneFactoryHandle factory, in NativeModelConfiguration configuration)
         {
-            Factories[factory.Pointer] = SceneFactoryState.ConfigurationBooted;
         }
 
         public static void LoadCoreCreated(in SceneFactoryHandle factory)
         {
-            Factories[factory.Pointer] = SceneFactoryState.CoreCreated;
         }
 
         public static void LoadCoreModelValid(in SceneFactoryHandle factory)
         {
-            Factories[factory.Pointer] = SceneFactoryState.CoreModelValid;
         }
 
         public static void Shutdown(in SceneFactoryHandle factory)
         {
-            Factories[factory.Pointer] = SceneFactoryState.ShutDown;
-        }
-
-        public static SceneFactoryState GetState(in SceneFactoryHandle factory)
-        {
-            return Factories[factory.Pointer];
         }
     }
 

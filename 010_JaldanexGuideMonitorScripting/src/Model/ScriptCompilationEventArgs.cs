@@ -4,7 +4,7 @@ namespace Jaldanex.Guide.Monitor.Scripting.Model
 {
     public class ScriptCompilationEventArgs : EventArgs
     {
-        public string FileName { get; }
+        private string FileName { get; }
 
         public ScriptCompilationEventArgs(string fileName)
         {

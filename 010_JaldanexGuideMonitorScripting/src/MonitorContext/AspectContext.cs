@@ -12,7 +12,6 @@ namespace Jaldanex.Guide.Monitor.Scripting.MonitorContext
     {
         private readonly IAspectService _aspectService;
 
-        [ImportingConstructor]
         public AspectContext(IAspectService aspectService)
         {
             _aspectService = aspectService;

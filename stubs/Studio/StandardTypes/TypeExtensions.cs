@@ -13,12 +13,6 @@ namespace Jaldanex.Guide.Studio.StandardTypes
         private static readonly string[] ModelTypes = { "project", "language", "widget", "view", Namespace.TYPE, Event.TYPE, "eventgroup",
             STATE_MACHINE, DYNAMIC_STATE_MACHINE, TEMPLATE_GROUP };
 
-        extension(IType type)
-        {
-            /// <summary>The name a new element of the type gets, and the type's name in menus.</summary>
-            public string DefaultName => type.Name;
-        }
-
         public static bool IsEventType(this IType type)
         {
             return type?.Name == Event.TYPE;
@@ -28,11 +22,6 @@ namespace Jaldanex.Guide.Studio.StandardTypes
         public static bool IsDpItemType(this IType type)
         {
             return type != null && !ModelTypes.Contains(type.Name);
-        }
-
-        public static bool IsAssignableFrom(this IType type, IType other)
-        {
-            return type != null && other != null && type.Name == other.Name;
         }
 
         /// <summary>The type whose values can have variants (languages, skins), or null.</summary>

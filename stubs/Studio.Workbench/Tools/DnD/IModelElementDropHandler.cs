@@ -27,10 +27,6 @@ namespace Jaldanex.Guide.Studio.Tools.DnD
 
     public class ModelElementDropEventArgs
     {
-        public ModelElementDropEventArgs()
-        {
-        }
-
         public ModelElementDropEventArgs(IProjectContext projectContext, IModelElement targetElement, IDataObject dropData, DropOrder dropOrder)
         {
             ProjectContext = projectContext;

@@ -1,21 +1,12 @@
-// Stand-in for the Studio editor (host program, not in this repository): the buttons and results of the
-// Studio's message boxes, as the plug-ins name them.
+// Stand-in for the Studio editor (host program, not in this repository): the types of the buttons and results of
+// the Studio's message boxes, which the plug-ins name; none of them uses a value.
 namespace Jaldanex.Guide.Ui.Services
 {
     public enum MessageBoxButton
     {
-        OK,
-        OKCancel,
-        YesNo,
-        YesNoCancel
     }
 
     public enum MessageBoxResult
     {
-        None,
-        OK,
-        Cancel,
-        Yes,
-        No
     }
 }

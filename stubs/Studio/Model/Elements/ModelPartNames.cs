@@ -16,6 +16,11 @@ namespace Jaldanex.Guide.Studio.Model.Elements
                 : element.ResolveType(projectContext)?.Name ?? string.Empty;
         }
 
+        public static string ToPartName(this Widget.IWidgetPropertyHandle property, IProjectContext projectContext)
+        {
+            return property.Name;
+        }
+
         /// <summary>The name of any part: an element's part name, a property's name, a script place's script.</summary>
         public static string ToElementName(this IModelPart part, IProjectContext projectContext)
         {

@@ -7,11 +7,6 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 {
     public static class WidgetKinds
     {
-        extension(IWidget widget)
-        {
-            public IWidgetType WidgetType => new WidgetType((widget as Widget)?.TypeName);
-        }
-
         /// <summary>The widget has no widget above it.</summary>
         public static bool IsRootWidget(this IWidget widget)
         {
