@@ -1,7 +1,9 @@
 // Stand-in for the Studio editor (host program, not in this repository): the elements of a project's
-// model, with the walks from the project down to an element and from an element down to its descendants.
+// model, a view or view template, and the walks up and down the model.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 using Jaldanex.Guide.Studio.TypeSystem;
 
@@ -34,9 +36,41 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         Widget.IWidget Root { get; }
     }
 
+    /// <summary>A view (its root widget) or a view template.</summary>
+    public sealed class WidgetOrTemplate
+    {
+        private WidgetOrTemplate(IWidget widget, IWidgetTemplate template)
+        {
+            Widget = widget;
+            Template = template;
+        }
+
+        public IWidget Widget { get; }
+
+        public IWidgetTemplate Template { get; }
+
+        public INamedModelElement Element => (INamedModelElement)Widget ?? Template;
+
+        /// <summary>The root widget: the view, or the template's root.</summary>
+        public IWidget Root => Widget ?? Template.Root;
+
+        public static WidgetOrTemplate FromWidget(IModelElement widget) => new WidgetOrTemplate((IWidget)widget, null);
+
+        public static WidgetOrTemplate FromTemplate(IWidgetTemplate template) => new WidgetOrTemplate(null, template);
+
+        /// <summary>The source whose root widget this is.</summary>
+        public static WidgetOrTemplate FromRoot(IWidget root) => root?.Parent is IWidgetTemplate template ? FromTemplate(template) : root == null ? null : FromWidget(root);
+
+        public T Match<T>(Func<IWidget, T> widget, Func<IWidgetTemplate, T> template) => Widget != null ? widget(Widget) : template(Template);
+
+        public override bool Equals(object obj) => obj is WidgetOrTemplate other && Equals(other.Element, Element);
+
+        public override int GetHashCode() => Element?.GetHashCode() ?? 0;
+    }
+
     public static class ModelElementExtensions
     {
-        /// <summary>The element's ancestors and the element itself, the outermost first; none for a part that is no element.</summary>
+        /// <summary>The element's ancestors and the element itself, the outermost first.</summary>
         public static IEnumerable<IModelElement> ToHierarchy(this IModelPart part)
         {
             var hierarchy = new List<IModelElement>();
