@@ -20,10 +20,15 @@ namespace Jaldanex.Guide.Studio.Model.Actions
 
     public static class ModelAction
     {
-        /// <summary>Runs the change in a new write session; the task ends when the change is done.</summary>
+        /// <summary>Runs the change in a new write session, in a new version of the project's database view; the task
+        /// ends when the change is done.</summary>
         public static Task Execute(IProjectContext projectContext, Action<IWriteSession> change, ExecutionMode mode = ExecutionMode.Default)
         {
-            change(new WriteSession());
+            using (projectContext.DatabaseView.BeginTransaction(nameof(ModelAction)))
+            {
+                change(new WriteSession());
+            }
+
             return Task.CompletedTask;
         }
 
@@ -31,7 +36,12 @@ namespace Jaldanex.Guide.Studio.Model.Actions
         /// where the change runs apart from the UI, the task ends after the work the change queued on the UI thread.</summary>
         public static async Task<T> Execute<T>(IProjectContext projectContext, Func<IWriteSession, T> change, ExecutionMode mode = ExecutionMode.Default)
         {
-            T created = change(new WriteSession());
+            T created;
+            using (projectContext.DatabaseView.BeginTransaction(nameof(ModelAction)))
+            {
+                created = change(new WriteSession());
+            }
+
             await Task.Yield();
             return created;
         }

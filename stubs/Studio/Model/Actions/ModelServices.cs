@@ -7,6 +7,7 @@ using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Datapool;
 using Jaldanex.Guide.Studio.Model.Elements.Event;
+using Jaldanex.Guide.Studio.Model.Elements.StateMachine;
 using Jaldanex.Guide.Studio.Model.Session;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 using Jaldanex.Guide.Studio.TypeSystem;
@@ -60,9 +61,11 @@ namespace Jaldanex.Guide.Studio.Model.Actions
         /// <summary>The names of the parts of the same kind in the namespace.</summary>
         public static IEnumerable<string> NamesOfKind(INamespace @namespace, IModelPart part)
         {
-            IEnumerable<INamedElement> parts = part is INamespace ? @namespace.Namespaces
+            IEnumerable<INamedModelElement> parts = part is INamespace ? @namespace.Namespaces
                 : part is IEvent ? @namespace.Events.Items
-                : (IEnumerable<INamedElement>)@namespace.DpItems.Items;
+                : part is IStateMachine ? @namespace.StateMachines
+                : part is IWidgetTemplate ? @namespace.Templates
+                : (IEnumerable<INamedModelElement>)@namespace.DpItems.Items;
             return parts.Where(p => !ReferenceEquals(p, part)).Select(p => p.Name);
         }
     }
@@ -120,7 +123,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions
             var element = (ModelElement)part;
             var source = (ModelElement)element.Parent;
             string name = ModelNames.MakeUnique(element.Name, ModelNames.NamesOfKind(target, part));
-            source.Remove(element);
+            source.Detach(element);
             bool renamed = name != element.Name;
             element.Name = name;
             ((Namespace)target).AddPart(part);

@@ -46,6 +46,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         {
             child.Parent = this;
             _children.Add(child);
+            child.OnPropertyChanged(nameof(Parent));
             return child;
         }
 
@@ -60,14 +61,22 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         /// <summary>Takes the child from this element and from its typed lists; it is no longer in the model.</summary>
         public void Remove(ModelElement child)
         {
+            Detach(child);
+            child.LifeCycleChanged?.Invoke(child, new LifeCycleEventArgs(false));
+        }
+
+        /// <summary>Takes the child from this element and from its typed lists, to be put elsewhere in the model.</summary>
+        internal void Detach(ModelElement child)
+        {
             _children.Remove(child);
             foreach (IList list in _lists.Where(list => list.Contains(child)))
             {
                 list.Remove(child);
             }
 
+            // Told while the child still lies below this element, so that this element's change stream sees it.
+            child.OnPropertyChanged(nameof(Parent));
             child.Parent = null;
-            child.LifeCycleChanged?.Invoke(child, new LifeCycleEventArgs(false));
         }
 
         public event System.EventHandler<LifeCycleEventArgs> LifeCycleChanged;

@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements.Datapool;
 using Jaldanex.Guide.Studio.Model.Elements.Event;
+using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 
 namespace Jaldanex.Guide.Studio.Model.Elements
@@ -76,7 +77,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         private ModelList<StateMachine.IStateMachine> _stateMachines;
         private ModelList<IWidgetTemplate> _templates;
 
-        /// <summary>Adds a namespace, event or datapool item to the list of its kind.</summary>
+        /// <summary>Adds a namespace, event, datapool item, state machine or template to the list of its kind.</summary>
         public void AddPart(IModelPart part)
         {
             switch (part)
@@ -90,8 +91,14 @@ namespace Jaldanex.Guide.Studio.Model.Elements
                 case IDpItem item:
                     Add(_dpItems, item);
                     break;
+                case StateMachine.IStateMachine stateMachine:
+                    Add((ModelList<StateMachine.IStateMachine>)StateMachines, stateMachine);
+                    break;
+                case IWidgetTemplate template:
+                    Add((ModelList<IWidgetTemplate>)Templates, template);
+                    break;
                 default:
-                    throw new ArgumentException("A namespace holds namespaces, events and datapool items.", nameof(part));
+                    throw new ArgumentException("A namespace holds namespaces, events, datapool items, state machines and templates.", nameof(part));
             }
         }
     }
@@ -101,7 +108,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         /// <summary>The part itself or its nearest ancestor of that kind, or null.</summary>
         public static T GetNearest<T>(this IModelPart part) where T : class
         {
-            for (object current = part; current != null; current = (current as IModelElement)?.Parent)
+            for (IModelPart current = part; current != null; current = current.Parent)
             {
                 if (current is T found)
                 {
@@ -115,7 +122,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         /// <summary>The namespace that holds the part (for a namespace: its parent namespace), or null.</summary>
         public static INamespace GetNamespace(this IModelPart part)
         {
-            return ((part as IModelElement)?.Parent as IModelPart)?.GetNearest<INamespace>();
+            return part.Parent?.GetNearest<INamespace>();
         }
 
         /// <summary>Whether the part is still in a project (a deleted part is not).</summary>

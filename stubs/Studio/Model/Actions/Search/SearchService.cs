@@ -1,7 +1,8 @@
 // Stand-in for the Studio editor (host program, not in this repository): searching a project's model. The
 // text search finds the named parts whose name holds the text (any case); the reference search finds what
 // refers to a part (a property linked to a datapool item, a transition's event, a template instance's
-// template) and gives each as a ReferencePart: the referenced part, with the referencing part as its parent.
+// template) and gives each as a ReferencePart: the referenced part, with the referencing part (the transition,
+// the template instance, the widget's property) as its parent.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -41,24 +42,24 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Search
         public Task<IEnumerable<IModelPart>> ReferenceSearchAsync(IProjectContext projectContext, IModelPart part, SearchOptions options)
         {
             return Task.Run(() => (IEnumerable<IModelPart>)Walk(projectContext.Project)
-                .Where(element => RefersTo(element, part))
-                .Select(element => new ReferencePart(part) { Parent = element })
+                .SelectMany(element => ReferringParts(element, part))
+                .Select(referring => new ReferencePart(part) { Parent = referring })
                 .ToList());
         }
 
-        private static bool RefersTo(IModelElement element, IModelPart part)
+        private static IEnumerable<IModelPart> ReferringParts(IModelElement element, IModelPart part)
         {
             switch (element)
             {
                 case ITransitionBase transition:
-                    return ReferenceEquals(transition.Event, part);
+                    return ReferenceEquals(transition.Event, part) ? new[] { element } : Enumerable.Empty<IModelPart>();
                 case IWidgetTemplateInstance instance when ReferenceEquals(instance.Template, part):
-                    return true;
+                    return new[] { element };
                 case IPropertyContainer container:
-                    return container.GetProperties().Any(p => container.GetPropertyValue(p) is DatapoolLinkModelValueBase link
-                                                              && ReferenceEquals(link.Item, part));
+                    return container.GetProperties().Where(p => container.GetPropertyValue(p) is DatapoolLinkModelValueBase link
+                                                                && ReferenceEquals(link.Item, part));
                 default:
-                    return false;
+                    return Enumerable.Empty<IModelPart>();
             }
         }
 

@@ -1,5 +1,6 @@
-// Stand-in for the Studio editor (host program, not in this repository): copy and paste of events and
-// datapool items through the Studio's own clipboard; a pasted copy gets a free name in the target namespace.
+// Stand-in for the Studio editor (host program, not in this repository): copy and paste of events, datapool
+// items, state machines and templates through the Studio's own clipboard; a pasted copy gets a free name in the
+// target namespace (for a state machine or template: also that of a target of its kind).
 using System;
 using System.ComponentModel.Composition;
 using System.Linq;
@@ -7,6 +8,9 @@ using System.Threading.Tasks;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Datapool;
 using Jaldanex.Guide.Studio.Model.Elements.Event;
+using Jaldanex.Guide.Studio.Model.Elements.StateMachine;
+using Jaldanex.Guide.Studio.Model.Elements.Templates;
+using Jaldanex.Guide.Studio.Model.Elements.Value;
 using Jaldanex.Guide.Studio.ObjectDatabase;
 
 namespace Jaldanex.Guide.Studio.Model.Actions.Service
@@ -48,7 +52,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Service
 
         public bool CanCopy(IProjectContext projectContext, IModelElement element)
         {
-            return element is Event || element is DpItem || Widget.AnimationModel.CanCopy(element) || WidgetCopy.CanCopy(element);
+            return element is Event || element is DpItem || element is StateMachine || element is WidgetTemplate || Widget.AnimationModel.CanCopy(element) || WidgetCopy.CanCopy(element);
         }
 
         public Task Copy(IProjectContext projectContext, IModelElement element)
@@ -69,7 +73,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Service
                 return WidgetCopy.CanPaste(_clipboard.Element, context.TargetElement);
             }
 
-            return _clipboard != null && context.TargetElement is Namespace
+            return _clipboard != null && TargetNamespace(_clipboard.Element, context.TargetElement) != null
                    && (context.TargetPredicate == null || context.TargetPredicate(_clipboard));
         }
 
@@ -90,7 +94,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Service
                 return ModelAction.Execute(context.ProjectContext, session => WidgetCopy.Paste(session, _clipboard.Element, context.TargetElement));
             }
 
-            var target = (Namespace)context.TargetElement;
+            Namespace target = TargetNamespace(_clipboard.Element, context.TargetElement);
             return ModelAction.Execute(context.ProjectContext, session =>
             {
                 IModelPart copy = CreateCopy(_clipboard.Element);
@@ -114,8 +118,51 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Service
                 return copy;
             }
 
+            if (element is StateMachine stateMachine)
+            {
+                return stateMachine is DynamicStateMachine
+                    ? new DynamicStateMachine(new ObjectId(), stateMachine.Name, stateMachine.TypeName)
+                    : new StateMachine(new ObjectId(), stateMachine.Name, stateMachine.TypeName);
+            }
+
+            if (element is WidgetTemplate template)
+            {
+                return new WidgetTemplate(new ObjectId(), template.Name, WidgetCopy.Copy(template.Root));
+            }
+
             var item = (DpItem)element;
-            return new DpItem(new ObjectId(), item.Name, item.TypeName) { ItemType = item.ItemType, Value = item.Value };
+            var itemCopy = new DpItem(new ObjectId(), item.Name, item.TypeName) { ItemType = item.ItemType };
+            itemCopy.Value = CopyValue(itemCopy, item.Value);
+            return itemCopy;
+        }
+
+        /// <summary>The target namespace, or for a state machine or template the namespace of a target of its kind.</summary>
+        private static Namespace TargetNamespace(IModelElement copied, IModelElement target)
+        {
+            bool ofItsKind = copied is IStateMachine ? target is IStateMachine : copied is IWidgetTemplate && target is IWidgetTemplate;
+            return target as Namespace ?? (ofItsKind ? (Namespace)((IModelPart)target).GetNamespace() : null);
+        }
+
+        /// <summary>The value, with the language or skin values it holds copied into the item's copy.</summary>
+        private static ModelValue CopyValue(DpItem itemCopy, ModelValue value)
+        {
+            return CopyVariants<LanguageTag>(itemCopy, value) ?? CopyVariants<SkinTag>(itemCopy, value) ?? value;
+        }
+
+        private static ModelValue CopyVariants<T>(DpItem itemCopy, ModelValue value)
+        {
+            if (!((value as ElementModelValue)?.Element is VariantValues<T> values))
+            {
+                return null;
+            }
+
+            var valuesCopy = itemCopy.Add(new VariantValues<T>(values.TypeName));
+            foreach (IVariantValueItem<T> variant in values.Values)
+            {
+                valuesCopy.Add(new VariantValueItem<T>(variant.Variant, CopyValue(itemCopy, variant.Value)));
+            }
+
+            return new ElementModelValue(valuesCopy);
         }
     }
 }

@@ -34,12 +34,12 @@ namespace Jaldanex.Guide.Studio.Model.Actions.State
             return Add(session, @namespace, new DynamicStateMachine(new ObjectId(), UniqueName(@namespace, type), type.Name));
         }
 
-        /// <summary>Takes the transition from the choice transitions and makes it the else transition.</summary>
+        /// <summary>Takes the transition from the choice transitions and makes it the else transition, with its event and action.</summary>
         public IDefaultTransition<TTag> ConvertToElseTransition<TTag>(IWriteSession session, IProjectContext projectContext,
             IChoiceTransition<TTag> choiceTransition) where TTag : IStateTag, new()
         {
             var choiceState = (ChoiceState)choiceTransition.Parent;
-            var elseTransition = new Transition<TTag>(new ObjectId(), "else_transition") { Event = choiceTransition.Event };
+            var elseTransition = new Transition<TTag>(new ObjectId(), "else_transition") { Event = choiceTransition.Event, Action = choiceTransition.Action };
             choiceState.Remove((ModelElement)choiceTransition);
             choiceState.Add(elseTransition);
             choiceState.ElseTransition = elseTransition;

@@ -111,13 +111,14 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
     /// <summary>Copying and removing the in-memory animations and curves.</summary>
     public static class AnimationModel
     {
-        /// <summary>The list of its configuration that holds the animation.</summary>
-        public static IList ListOf(IViewTransitionAnimation animation)
+        /// <summary>The list of the configuration (by default the animation's own) for animations of the animation's kind.</summary>
+        public static IList ListOf(IViewTransitionAnimation animation, IViewTransitionAnimationConfiguration configuration = null)
         {
-            var configuration = (IViewTransitionAnimationConfiguration)animation.Parent;
-            IList[] lists = { (IList)configuration.EntryAnimations, (IList)configuration.ExitAnimations, (IList)configuration.ChangeAnimations,
-                (IList)configuration.PopupOnAnimations, (IList)configuration.PopupOffAnimations };
-            return lists.First(list => list.Contains(animation));
+            configuration = configuration ?? (IViewTransitionAnimationConfiguration)animation.Parent;
+            return animation is IEntryAnimation ? (IList)configuration.EntryAnimations
+                : animation is IExitAnimation ? (IList)configuration.ExitAnimations
+                : animation is IChangeAnimation ? (IList)configuration.ChangeAnimations
+                : animation is IPopupOnAnimation ? (IList)configuration.PopupOnAnimations : (IList)configuration.PopupOffAnimations;
         }
 
         public static bool CanCopy(IModelElement element)
@@ -136,7 +137,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
             if (copied is IViewTransitionAnimation animation)
             {
                 var configuration = (IViewTransitionAnimationConfiguration)target.Parent;
-                var list = ListOf(animation);
+                var list = ListOf(animation, configuration);
                 var siblings = list.Cast<IViewTransitionAnimation>().Select(a => a.Animation.Name);
                 var container = Service.WidgetCopy.Copy(animation.Animation);
                 container.Name = ModelNames.MakeUnique(container.Name, siblings);
@@ -145,7 +146,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
                     : animation is IExitAnimation ? new ExitAnimation(container)
                     : animation is IPopupOnAnimation ? (ViewTransitionAnimation)new PopupOnAnimation(container) : new PopupOffAnimation(container);
                 copy.Parent = configuration;
-                ListOf(animation).Add(copy);
+                list.Add(copy);
                 session.SaveHierarchy(copy);
                 return copy;
             }

@@ -29,12 +29,16 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
     {
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
-        public WidgetPropertyHandle(string name)
+        public WidgetPropertyHandle(string name, IModelElement parent = null)
         {
             Name = name;
+            Parent = parent;
         }
 
         public string Name { get; }
+
+        /// <summary>The widget that has the property.</summary>
+        public IModelElement Parent { get; }
     }
 
     /// <summary>A widget, or a view when its type is "view"; its widgets are its children.</summary>

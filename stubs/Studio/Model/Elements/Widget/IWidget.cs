@@ -115,7 +115,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
         {
             if (!_handles.TryGetValue(name, out IWidgetPropertyHandle handle))
             {
-                _handles[name] = handle = new WidgetPropertyHandle(name);
+                _handles[name] = handle = new WidgetPropertyHandle(name, this);
             }
             return handle;
         }

@@ -79,8 +79,9 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 
         extension(IModelPart part)
         {
-            /// <summary>The part's parent element, or null.</summary>
-            public IModelPart Parent => part is ReferencePart reference ? reference.Parent : (part as IModelElement)?.Parent;
+            /// <summary>The part's parent element (a property's: its widget), or null.</summary>
+            public IModelPart Parent => part is ReferencePart reference ? reference.Parent
+                : part is WidgetPropertyHandle property ? property.Parent : (part as IModelElement)?.Parent;
         }
 
         public static IEnumerable<IViewTransitionAnimationConfiguration> GetAllVtaConfigurations(this IProject project)

@@ -19,11 +19,9 @@ namespace Jaldanex.Guide.Studio.Model.StandardTypes
 {
     public static class TypeManagerWidgetExtensions
     {
-        public const string CURVE_PREFIX = "curve";
-
         public static bool IsCurveType(this ITypeManager typeManager, IWidgetType widgetType)
         {
-            return widgetType?.Name != null && widgetType.Name.StartsWith(CURVE_PREFIX);
+            return Elements.Widget.CurveUtils.GetTargetMember(widgetType) != null;
         }
     }
 }

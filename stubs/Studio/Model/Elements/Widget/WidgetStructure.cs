@@ -24,7 +24,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 
         public static bool IsVisualWidget(this IType type)
         {
-            return type != null && !type.Name.StartsWith(Model.StandardTypes.TypeManagerWidgetExtensions.CURVE_PREFIX);
+            return type != null && CurveUtils.GetTargetMember(type as IWidgetType) == null;
         }
 
         public static bool IsNon3DVisualWidget(this IType type)
