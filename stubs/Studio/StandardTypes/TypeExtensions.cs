@@ -21,7 +21,7 @@ namespace Jaldanex.Guide.Studio.StandardTypes
         /// <summary>Whether a datapool item may have the type: every type that is not one of the model's own.</summary>
         public static bool IsDpItemType(this IType type)
         {
-            return type != null && !ModelTypes.Contains(type.Name);
+            return type != null && !(type is TargetTypes.IWidgetType) && !(type is Model.Elements.Widget.IWidgetFeature) && !ModelTypes.Contains(type.Name);
         }
 
         /// <summary>The type whose values can have variants (languages, skins), or null.</summary>

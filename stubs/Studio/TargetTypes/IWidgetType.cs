@@ -1,5 +1,9 @@
 // Stand-in for the Studio editor (host program, not in this repository): the type of a widget (a target
 // type such as GtfImage or a curve type).
+using System;
+using System.Collections.Generic;
+using Jaldanex.Guide.Studio.Model.Elements.Value;
+using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.TypeSystem;
 
 namespace Jaldanex.Guide.Studio.TargetTypes
@@ -18,8 +22,15 @@ namespace Jaldanex.Guide.Studio.TargetTypes
 
         public string DefaultName => Name;
 
-        /// <summary>The property values a new widget of the type gets.</summary>
-        public System.Collections.Generic.IDictionary<string, Model.Elements.Value.ModelValue> DefaultValues { get; } =
-            new System.Collections.Generic.Dictionary<string, Model.Elements.Value.ModelValue>();
+        /// <summary>The property values a new widget of the type gets, each made for the widget.</summary>
+        public IDictionary<string, Func<IWidget, ModelValue>> DefaultValues { get; } = new Dictionary<string, Func<IWidget, ModelValue>>();
+
+        public void SetDefaultValues(IWidget widget)
+        {
+            foreach (var value in DefaultValues)
+            {
+                widget.SetPropertyValue(widget.FindPropertyByName(value.Key), value.Value(widget));
+            }
+        }
     }
 }

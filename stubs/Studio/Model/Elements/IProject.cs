@@ -49,7 +49,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         Target.Integration.IRuntimeModel RuntimeModel { get; }
     }
 
-    /// <summary>A project in memory: its children are its languages, datapool items and views.</summary>
+    /// <summary>A project in memory: its children are its languages and root namespace; its views are root widgets.</summary>
     public class Project : ModelElement, IProject, IModelList<ILanguage>
     {
         private readonly ModelList<IEventGroup> _eventGroups;
@@ -63,6 +63,8 @@ namespace Jaldanex.Guide.Studio.Model.Elements
         public INamespace RootNamespace { get; }
 
         public IModelList<IEventGroup> EventGroups => _eventGroups;
+
+        public IList<Widget.IWidget> Views { get; } = new ModelList<Widget.IWidget>();
 
         public IModelList<ILanguage> Languages => this;
 
@@ -86,7 +88,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements
 
         public IEnumerable<T> Collect<T>()
         {
-            return Descendants().OfType<T>();
+            return Actions.Search.SearchService.Walk(this).Skip(1).OfType<T>();
         }
     }
 

@@ -136,9 +136,14 @@ namespace Jaldanex.Guide.Studio.Model.Elements
             return @namespace.Parent is IProject;
         }
 
-        /// <summary>The names from below the root namespace down to the namespace, joined by dots; the root's is its own name.</summary>
+        /// <summary>The names from below the root namespace down to the namespace, joined by dots; the root's is its own name, no namespace's is empty.</summary>
         public static string ToFullName(this INamespace @namespace, IProjectContext projectContext)
         {
+            if (@namespace == null)
+            {
+                return string.Empty;
+            }
+
             if (@namespace.IsRoot())
             {
                 return @namespace.Name;

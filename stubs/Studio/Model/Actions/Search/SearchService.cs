@@ -63,7 +63,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Search
             }
         }
 
-        /// <summary>The element and every element below it: children, widgets, a template's root widget.</summary>
+        /// <summary>The element and every element below it: children, a project's views, widgets, a template's root widget.</summary>
         public static IEnumerable<IModelElement> Walk(IModelElement root)
         {
             var visited = new HashSet<IModelElement>();
@@ -82,6 +82,11 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Search
                 if (element is IBaseWidget widget)
                 {
                     children = children.Concat(widget.Children);
+                }
+
+                if (element is Project project)
+                {
+                    children = children.Concat(project.Views);
                 }
 
                 if (element is IWidgetTemplate template)

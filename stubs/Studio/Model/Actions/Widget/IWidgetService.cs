@@ -47,10 +47,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Widget
             var widget = new Elements.Widget.Widget(widgetType?.Name) { Name = name ?? widgetType?.Name, Parent = parent };
             widget.SetPropertyValue(widget.FindPropertyByName("x"), new Elements.Value.IntModelValue(x));
             widget.SetPropertyValue(widget.FindPropertyByName("y"), new Elements.Value.IntModelValue(y));
-            foreach (var value in (widgetType as WidgetType)?.DefaultValues ?? new Dictionary<string, Elements.Value.ModelValue>())
-            {
-                widget.SetPropertyValue(widget.FindPropertyByName(value.Key), value.Value);
-            }
+            (widgetType as WidgetType)?.SetDefaultValues(widget);
             IList<IWidget> children = parent.GetChildren();
             children.Insert(index < 0 || index > children.Count ? children.Count : index, widget);
             init?.Invoke(widget);

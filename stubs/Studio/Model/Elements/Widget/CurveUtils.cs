@@ -19,7 +19,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
         private static readonly IType FloatType = new ModelType("float");
         private static readonly IType IntType = new ModelType("int");
 
-        private static readonly IReadOnlyList<CurveType> CurveTypes = new[]
+        internal static readonly IReadOnlyList<CurveType> CurveTypes = new[]
         {
             new CurveType("GtfConstCurveFloat", FloatType, "value"),
             new CurveType("GtfConstCurveS32", IntType, "value"),
@@ -92,16 +92,16 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
             return value is T typed ? Prelude.Some(typed) : Option<T>.None;
         }
 
-        private class CurveType : WidgetType
+        internal class CurveType : WidgetType
         {
             public CurveType(string name, IType valueType, params string[] parameters) : base(name)
             {
                 TargetMember = new TypeMember(TARGET, valueType);
-                DefaultValues["duration"] = new IntModelValue(1000);
-                DefaultValues["delay"] = new IntModelValue(0);
+                DefaultValues["duration"] = _ => new IntModelValue(1000);
+                DefaultValues["delay"] = _ => new IntModelValue(0);
                 foreach (string parameter in parameters)
                 {
-                    DefaultValues[parameter] = valueType == IntType ? (ModelValue)new IntModelValue(0) : new FloatModelValue(0);
+                    DefaultValues[parameter] = _ => valueType == IntType ? (ModelValue)new IntModelValue(0) : new FloatModelValue(0);
                 }
             }
 

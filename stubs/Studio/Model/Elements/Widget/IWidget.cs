@@ -33,6 +33,13 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
     {
     }
 
+    public class WidgetFeature : ModelType, IWidgetFeature
+    {
+        public WidgetFeature(string name) : base(name)
+        {
+        }
+    }
+
     public interface IWidgetHelper
     {
         IBaseWidget CreateWidget(IProjectContext projectContext, string typeName);
@@ -57,7 +64,9 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
     {
         public IBaseWidget CreateWidget(IProjectContext projectContext, string typeName)
         {
-            return new Widget(typeName);
+            var widget = new Widget(typeName);
+            (projectContext.TypeManager.FindType(typeName) as TargetTypes.WidgetType)?.SetDefaultValues(widget);
+            return widget;
         }
 
         public void AddFeature(IProjectContext projectContext, IBaseWidget widget, IWidgetFeature featureType)
@@ -139,6 +148,7 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 
         public Widget(string typeName)
         {
+            Id = new ObjectId();
             TypeName = typeName;
             WidgetType = new TargetTypes.WidgetType(typeName);
         }
