@@ -2,7 +2,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Model.Elements.Script;
-using Jaldanex.Guide.Studio.Model.ModelPath;
+using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.Search.Controller;
 
 namespace Jaldanex.Guide.Studio.Search.ViewModels
@@ -18,29 +18,28 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
             _searchController = searchController;
         }
 
-        public bool CanHandleResult(IProjectContext projectContext, ModelPath modelPath)
+        public bool CanHandleResult(IProjectContext projectContext, IModelPart modelPart)
         {
-            return modelPath.LastModelElementOfType<IScriptTriggers>() != null;
+            return (modelPart as TextLocationPart)?.Parent.GetNearest<ITriggerList>() != null;
         }
 
-        public ISearchPreviewViewModel CreatePreview(IProjectContext projectContext, ModelPath modelPath)
+        public ISearchPreviewViewModel CreatePreview(IProjectContext projectContext, IModelPart modelPart)
         {
-            var firstNonScriptPart = modelPath.OfType<ModelElementPart>().LastOrDefault(p => !IsScriptElement(p));
-            var scriptTriggerPath = modelPath.GetSubPathTo(firstNonScriptPart);
+            var firstNonScriptPart = ((TextLocationPart)modelPart).Parent.ToHierarchy().LastOrDefault(p => !IsScriptElement(p));
+            IModelPart scriptTriggerPath = firstNonScriptPart;
 
-            var widgetPropertyPart = modelPath.LastOfType<WidgetPropertyPart>();
+            var widgetPropertyPart = ((TextLocationPart)modelPart).Parent.GetNearest<IWidgetPropertyHandle>();
             if (widgetPropertyPart != null)
             {
-                scriptTriggerPath = modelPath.GetSubPathTo(widgetPropertyPart);
+                scriptTriggerPath = widgetPropertyPart;
             }
 
             return _searchController.Value.CreatePreview(projectContext, scriptTriggerPath);
         }
 
-        private bool IsScriptElement(ModelElementPart part)
+        private bool IsScriptElement(IModelElement element)
         {
-            var element = part.ModelElement;
-            return element is IScriptTriggers ||
+            return element is ITriggerList ||
                    element is IScriptedValue ||
                    element is IScriptedListValue ||
                    element is IConditionalScript;
