@@ -23,6 +23,9 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
         internal static string Category_Statemachines_Tooltip => Get(nameof(Category_Statemachines_Tooltip));
         internal static string Category_Templates => Get(nameof(Category_Templates));
         internal static string Category_Templates_Tooltip => Get(nameof(Category_Templates_Tooltip));
+        internal static string ContextMenu_ConvertToElseTransition => Get(nameof(ContextMenu_ConvertToElseTransition));
+        internal static string ContextMenu_JumpToOriginTemplate => Get(nameof(ContextMenu_JumpToOriginTemplate));
+        internal static string ContextMenu_Open => Get(nameof(ContextMenu_Open));
         internal static string CopyPaste_SelfReferencingLink_Text => Get(nameof(CopyPaste_SelfReferencingLink_Text));
         internal static string CopyPaste_SelfReferencingLink_Title => Get(nameof(CopyPaste_SelfReferencingLink_Title));
         internal static string NavigationArea_All => Get(nameof(NavigationArea_All));

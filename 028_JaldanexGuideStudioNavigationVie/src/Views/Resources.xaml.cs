@@ -30,20 +30,15 @@ namespace Jaldanex.Guide.Studio.Navigation.Views
 
             item.IsSelected = true;
             var menu = new ContextMenu { PlacementTarget = item };
-            menu.Items.Add(new MenuItem { Header = "Open", Command = tree.OpenCommand });
+            menu.Items.Add(new MenuItem { Header = Resources.ContextMenu_Open, Command = tree.OpenCommand });
             foreach (IMenuItemViewModel menuItem in node.ContextMenuItems)
             {
-                menu.Items.Add(new MenuItem
-                {
-                    Header = menuItem.Header,
-                    Command = menuItem.Command,
-                    CommandParameter = menuItem.CommandParameter,
-                    CommandTarget = item
-                });
+                // The Studio's menu item style: header, command, sub-items; a separator shows as one.
+                menu.Items.Add(new MenuItem { DataContext = menuItem, Style = (Style)item.FindResource("MenuItemViewModelStyle"), CommandTarget = item });
             }
 
-            menu.Items.Add(new MenuItem { Header = "Convert to else transition", Command = tree.ConvertToElseTransitionCommand });
-            menu.Items.Add(new MenuItem { Header = "Jump to origin template", Command = tree.JumpToOriginTemplateCommand });
+            menu.Items.Add(new MenuItem { Header = Resources.ContextMenu_ConvertToElseTransition, Command = tree.ConvertToElseTransitionCommand });
+            menu.Items.Add(new MenuItem { Header = Resources.ContextMenu_JumpToOriginTemplate, Command = tree.JumpToOriginTemplateCommand });
             item.ContextMenu = menu;
         }
 
