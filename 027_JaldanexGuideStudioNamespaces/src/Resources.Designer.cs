@@ -57,7 +57,7 @@ namespace Jaldanex.Guide.Studio.Namespaces {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Create namespace above the currently selected namespace in the tree. ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Create a namespace below the currently selected namespace in the tree. ähnelt.
         /// </summary>
         public static string AddNamespaceButton_Tooltip {
             get {
@@ -66,7 +66,7 @@ namespace Jaldanex.Guide.Studio.Namespaces {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die All namespaces were renamed successfully, but some names were modified to avoid duplicates. ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die All elements were moved successfully, but some names were modified to avoid duplicates. ähnelt.
         /// </summary>
         public static string ChangeNamespaceManager_AllDuplicateNames_Description {
             get {
@@ -75,7 +75,7 @@ namespace Jaldanex.Guide.Studio.Namespaces {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Exactly named namespaces already exist ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Exactly named elements already exist ähnelt.
         /// </summary>
         public static string ChangeNamespaceManager_AllDuplicateNames_Title {
             get {
@@ -84,7 +84,7 @@ namespace Jaldanex.Guide.Studio.Namespaces {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Some namespaces were renamed successfully, but some names were modified to avoid duplicates and some namespaces could not be renamed. ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Some elements were moved successfully, but some names were modified to avoid duplicates and some elements could not be moved. ähnelt.
         /// </summary>
         public static string ChangeNamespaceManager_SomeDuplicateNames_Description {
             get {
@@ -93,7 +93,7 @@ namespace Jaldanex.Guide.Studio.Namespaces {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Some namespaces could not be renamed ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Some elements could not be moved ähnelt.
         /// </summary>
         public static string ChangeNamespaceManager_SomeDuplicateNames_Title {
             get {
@@ -102,7 +102,7 @@ namespace Jaldanex.Guide.Studio.Namespaces {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die The namespace(s) were renamed successfully ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die The element(s) were moved successfully ähnelt.
         /// </summary>
         public static string ChangeNamespaceManager_Success_Description {
             get {
@@ -111,7 +111,7 @@ namespace Jaldanex.Guide.Studio.Namespaces {
         }
         
         /// <summary>
-        ///   Sucht eine lokalisierte Zeichenfolge, die Renamed namespaces ähnelt.
+        ///   Sucht eine lokalisierte Zeichenfolge, die Moved to namespace ähnelt.
         /// </summary>
         public static string ChangeNamespaceManager_Success_Title {
             get {

@@ -579,6 +579,15 @@ namespace Jaldanex.Guide.Monitor.Properties {
         }
         
         /// <summary>
+        ///   translates the MenuItem Copy
+        /// </summary>
+        public static string Logger_Copy_Selected_Entries {
+            get {
+                return ResourceManager.GetString("Logger_Copy_Selected_Entries", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   translates the MenuItem Disable Auto-Scrolling
         /// </summary>
         public static string Logger_Disable_Autoscrolling {
