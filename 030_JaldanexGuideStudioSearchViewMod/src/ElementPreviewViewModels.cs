@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using Jaldanex.Guide.Studio.Editor.Property.Editor;
 using Jaldanex.Guide.Studio.Model.Elements;
@@ -77,7 +76,7 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
     }
 
     /// <summary>
-    /// The preview of a datapool item: its name, type and value.
+    /// The preview of a datapool item: its name, type and value (in the value editor the datapool panel shows).
     /// </summary>
     internal class DatapoolPreviewViewModel : ViewModel, ISearchPreviewViewModel
     {
@@ -85,14 +84,14 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
         {
             Item = item;
             TypeName = item.ItemType?.Name ?? item.ResolveType(projectContext)?.Name;
-            Value = Convert.ToString(item.Value?.GetType().GetProperty("Value")?.GetValue(item.Value));
+            Value = valueEditorProvider.CreateEditor(projectContext, item);
         }
 
         public IDpItem Item { get; }
 
         public string TypeName { get; }
 
-        public string Value { get; }
+        public IValueEditorViewModel Value { get; }
 
         public void Dispose()
         {

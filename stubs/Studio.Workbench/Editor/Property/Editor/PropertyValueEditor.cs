@@ -1,9 +1,10 @@
 // Stand-in for the Studio editor (host program, not in this repository): the editor of a property's value
-// (e.g. the condition of a view transition animation); the stand-in shows the value as text.
+// (e.g. the condition of a view transition animation) or of a datapool item's value; the stand-in shows the value as text.
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.Globalization;
 using Jaldanex.Guide.Studio.Model.Elements;
+using Jaldanex.Guide.Studio.Model.Elements.Datapool;
 using Jaldanex.Guide.Studio.Model.Elements.Value;
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Ui.Mvvm;
@@ -18,6 +19,9 @@ namespace Jaldanex.Guide.Studio.Editor.Property.Editor
     public interface IValueEditorProvider
     {
         IValueEditorViewModel CreateEditor(IProjectContext projectContext, IPropertyContainer container, IWidgetPropertyHandle property);
+
+        /// <summary>The editor of a datapool item's value, as the datapool panel shows it.</summary>
+        IValueEditorViewModel CreateEditor(IProjectContext projectContext, IDpItem item);
     }
 
     [Export(typeof(IValueEditorProvider))]
@@ -26,6 +30,11 @@ namespace Jaldanex.Guide.Studio.Editor.Property.Editor
         public IValueEditorViewModel CreateEditor(IProjectContext projectContext, IPropertyContainer container, IWidgetPropertyHandle property)
         {
             return new PropertyValueEditorViewModel(container, property);
+        }
+
+        public IValueEditorViewModel CreateEditor(IProjectContext projectContext, IDpItem item)
+        {
+            return new ValueEditorViewModel(item);
         }
     }
 

@@ -9,7 +9,7 @@ using Jaldanex.Guide.Ui.Mvvm;
 
 namespace Jaldanex.Guide.Studio.Editor.Property.Editor
 {
-    public class ValueEditorViewModel : ViewModel
+    public class ValueEditorViewModel : ViewModel, IValueEditorViewModel
     {
         private bool _isExpanded;
         private string _selectedDetail;
