@@ -38,10 +38,6 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Script
     {
     }
 
-    public interface IScriptTriggers : IModelElement
-    {
-    }
-
     /// <summary>A place in the text of a script or trigger list; its parent is the script or list.</summary>
     public class TextLocationPart : IModelPart
     {
