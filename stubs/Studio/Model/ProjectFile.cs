@@ -33,7 +33,7 @@ namespace Jaldanex.Guide.Studio.Model
 {
     public static class ProjectFile
     {
-        private const string LANGUAGE_PREFIX = "language_";
+        internal const string LANGUAGE_PREFIX = "language_";
 
         public static ITypeManager CreateTypeManager()
         {

@@ -80,7 +80,7 @@ namespace Jaldanex.Guide.Studio.Model.Actions.Datapool
 
         public void AddLanguageSupport(IWriteSession session, IProjectContext projectContext, IDpItem item)
         {
-            AddVariants(session, item, new VariantValues<LanguageTag>(item.ItemType.Name), projectContext.Project.Languages.Items.Cast<IModelElement>().ToArray());
+            AddVariants(session, item, new VariantValues<LanguageTag>(ProjectFile.LANGUAGE_PREFIX + item.ItemType.Name), projectContext.Project.Languages.Items.Cast<IModelElement>().ToArray());
         }
 
         /// <summary>The item keeps the default language's value.</summary>
