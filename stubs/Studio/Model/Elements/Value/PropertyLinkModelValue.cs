@@ -1,6 +1,6 @@
 // Stand-in for the Studio editor (host program, not in this repository): a value that links to a widget
-// property (what an animation curve animates), the type of a plain value, and whether an animation target
-// is still in the model.
+// property (what an animation curve animates), the type of a plain or linked value, and whether an animation
+// target is still in the model.
 using Jaldanex.Guide.Studio.Model.Elements.Widget;
 using Jaldanex.Guide.Studio.TypeSystem;
 
@@ -25,9 +25,14 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Value
 
     public static class ModelValueTypes
     {
-        /// <summary>The type of a plain value (int, float, bool, string), or null.</summary>
+        /// <summary>The type of a plain value (int, float, bool, string) or of the datapool item a link names, or null.</summary>
         public static IType ResolveType(this ModelValue value, IProjectContext projectContext)
         {
+            if (value is DatapoolLinkModelValueBase link)
+            {
+                return link.Item.ItemType;
+            }
+
             string name = value is IntModelValue ? "int" : value is FloatModelValue ? "float" : value is BoolModelValue ? "bool" : value is StringModelValue ? "string" : null;
             return name == null ? null : projectContext.TypeManager.FindType(name) ?? new ModelType(name);
         }
