@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using Jaldanex.Guide.Studio.Model.Elements;
 using Jaldanex.Guide.Studio.Workbench;
 using Jaldanex.Guide.Studio.Workbench.Selection;
@@ -30,6 +31,7 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
             FilterTree = new NavigationTreeViewModel { Parent = this };
             Tree.SelectedNodeChanged += OnSelectedNodeChanged;
             FilterTree.SelectedNodeChanged += OnSelectedNodeChanged;
+            Tree.PropertyChanged += OnTreePropertyChanged;
 
             _selectionProducer = new SelectionProducer(selectionSource.Name);
             RegisterService<ISelectionProducer>(_selectionProducer);
@@ -110,6 +112,7 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
                 FollowEditorSelection(null);
                 Tree.SelectedNodeChanged -= OnSelectedNodeChanged;
                 FilterTree.SelectedNodeChanged -= OnSelectedNodeChanged;
+                Tree.PropertyChanged -= OnTreePropertyChanged;
                 Tree.Dispose();
                 FilterTree.Dispose();
             }
@@ -127,6 +130,24 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
         private void OnActiveEditorChangedForSelection(object sender, ActiveEditorChangedEventArgs e)
         {
             FollowEditorSelection(e.NewEditor);
+            TakeEditorSelection();
+        }
+
+        /// <summary>
+        /// A new root (the outline rebuilt for a new editor, after the editor's selection was taken in the old tree)
+        /// leaves no node of the old tree selected and takes the editor's selection in the new one.
+        /// </summary>
+        private void OnTreePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(NavigationTreeViewModel.RootNode))
+            {
+                Tree.SelectedNode = null;
+                TakeEditorSelection();
+            }
+        }
+
+        private void TakeEditorSelection()
+        {
             UpdateSelection(_editorSelection?.Source, _editorSelection?.Selection ?? ModelSelection.Empty);
         }
 
