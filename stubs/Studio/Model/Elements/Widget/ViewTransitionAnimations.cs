@@ -79,9 +79,10 @@ namespace Jaldanex.Guide.Studio.Model.Elements.Widget
 
         extension(IModelPart part)
         {
-            /// <summary>The part's parent element (a property's: its widget), or null.</summary>
+            /// <summary>The part's parent element (a property's: its widget; a text location's: its script or trigger list), or null.</summary>
             public IModelPart Parent => part is ReferencePart reference ? reference.Parent
-                : part is WidgetPropertyHandle property ? property.Parent : (part as IModelElement)?.Parent;
+                : part is WidgetPropertyHandle property ? property.Parent
+                : part is Script.TextLocationPart location ? location.Parent : (part as IModelElement)?.Parent;
         }
 
         public static IEnumerable<IViewTransitionAnimationConfiguration> GetAllVtaConfigurations(this IProject project)
