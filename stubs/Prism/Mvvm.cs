@@ -38,8 +38,12 @@ namespace Prism.Mvvm
     /// <summary>Takes the view model resolvers the application sets; no view here asks for them.</summary>
     public static class ViewModelLocationProvider
     {
-        public static void SetDefaultViewTypeToViewModelTypeResolver(Func<Type, Type> resolver) { }
+        public static void SetDefaultViewTypeToViewModelTypeResolver(Func<Type, Type> resolver)
+        {
+        }
 
-        public static void SetDefaultViewModelFactory(Func<Type, object> factory) { }
+        public static void SetDefaultViewModelFactory(Func<Type, object> factory)
+        {
+        }
     }
 }

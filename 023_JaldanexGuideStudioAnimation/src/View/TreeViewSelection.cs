@@ -1,11 +1,14 @@
 /*
  * Selection in the editors' trees: SelectedItem binds the selected row both ways (a row the view model
  * selects is looked up among the expanded items and selected), SelectionChangedCommand runs with the newly
- * selected item. The tree is hooked when the binding gives its first value, also while that stays null.
+ * selected item. A right-clicked item is selected and focused before its context menu opens, so the menu's
+ * routed commands act on it.
+ * The tree is hooked when the binding gives its first value, also while that stays null.
  */
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace Jaldanex.Guide.Studio.Animation.View
 {
@@ -51,6 +54,23 @@ namespace Jaldanex.Guide.Studio.Animation.View
         {
             tree.SelectedItemChanged -= OnTreeSelectedItemChanged;
             tree.SelectedItemChanged += OnTreeSelectedItemChanged;
+            tree.ContextMenuOpening -= OnTreeContextMenuOpening;
+            tree.ContextMenuOpening += OnTreeContextMenuOpening;
+        }
+
+        private static void OnTreeContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            var element = e.OriginalSource as DependencyObject;
+            while (element != null && !(element is TreeViewItem))
+            {
+                element = element is Visual ? VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            }
+
+            if (element is TreeViewItem item)
+            {
+                item.IsSelected = true;
+                item.Focus();
+            }
         }
 
         private static void OnTreeSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)

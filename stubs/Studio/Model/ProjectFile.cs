@@ -48,7 +48,7 @@ namespace Jaldanex.Guide.Studio.Model
                 new Elements.Templates.TemplateType(Studio.StandardTypes.TypeExtensions.TEMPLATE_GROUP, true),
                 new WidgetType("GtfContainer"), new WidgetType("GtfImage"), new WidgetType("GtfMeshWidget"), new WidgetType("GtfImageBasedLight"),
                 new WidgetType("GtfLabel") { DefaultValues = { ["font"] = widget => new ElementModelValue(new Font { Parent = widget }) } },
-                new WidgetFeature("Rotation"), new WidgetFeature("Stroke"),
+                new WidgetFeature("Rotation"),
             }.Concat(CurveUtils.CurveTypes).ToArray());
         }
 
@@ -124,8 +124,9 @@ namespace Jaldanex.Guide.Studio.Model
         private static DpItem LoadItem(XElement element, ProjectContext projectContext)
         {
             string type = (string)element.Attribute("type");
-            var item = new DpItem(Id(element), (string)element.Attribute("name"), type) { ItemType = projectContext.TypeManager.FindType(type) };
-            if (!type.StartsWith(LANGUAGE_PREFIX))
+            string valueType = type.StartsWith(LANGUAGE_PREFIX) ? type.Substring(LANGUAGE_PREFIX.Length) : type;
+            var item = new DpItem(Id(element), (string)element.Attribute("name"), valueType) { ItemType = projectContext.TypeManager.FindType(valueType) };
+            if (type == valueType)
             {
                 item.Value = LoadValue(element.Element("value"), type, projectContext.TypeManager);
                 return item;
@@ -138,7 +139,7 @@ namespace Jaldanex.Guide.Studio.Model
             foreach (ILanguage language in project.Languages.Items)
             {
                 XElement value = element.Elements("value").FirstOrDefault(v => (string)v.Attribute("language") == language.Name) ?? defaultValue;
-                values.Add(new VariantValueItem<LanguageTag>(language, LoadValue(value, type.Substring(LANGUAGE_PREFIX.Length), projectContext.TypeManager)));
+                values.Add(new VariantValueItem<LanguageTag>(language, LoadValue(value, valueType, projectContext.TypeManager)));
             }
 
             return item;

@@ -1,5 +1,5 @@
-// Stand-in for the Studio editor (host program, not in this repository): the type of a widget, root widgets
-// (a view's or template's top widget) and curve widgets (animation curves kept among a widget's children).
+// Stand-in for the Studio editor (host program, not in this repository): root widgets (a view's or
+// template's top widget) and curve types (the widget types of animation curves).
 using Jaldanex.Guide.Studio.TargetTypes;
 using Jaldanex.Guide.Studio.TypeSystem;
 
