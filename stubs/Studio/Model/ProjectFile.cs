@@ -211,7 +211,6 @@ namespace Jaldanex.Guide.Studio.Model
         private static XElement SaveItem(IDpItem item)
         {
             string type = ((DpItem)item).TypeName;
-            type = type.StartsWith(LANGUAGE_PREFIX) ? type.Substring(LANGUAGE_PREFIX.Length) : type;
             IVariantValues<LanguageTag> values = item.GetVariantValues<LanguageTag>();
             var element = new XElement("item", new XAttribute("id", item.Id), new XAttribute("name", item.Name),
                 new XAttribute("type", values == null ? type : LANGUAGE_PREFIX + type));

@@ -18,10 +18,11 @@ namespace Jaldanex.Guide.Studio.StandardTypes
             return type?.Name == Event.TYPE;
         }
 
-        /// <summary>Whether a datapool item may have the type: every type that is not one of the model's own, a widget or a feature type.</summary>
+        /// <summary>Whether a datapool item may have the type: every type that is not one of the model's own, a language value type, a widget or a feature type.</summary>
         public static bool IsDpItemType(this IType type)
         {
-            return type != null && !(type is TargetTypes.IWidgetType) && !(type is Model.Elements.Widget.IWidgetFeature) && !ModelTypes.Contains(type.Name);
+            return type != null && !(type is TargetTypes.IWidgetType) && !(type is Model.Elements.Widget.IWidgetFeature) && !ModelTypes.Contains(type.Name)
+                && !type.Name.StartsWith(Model.ProjectFile.LANGUAGE_PREFIX);
         }
 
         /// <summary>The type whose values can have variants (languages, skins), or null.</summary>
