@@ -150,7 +150,7 @@ namespace Jaldanex.Guide.Studio.PsdPlugin
         
         private ImageLayer CreateImageLayer(BitmapLayer layer, ImportInfo info)
         {
-            var bounds = layer.PsdLayer.Rect.ToInt32Rect();
+            var bounds = ClipToDocument(layer.PsdLayer.Rect.ToInt32Rect(), info.Document);
             if (bounds.IsEmpty)
             {
                 info.Logger.Log(string.Format(Resources.Import_Skip_Empty_Layer, layer.Name));
@@ -178,6 +178,17 @@ namespace Jaldanex.Guide.Studio.PsdPlugin
             return imageLayer;
         }
         
+        private static Int32Rect ClipToDocument(Int32Rect rect, Document document)
+        {
+            int left = Math.Max(rect.X, 0);
+            int top = Math.Max(rect.Y, 0);
+            int right = Math.Min(rect.X + rect.Width, document.Width);
+            int bottom = Math.Min(rect.Y + rect.Height, document.Height);
+            return right > left && bottom > top
+                ? new Int32Rect(left, top, right - left, bottom - top)
+                : Int32Rect.Empty;
+        }
+
         private void LogImageLayerInformation(IPsdImportLogger logger, ImageLayer imageLayer)
         {
             var bounds = imageLayer.Bounds;
