@@ -137,6 +137,14 @@ namespace Jaldanex.Guide.Ui.Behaviors
 				return;
 			}
 
+			_view = AssociatedObject.View as GridView;
+			_fillColumn = GetFillCollumn();
+
+			if (_view == null)
+			{
+				return;
+			}
+
 			foreach (var column in _view.Columns)
 			{
 				LimitMinColumnWidth(column);
