@@ -216,7 +216,7 @@ namespace Jaldanex.Guide.Ui.Controls
 
 		/// <summary>
 		/// This is null while no completion handler exists, which is the case until a non-null
-		/// CompletionProvider is set outside design mode.
+		/// CompletionProvider is set outside design mode, and again after it is set back to null.
 		/// </summary>
 		public ICSharpCode.AvalonEdit.CodeCompletion.CompletionWindow CompletionWindow => _completionHandler?.CompletionWindow;
 
@@ -273,7 +273,7 @@ namespace Jaldanex.Guide.Ui.Controls
 		/// </summary>
 		private bool _onLoadedCalledFlag;
 		/// <summary>
-		/// Null until a non-null CompletionProvider is set outside design mode.
+		/// Null while no non-null CompletionProvider is set outside design mode.
 		/// </summary>
 		private CodeCompletionHandler _completionHandler;
 
@@ -495,9 +495,13 @@ namespace Jaldanex.Guide.Ui.Controls
 			if (DesignerProperties.GetIsInDesignMode(this))
 				return;
 
-			// A null provider creates nothing and leaves the existing _completionHandler as it is.
+			// A null provider closes any open popup and removes the existing _completionHandler.
 			if (completionProvider == null)
+			{
+				_completionHandler?.CompletionWindow?.Close();
+				_completionHandler = null;
 				return;
+			}
 
 			// The handler takes the Context that is set now; later Context changes reach it
 			// through UpdateCodeCompletionContext.
