@@ -16,6 +16,7 @@ namespace Jaldanex.Guide.Ui.Controls
             : base(adornedElement)
         {
             this._presenter = new ContentPresenter { IsHitTestVisible = false };
+            this.AddVisualChild(this._presenter);
         }
 
         public object Content
