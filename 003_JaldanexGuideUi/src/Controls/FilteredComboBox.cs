@@ -243,15 +243,9 @@ namespace Jaldanex.Guide.Ui.Controls
             this.RemoveEventHandlers();
             base.OnApplyTemplate();
 
-            if (this.EditableTextBox is null)
-            {
-                this.EditableTextBox = this.GetTemplateChild("PART_EditableTextBox") as TextBox;
-            }
+            this.EditableTextBox = this.GetTemplateChild("PART_EditableTextBox") as TextBox;
             
-            if (this.DeleteButton is null)
-            {
-                this.DeleteButton = this.GetTemplateChild("PART_DeleteButton") as Button;
-            }
+            this.DeleteButton = this.GetTemplateChild("PART_DeleteButton") as Button;
 
             this.AddEventHandlers();
 
