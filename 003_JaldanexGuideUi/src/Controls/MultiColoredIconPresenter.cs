@@ -77,6 +77,10 @@ namespace Jaldanex.Guide.Ui.Controls
 			{
 				presenter.IconGridChanged(iconGrid);
 			}
+			else
+			{
+				presenter._paths.Clear();
+			}
 		}
 
 		private static void PrimaryFillBrushChangedHandler(DependencyObject d, DependencyPropertyChangedEventArgs e)
