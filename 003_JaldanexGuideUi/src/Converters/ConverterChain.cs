@@ -23,7 +23,9 @@ namespace Jaldanex.Guide.Ui.Converters
             object parameter,
             CultureInfo culture)
         {
-            return DoConversion(Enumerable.Reverse(this), value, targetType, parameter, culture);
+            return Enumerable.Reverse(this).Aggregate(
+                value,
+                (current, converter) => converter.ConvertBack(current, targetType, parameter, culture));
         }
 
         #endregion
