@@ -13,21 +13,21 @@ namespace Jaldanex.Guide.Ui.Converters
             {
                 throw new ArgumentException("There must at least the value for the left thickness be given.", "values");
             }
-            CornerRadius thickness = new CornerRadius { TopLeft = GetValueFrom(values, 0), TopRight = GetValueFrom(values, 1), BottomRight = GetValueFrom(values, 2), BottomLeft = GetValueFrom(values, 3)};
+            CornerRadius thickness = new CornerRadius { TopLeft = GetValueFrom(values, 0, culture), TopRight = GetValueFrom(values, 1, culture), BottomRight = GetValueFrom(values, 2, culture), BottomLeft = GetValueFrom(values, 3, culture)};
             return thickness;
         }
 
-        private double GetValueFrom(object[] values, int index)
+        private double GetValueFrom(object[] values, int index, CultureInfo culture)
         {
             if (values.Length <= index)
             {
                 return 0;
             }
 
-            return ExtractDoubleValueFromObject(values[index]);
+            return ExtractDoubleValueFromObject(values[index], culture);
         }
 
-        private double ExtractDoubleValueFromObject(object value)
+        private double ExtractDoubleValueFromObject(object value, CultureInfo culture)
         {
             double extractedValue = 0;
             if (value != DependencyProperty.UnsetValue)
@@ -35,7 +35,7 @@ namespace Jaldanex.Guide.Ui.Converters
                 var strValue = value as string;
                 if (strValue != null)
                 {
-                    extractedValue = double.Parse(strValue);
+                    extractedValue = double.Parse(strValue, culture);
                 }
                 else
                 {
