@@ -13,23 +13,23 @@ namespace Jaldanex.Guide.Ui.Converters
             {
                 throw new ArgumentException("There must at least the value for the left thickness be given.","values");
             }
-            Thickness thickness = new Thickness(ExtractDoubleValueFromObject(values[0]), 0, 0, 0);
+            Thickness thickness = new Thickness(ExtractDoubleValueFromObject(values[0], culture), 0, 0, 0);
             if (values.Length > 1)
             {
-                thickness.Top = ExtractDoubleValueFromObject(values[1]);
+                thickness.Top = ExtractDoubleValueFromObject(values[1], culture);
             }
             if (values.Length > 2)
             {
-                thickness.Right = ExtractDoubleValueFromObject(values[2]);
+                thickness.Right = ExtractDoubleValueFromObject(values[2], culture);
             }
             if (values.Length > 3)
             {
-                thickness.Bottom = ExtractDoubleValueFromObject(values[3]);
+                thickness.Bottom = ExtractDoubleValueFromObject(values[3], culture);
             }
             return thickness;
         }
 
-        private double ExtractDoubleValueFromObject(object value)
+        private double ExtractDoubleValueFromObject(object value, CultureInfo culture)
         {
             double extractedValue = 0;
             if (value != DependencyProperty.UnsetValue)
@@ -37,7 +37,7 @@ namespace Jaldanex.Guide.Ui.Converters
                 var strValue = value as string;
                 if (strValue != null)
                 {
-                    extractedValue = double.Parse(strValue);
+                    extractedValue = double.Parse(strValue, culture);
                 }
                 else
                 {
