@@ -89,7 +89,7 @@ namespace Jaldanex.Guide.Ui.Converters
                 return logicalParent;
             }
 
-            var visualParent = VisualTreeHelper.GetParent(child);
+            var visualParent = child is Visual || child is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(child) : null;
             if (IsMatch(visualParent, parentType))
             {
                 return visualParent;
