@@ -58,6 +58,10 @@ namespace Jaldanex.Guide.Ui.Converters
                     result += System.Convert.ToDouble(value, calculationCulture);
                 }
             }
+            else
+            {
+                throw new InvalidOperationException("The given operation is not supported.");
+            }
             return result;
         }
 
