@@ -26,7 +26,7 @@ namespace Jaldanex.Guide.Ui.Converters
             }
 
             // if value = 0 -> no need for calculation we know, l: Auto
-            if (Equals(value, 0.0))
+            if (Equals(value, 0.0) || Equals(value, 0))
             {
                 return GridLength.Auto;
             }
