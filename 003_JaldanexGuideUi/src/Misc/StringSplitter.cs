@@ -89,7 +89,7 @@ namespace Jaldanex.Guide.Ui.Misc
         {
             // Escaping makes characters such as "." or "(" match literally instead of acting as
             // regex syntax.
-            var escapedFilters = filterParts.Select(Regex.Escape);
+            var escapedFilters = filterParts.Where(part => !string.IsNullOrEmpty(part)).Select(Regex.Escape);
             var joinedParts = string.Join("|", escapedFilters);
             var matches = Regex.Matches(text ?? string.Empty, joinedParts, RegexOptions.IgnoreCase);
             return matches;
