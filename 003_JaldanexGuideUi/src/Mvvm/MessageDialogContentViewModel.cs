@@ -55,6 +55,7 @@ namespace Jaldanex.Guide.Ui.Mvvm
         {
             // Only the selected text is kept, and each change replaces it.
             _selection = selection.Text;
+            (CopyCommand as DelegateCommand)?.RaiseCanExecuteChanged();
         }
     }
 }
