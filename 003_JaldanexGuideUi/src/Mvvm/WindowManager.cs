@@ -150,7 +150,7 @@ namespace Jaldanex.Guide.Ui.Mvvm
         {
             var window = CreateNewWindow(dialogViewModel, ownerViewModel);
 
-            foreach (var w in _currentWindows.Keys)
+            foreach (var w in _currentWindows.Keys.Where(x => x != dialogViewModel))
             {
                 w.ActivateOverlay(null, null, true);
             }
