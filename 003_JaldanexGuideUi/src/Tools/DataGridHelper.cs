@@ -87,7 +87,7 @@ namespace Jaldanex.Guide.Ui.Tools
             {
                 // columnIndex must lie inside Columns, or the indexer throws; the column-based
                 // overload always passes a valid index.
-                dataGrid.ScrollIntoView(rowContainer, dataGrid.Columns[columnIndex]);
+                dataGrid.ScrollIntoView(rowContainer.Item, dataGrid.Columns[columnIndex]);
                 cell = presenter.ItemContainerGenerator.ContainerFromIndex(columnIndex) as DataGridCell;
             }
 
