@@ -76,6 +76,15 @@ namespace Jaldanex.Guide.Ui.Tools
                 // finds Starting goes straight to waiting.
                 if (_state == State.Stopped)
                 {
+                    // Only one Application can ever be created per AppDomain, so a restart reuses
+                    // the running one and merges the resource dictionaries again.
+                    if (_app != null)
+                    {
+                        _app.Dispatcher.Invoke(new Action(LoadResourceDictionaries));
+                        _state = State.Started;
+                        return;
+                    }
+
                     _state = State.Starting;
                     _wpfThread = new Thread(StartWpfInternal) { Name = "Workbench WPF" };
                     // WPF requires an STA thread, and a background thread does not keep the
@@ -237,9 +246,10 @@ namespace Jaldanex.Guide.Ui.Tools
                     return;
                 }
 
-                // Shutdown makes Run return, which ends the UI thread; the state is reset only
-                // after that call completes.
-                _app.Dispatcher.Invoke(new Action(_app.Shutdown));
+                // The Application cannot be run again once shut down, so its windows and resources
+                // are cleared instead and its dispatcher stays alive for a later start; the state
+                // is reset only after that call completes.
+                ResetWpfStatic();
 
                 _state = State.Stopped;
             }
