@@ -172,7 +172,7 @@ namespace Jaldanex.Guide.Utilities
 
 		public override int GetHashCode()
 		{
-			return Major + 17*Minor + 31*Subminor + 47*Revision.GetHashCode();
+			return Major + 17*Minor + 31*Subminor;
 		}
 
 		/// <summary>
