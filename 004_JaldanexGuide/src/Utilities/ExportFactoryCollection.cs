@@ -25,7 +25,7 @@ namespace Jaldanex.Guide.Utilities
         /// <returns>The new <see cref="ExportLifetimeContextCollection{TExport}"/> instance.</returns>
         public ExportLifetimeContextCollection<TExport> CreateExports()
         {
-            return new ExportLifetimeContextCollection<TExport>(_exportFactories.Select(f => f.CreateExport()));
+            return new ExportLifetimeContextCollection<TExport>(_exportFactories.Select(f => f.CreateExport()).ToList());
         }
     }
 
