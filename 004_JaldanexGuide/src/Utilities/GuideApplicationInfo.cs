@@ -11,9 +11,7 @@ namespace Jaldanex.Guide.Utilities
         public static string GetApplicationFolder()
         {
             var fileName = AppDomain.CurrentDomain.BaseDirectory;
-            var ub = new UriBuilder(fileName);
-            var uri = Uri.UnescapeDataString(ub.Path);
-            var folder = Path.GetFullPath(uri);
+            var folder = Path.GetFullPath(fileName);
             return folder;
         }
     }
