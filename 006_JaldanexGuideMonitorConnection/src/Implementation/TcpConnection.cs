@@ -59,7 +59,7 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 
 		/// <summary>
 		/// SendAsync adds to this queue and the composer takes from it; OpenAsync replaces it with
-		/// a fresh empty queue.
+		/// a fresh empty queue and fails the messages still pending in the old one.
 		/// </summary>
 		private BlockingCollection<MessageInfo> _outgoingMessages;
 		/// <summary>
@@ -72,6 +72,7 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 		private Task _receivingTask;
 
 		private readonly object _requestIncrementLock = new object();
+		private readonly object _closeLock = new object();
 		/// <summary>
 		/// Guarded by _requestIncrementLock because requests may be issued from several threads at
 		/// once.
@@ -146,7 +147,12 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 		/// <param name="host">The host to connect to</param>
 		public async Task OpenAsync(ConnectionHost host)
 		{
+			var pendingMessages = _outgoingMessages;
 			_outgoingMessages = CreateEmptyQueue();
+			while (pendingMessages.TryTake(out var pendingMessage))
+			{
+				pendingMessage.SetMessageSerializationException(new OperationCanceledException());
+			}
 			State = ConnectionState.Connecting;
 			_client.Initialize();
 			await _client.ConnectAsync(host);
@@ -169,12 +175,15 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 		{
 			// Close can be reached from the composer's cancellation path and from both task
 			// continuations, so repeated calls return here without doing anything.
-			if (State == ConnectionState.Disconnecting || State == ConnectionState.Disconnected)
+			lock (_closeLock)
 			{
-				return;
-			}
+				if (State == ConnectionState.Disconnecting || State == ConnectionState.Disconnected)
+				{
+					return;
+				}
 
-			State = ConnectionState.Disconnecting;
+				State = ConnectionState.Disconnecting;
+			}
 
 			// Cancelling wakes the composer blocked in Take; the receiver only checks the token
 			// between messages.
@@ -214,25 +223,34 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 
 			// The listener is subscribed before sending, so a response that arrives immediately is
 			// not missed.
-			var receiveTask = ReceiveResponseByRequestIdAsync(request.RequestId);
+			var abandonSource = new CancellationTokenSource();
+			var receiveTask = ReceiveResponseByRequestIdAsync(request.RequestId, abandonSource.Token);
 
-			await SendAsync(request);
-
-			var timeoutTask = Task.Delay(WAITING_FOR_RESPONSE_TIMEOUT);
-			// The timeout starts only after the request has been serialized, so time spent waiting
-			// in the queue is not counted.
-			var finishedTask = await Task.WhenAny(receiveTask, timeoutTask);
-			if (finishedTask == timeoutTask)
+			try
 			{
-				Logger.Error($"Timeout for request:{request.RequestId}, Type: {request.GetType().Name}");
-				throw new ResponseTimeoutException(request.RequestId);
-			}
+				await SendAsync(request);
 
-			// receiveTask has finished at this point, so reading Result does not block.
-			return receiveTask.Result;
+				var timeoutTask = Task.Delay(WAITING_FOR_RESPONSE_TIMEOUT);
+				// The timeout starts only after the request has been serialized, so time spent waiting
+				// in the queue is not counted.
+				var finishedTask = await Task.WhenAny(receiveTask, timeoutTask);
+				if (finishedTask == timeoutTask)
+				{
+					Logger.Error($"Timeout for request:{request.RequestId}, Type: {request.GetType().Name}");
+					throw new ResponseTimeoutException(request.RequestId);
+				}
+
+				// receiveTask has finished at this point, so reading Result does not block.
+				return receiveTask.Result;
+			}
+			finally
+			{
+				// Stops listening for a response that is no longer awaited.
+				abandonSource.Cancel();
+			}
 		}
 
-		private Task<IResponse> ReceiveResponseByRequestIdAsync(byte requestId)
+		private Task<IResponse> ReceiveResponseByRequestIdAsync(byte requestId, CancellationToken abandonToken)
 		{
 			var taskSource = new TaskCompletionSource<IResponse>();
 			EventHandler<MessageReceivedEventArgs> handler = null;
@@ -248,6 +266,7 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 			};
 
 			MessageReceived += handler;
+			abandonToken.Register(() => MessageReceived -= handler);
 			return taskSource.Task;
 		}
 
