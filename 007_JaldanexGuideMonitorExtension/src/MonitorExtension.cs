@@ -25,9 +25,15 @@ namespace Jaldanex.Guide.Monitor.Extension
 
         public bool StartMonitor(string libPath = null, int timeout = -1)
         {
-            Task.Run(() => _launcher.Run(new string[]{}, libPath, this, _container));
+            var runTask = Task.Run(() => _launcher.Run(new string[]{}, libPath, this, _container));
 
-            return _startupEvent.WaitOne(timeout);
+            var signalled = WaitHandle.WaitAny(new WaitHandle[] { _startupEvent, ((IAsyncResult)runTask).AsyncWaitHandle }, timeout);
+            if (signalled == 1 && runTask.IsFaulted)
+            {
+                runTask.GetAwaiter().GetResult();
+            }
+
+            return _startupEvent.WaitOne(0);
         }
 
         public void ShutdownMonitor()
