@@ -41,8 +41,18 @@ namespace Jaldanex.Guide.Monitor.Scripting.Loader
             {
                 newScriptAssembly = _compiler?.CompileScript(filePath);
             }
-            catch (IOException)
-            {}
+            catch (IOException e)
+            {
+                return new ScriptAssembly
+                {
+                    Assembly = null,
+                    CompilerErrors = null,
+                    LoadErrors = new List<LoadError>
+                    {
+                        new LoadError(filePath + " could not be read: " + e.Message)
+                    }
+                };
+            }
 
             return newScriptAssembly ?? new ScriptAssembly();
         }
