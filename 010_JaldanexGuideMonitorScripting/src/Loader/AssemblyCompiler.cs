@@ -40,8 +40,12 @@ namespace Jaldanex.Guide.Monitor.Scripting.Loader
                 }
             };
 
-            var sourceText = _sourceExtractor.GetSourceText(fileName);
-            var result = provider.CompileAssemblyFromSource(parameters, sourceText);
+            CompilerResults result;
+            using (provider)
+            {
+                var sourceText = _sourceExtractor.GetSourceText(fileName);
+                result = provider.CompileAssemblyFromSource(parameters, sourceText);
+            }
             // The compiler read a temporary copy of the source: report the script's own file.
             foreach (CompilerError error in result.Errors)
             {
