@@ -42,11 +42,7 @@ namespace Jaldanex.Guide.Monitor.Scripting.MonitorContext
         /// <returns>TaskCompletionSource.</returns>
         public TaskCompletionSource<TSourcetype> CreateTaskCompletionSource(TKeytype key)
         {
-            if (!this._waitHandles.TryGetValue(key, out var tcs))
-            {
-                tcs = new TaskCompletionSource<TSourcetype>();
-                this._waitHandles.TryAdd(key, tcs);
-            }
+            var tcs = this._waitHandles.GetOrAdd(key, _ => new TaskCompletionSource<TSourcetype>());
 
             return tcs;
         }
@@ -56,12 +52,13 @@ namespace Jaldanex.Guide.Monitor.Scripting.MonitorContext
         /// </summary>
         public void CancelTasks()
         {
-            foreach (var task in this._waitHandles.Values)
+            foreach (var entry in this._waitHandles)
             {
-                task.SetCanceled();
+                if (this._waitHandles.TryRemove(entry.Key, out var task))
+                {
+                    task.TrySetCanceled();
+                }
             }
-
-            this._waitHandles.Clear();
         }
     }
 }
