@@ -46,8 +46,13 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
 
         public async Task Subscribe(IDatapoolItemObserver subscriber)
         {
-            _subscribers.TryAdd(subscriber, subscriber);
-            if (_subscribers.Count == 1)
+            bool start;
+            lock (_subscribers)
+            {
+                _subscribers.TryAdd(subscriber, subscriber);
+                start = _subscribers.Count == 1;
+            }
+            if (start)
             {
                 await StartObservingAsync();
             }
@@ -56,8 +61,13 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
         public async Task Unsubscribe(IDatapoolItemObserver subscriber)
         {
             object removedValue;
-            _subscribers.TryRemove(subscriber, out removedValue);
-            if (removedValue != null && _subscribers.Count == 0)
+            bool stop;
+            lock (_subscribers)
+            {
+                _subscribers.TryRemove(subscriber, out removedValue);
+                stop = removedValue != null && _subscribers.Count == 0;
+            }
+            if (stop)
             {
                 await StopObservingAsync();
             }
