@@ -105,8 +105,15 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
         {
             foreach (var observable in _observablePool.Values)
             {
-                await observable.StartObservingAsync();
-                await observable.RequestValue();
+                try
+                {
+                    await observable.StartObservingAsync();
+                    await observable.RequestValue();
+                }
+                catch (Exception exception)
+                {
+                    _exceptionHandler.Report(exception);
+                }
             }
         }
 
