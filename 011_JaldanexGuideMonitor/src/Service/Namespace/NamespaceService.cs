@@ -68,7 +68,7 @@ namespace Jaldanex.Guide.Monitor.Service.Namespace
             {
                 return Enumerable.Empty<Model.Namespace>();
             }
-            return path.Reverse();
+            return path.Reverse().Skip(1);
         }
 
         private bool FindMatchingChildPath(Model.Namespace parent, Stack<Model.Namespace> path, Model.Namespace childToMatch)
