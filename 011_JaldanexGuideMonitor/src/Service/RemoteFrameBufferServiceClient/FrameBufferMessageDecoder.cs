@@ -45,7 +45,7 @@ namespace Jaldanex.Guide.Monitor.Service.RemoteFrameBufferServiceClient
         {
             return new Dictionary<GtfPixelFormat, int>
             {
-                {GtfPixelFormat.PixelFormat2ByteRgb565, 3},
+                {GtfPixelFormat.PixelFormat2ByteRgb565, 2},
                 {GtfPixelFormat.PixelFormat4ByteBgra8888, 4},
                 {GtfPixelFormat.PixelFormat4ByteRgba8888, 4},
                 {GtfPixelFormat.PixelFormatUnknown, 0}
@@ -87,9 +87,24 @@ namespace Jaldanex.Guide.Monitor.Service.RemoteFrameBufferServiceClient
             var stride = frameBufferMessage.Width * bytesPerPixel;
             var buffer = new byte[frameBufferMessage.Height*stride];
 
+            var sourceBytesPerPixel = GetBytesPerPixel(frameBufferMessage.PixelFormat);
             var i = 0;
             for (var j = 0; j < frameBufferMessage.Height * frameBufferMessage.Width; ++j)
             {
+                if (sourceBytesPerPixel == 2)
+                {
+                    var rgb565 = (ushort) reader.ReadRawInt16();
+                    var r = (rgb565 >> 11) & 0x1F;
+                    var g = (rgb565 >> 5) & 0x3F;
+                    var b = rgb565 & 0x1F;
+
+                    buffer[i++] = (byte) ((b << 3) | (b >> 2));
+                    buffer[i++] = (byte) ((g << 2) | (g >> 4));
+                    buffer[i++] = (byte) ((r << 3) | (r >> 2));
+                    buffer[i++] = 255;
+                    continue;
+                }
+
                 var rgba = reader.ReadRawBytes(4);
 
                 buffer[i++] = rgba[2];
