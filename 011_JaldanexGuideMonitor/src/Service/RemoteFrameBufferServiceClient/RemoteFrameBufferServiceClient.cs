@@ -193,7 +193,7 @@ namespace Jaldanex.Guide.Monitor.Service.RemoteFrameBufferServiceClient
                     {
                         frameBufferMessage = _frameBufferMessageDecoder.DecodeFrameBufferMessage(receiver);
                         bitmapSource = _frameBufferMessageDecoder.DecodeBitmapSource(receiver, frameBufferMessage);
-                        var widgetInfo = _frameBufferMessageDecoder.DecodeWidgetInfo(receiver);
+                        _frameBufferMessageDecoder.DecodeWidgetInfo(receiver);
                     }
                     catch (System.Exception e)
                     {
