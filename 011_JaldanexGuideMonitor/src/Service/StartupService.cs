@@ -70,6 +70,7 @@ namespace Jaldanex.Guide.Monitor.Service
                 if (!_modelService.ModelIsLoaded)
                 {
                     Logger.Error("Failed to connect. GUIDE Model not loaded.");
+                    return;
                 }
                 var connectTask = _connectionService.ConnectAsync(rawConnectData[0],
                     Convert.ToInt32(rawConnectData[1]), _modelService.Model.ModelId);
