@@ -108,7 +108,7 @@ namespace Jaldanex.Guide.Monitor.Service
 
 		private async void UpdateAllStateMachinesStatus()
 		{
-			foreach (RuntimeStateMachine runtimeStataMachine in RuntimeStateMachines)
+			foreach (RuntimeStateMachine runtimeStataMachine in RuntimeStateMachines.ToList())
 			{
 				int currentStateId = await SendGetCurrentStateRequest((uint)runtimeStataMachine.Id);
 				if (currentStateId != NO_SUCH_STATE_MACHINE)
