@@ -138,26 +138,29 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Datapool.ViewModels
         private async void UpdateValueViewModels()
         {
             var length = await ListDatapoolItemObservable.GetListLength();
-            if (length > ValueViewModels.Count)
+            lock (_valueViewModelsLock)
             {
-                // creating new view models for new entries of list
-                for (int i = ValueViewModels.Count; i < length; i++)
+                if (length > ValueViewModels.Count)
                 {
-                    ListValueViewModel newViewModel = CreateListItemValueViewModelWithModelValue((uint)i);
-                    ValueViewModels.Add(newViewModel);
+                    // creating new view models for new entries of list
+                    for (int i = ValueViewModels.Count; i < length; i++)
+                    {
+                        ListValueViewModel newViewModel = CreateListItemValueViewModelWithModelValue((uint)i);
+                        ValueViewModels.Add(newViewModel);
+                    }
                 }
-            }
-            else if (length < ValueViewModels.Count)
-            {
-                // remove redundant items
-                for (int i = ValueViewModels.Count - 1; i > (int)(length - 1); i--)
+                else if (length < ValueViewModels.Count)
                 {
-                    ValueViewModels[i].ValueAccessor = null;
-                    ValueViewModels[i].ListValueViewModelUpdated -= OnListValueViewModelUpdated;
-                    ValueViewModels.RemoveAt(i);
+                    // remove redundant items
+                    for (int i = ValueViewModels.Count - 1; i > (int)(length - 1); i--)
+                    {
+                        ValueViewModels[i].ValueAccessor = null;
+                        ValueViewModels[i].ListValueViewModelUpdated -= OnListValueViewModelUpdated;
+                        ValueViewModels.RemoveAt(i);
+                    }
                 }
+                RefreshView();
             }
-            RefreshView();
         }
 
         /// <summary>
@@ -200,12 +203,15 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Datapool.ViewModels
 
         public Task StopObservingAsync()
         {
-            foreach (ListValueViewModel valueViewModel in ValueViewModels)
+            lock (_valueViewModelsLock)
             {
-                valueViewModel.ValueAccessor = null;
-                valueViewModel.ListValueViewModelUpdated -= OnListValueViewModelUpdated;
+                foreach (ListValueViewModel valueViewModel in ValueViewModels)
+                {
+                    valueViewModel.ValueAccessor = null;
+                    valueViewModel.ListValueViewModelUpdated -= OnListValueViewModelUpdated;
+                }
+                ValueViewModels.Clear();
             }
-            ValueViewModels.Clear();
 
             return ListDatapoolItemObservable.Unsubscribe(this);
         }
