@@ -67,6 +67,10 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Logger.ViewModels
             {
                 _updateScheduler.Stop();
                 _cache.Clear();
+            }
+
+            lock (_entriesLock)
+            {
                 _logEntries.Clear();
             }
         }
