@@ -33,15 +33,17 @@ namespace Jaldanex.Guide.Monitor.Ui.Components.Scripting.Utilities
 
         private IHighlightingDefinition LoadFromAssembly()
         {
-            string assemblyName = System.Reflection.Assembly.GetExecutingAssembly().FullName;
+            string assemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
             string uri = string.Format("pack://application:,,,/{0};component/Ui/Components/Scripting/Utilities/MonitorScriptOutputSyntax.xml", assemblyName);
             StreamResourceInfo resourceInfo = Application.GetResourceStream(new Uri(uri));
-            XmlReader reader = XmlReader.Create(resourceInfo.Stream);
+            using (Stream stream = resourceInfo.Stream)
+            using (XmlReader reader = XmlReader.Create(stream))
+            {
+                IHighlightingDefinition result = HighlightingLoader.Load(reader, HighlightingManager.Instance);
+                HighlightingManager.Instance.RegisterHighlighting(MONITOR_SCRIPT_OUTPUT_SYNTAX_NAME, new string[] {}, result);
 
-            IHighlightingDefinition result = HighlightingLoader.Load(reader, HighlightingManager.Instance);
-            HighlightingManager.Instance.RegisterHighlighting(MONITOR_SCRIPT_OUTPUT_SYNTAX_NAME, new string[] {}, result);
-
-            return result;
+                return result;
+            }
         }
     }
 }
