@@ -233,22 +233,25 @@ namespace Jaldanex.Guide.Monitor.Ui.DatapoolItems.ViewModels
         {
             var length = await ListDatapoolItemObservable.GetListLength();
 
-            if (length > ValueViewModels.Count)
+            lock (_valueViewModelsLock)
             {
-                for (var index = ValueViewModels.Count; index < length; ++index)
+                if (length > ValueViewModels.Count)
                 {
-                    var valueViewModel = CreateListItemValueViewModelWithModelValue((uint)index);
+                    for (var index = ValueViewModels.Count; index < length; ++index)
+                    {
+                        var valueViewModel = CreateListItemValueViewModelWithModelValue((uint)index);
 
-                    ValueViewModels.Add(valueViewModel);
+                        ValueViewModels.Add(valueViewModel);
+                    }
                 }
-            }
-            else if (length < ValueViewModels.Count)
-            {
-                for (var index = ValueViewModels.Count - 1; index > (int)length - 1; --index)
+                else if (length < ValueViewModels.Count)
                 {
-                    ValueViewModels[index].ValueAccessor = null;
-                    ValueViewModels[index].ListValueViewModelUpdated -= OnListValueViewModelUpdated;
-                    ValueViewModels.RemoveAt(index);
+                    for (var index = ValueViewModels.Count - 1; index > (int)length - 1; --index)
+                    {
+                        ValueViewModels[index].ValueAccessor = null;
+                        ValueViewModels[index].ListValueViewModelUpdated -= OnListValueViewModelUpdated;
+                        ValueViewModels.RemoveAt(index);
+                    }
                 }
             }
 
