@@ -50,6 +50,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Docking
         {
             AssociatedObject.LayoutChanged -= RegisterDocumentPaneSuppressor;
             AssociatedObject.LayoutChanging -= DeregisterDocumentPaneSuppressor;
+            DeregisterDocumentPaneSuppressor(AssociatedObject, EventArgs.Empty);
         }
 
         private void RemoveDocumentPaneFromRootPanel(object sender,
