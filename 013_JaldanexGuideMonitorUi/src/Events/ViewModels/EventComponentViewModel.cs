@@ -82,7 +82,12 @@ namespace Jaldanex.Guide.Monitor.Ui.Events.ViewModels
             RemoveAllDisplayedEventsCommand = CreateRemoveAllDisplayedEventsCommand();
             AvailableEvents = CreateAvailableEvents();
             DisplayedEvents = CreateDisplayedEvents();
-            _modelService.ModelUpdated += (sender, eventArgs) => { AvailableEvents = _modelService.Model.Events; };
+            _modelService.ModelUpdated += OnModelUpdated;
+        }
+
+        private void OnModelUpdated(object sender, object eventArgs)
+        {
+            AvailableEvents = _modelService.Model.Events;
         }
 
         private ICommand CreateRemoveAllDisplayedEventsCommand()
@@ -205,7 +210,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Events.ViewModels
         //
         public void Dispose()
         {
-           
+            _modelService.ModelUpdated -= OnModelUpdated;
         }      
     }
 }
