@@ -24,6 +24,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Logger.ViewModels
 		private readonly object _logLock = new object();
 
 		private readonly IUiDispatcher _uiDispatcher;
+		private readonly ILoggerService _loggerService;
 		private readonly IClipboardHelper _clipboardHelper;
 		private readonly ObservableCollection<ILogEntryViewModel> _logEntriesCollection;
 		private readonly DelegateCommand _copyAllLogCommand;
@@ -88,6 +89,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Logger.ViewModels
 			_logEntriesCollection = new ObservableCollection<ILogEntryViewModel>();
 			collectionSynchronizer.SetUiSynchronizationFor(_logEntriesCollection, _logLock);
 			LogEntries = CollectionViewSource.GetDefaultView(_logEntriesCollection);
+			_loggerService = loggerService;
 			loggerService.Log += OnLog;
 			_clearLogCommand = new DelegateCommand(ClearLog, CanClearLog);
 			ClearLogCommand = _clearLogCommand;
@@ -173,7 +175,10 @@ namespace Jaldanex.Guide.Monitor.Ui.Logger.ViewModels
 		/// </summary>
 		private void ClearLog()
 		{
-			_logEntriesCollection.Clear();
+			lock (_logLock)
+			{
+				_logEntriesCollection.Clear();
+			}
 			UpdateCommandStates();
 		}
 
@@ -212,7 +217,9 @@ namespace Jaldanex.Guide.Monitor.Ui.Logger.ViewModels
 		#region IDisposable Support
 
 		public void Dispose()
-		{ }
+		{
+			_loggerService.Log -= OnLog;
+		}
 
 		#endregion  //IDisposible
 
