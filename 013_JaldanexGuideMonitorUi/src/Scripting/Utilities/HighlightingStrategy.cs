@@ -36,8 +36,12 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.Utilities
             var path = $"pack://application:,,,/{name};component/Ui/Scripting/Utilities/MonitorScriptOutputSyntax.xml";
             StreamResourceInfo info = Application.GetResourceStream(new System.Uri(path));
 
-            var reader = System.Xml.XmlReader.Create(info.Stream);
-            var syntax = HighlightingLoader.Load(reader, HighlightingManager.Instance);
+            IHighlightingDefinition syntax;
+            using (var stream = info.Stream)
+            using (var reader = System.Xml.XmlReader.Create(stream))
+            {
+                syntax = HighlightingLoader.Load(reader, HighlightingManager.Instance);
+            }
             HighlightingManager.Instance.RegisterHighlighting(MONITOR_SCRIPT_OUTPUT_SYNTAX_NAME, new string[] { }, syntax);
             return syntax;
         }
