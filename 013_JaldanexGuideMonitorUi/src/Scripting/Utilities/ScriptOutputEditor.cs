@@ -25,14 +25,17 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.Utilities
                                                   var target = (ScriptOutputEditor)obj;
                                                   target.Text = (string)args.NewValue;
                                               }));
+
+        public static readonly DependencyProperty ProjectContextProperty =
+              DependencyProperty.Register("ProjectContext", typeof(ScriptOutputEditor), typeof(ScriptOutputEditor));
         #endregion
 
         #region Text
 
         public ScriptOutputEditor ProjectContext
         {
-            get { return (ScriptOutputEditor)GetValue(TextProperty); }
-            set { SetValue(TextProperty, value); }
+            get { return (ScriptOutputEditor)GetValue(ProjectContextProperty); }
+            set { SetValue(ProjectContextProperty, value); }
         }
 
         public new string Text
