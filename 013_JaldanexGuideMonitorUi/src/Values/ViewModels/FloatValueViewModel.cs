@@ -35,7 +35,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Values.ViewModels
 
             result.Success = float.TryParse(
                 value,
-                NumberStyles.Number,
+                NumberStyles.Number & ~NumberStyles.AllowThousands,
                 CultureInfo.InvariantCulture,
                 out result.Value);
 
