@@ -2,12 +2,15 @@ using System;
 using System.Threading.Tasks;
 using Jaldanex.Guide.Monitor.Model.Value;
 using Jaldanex.Guide.Utilities;
+using log4net;
 using Prism.Mvvm;
 
 namespace Jaldanex.Guide.Monitor.Ui.Values.ViewModels
 {
     public class ListValueViewModel : BindableBase
     {
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(ListValueViewModel));
+
         public event EventHandler<ListValueViewModelUpdatedArgs> ListValueViewModelUpdated;
         
         private IValueViewModel _valueViewModel;
@@ -73,7 +76,21 @@ namespace Jaldanex.Guide.Monitor.Ui.Values.ViewModels
         {
             Task.Run(async () =>
             {
-                ModelValue newValue = await ValueAccessor(Index);
+                ModelValue newValue;
+                try
+                {
+                    newValue = await ValueAccessor(Index);
+                    if (newValue == null)
+                    {
+                        throw new InvalidOperationException($"No value returned for list index {Index}.");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    _isDirty = true;
+                    Logger.Error($"Failed to refresh list value at index {Index}", ex);
+                    return;
+                }
                 
                 // If the model value has a different type than the the view model value , we need to create a new value view model.
                 // This could happen if the value type depends on the index in the data pool array.
