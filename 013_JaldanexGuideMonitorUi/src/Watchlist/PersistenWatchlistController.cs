@@ -137,6 +137,12 @@ namespace Jaldanex.Guide.Monitor.Ui.Watchlist
                     var xml = ImportWatchlist(fileResult.FileName);
                     CreateComponents(shellViewModel, dockController, xml);
                 }
+                catch (WatchlistException ex)
+                {
+                    _monitorDialog.ShowError(this, Resources.NoWatchListLoadedDialogTitle,
+                        ex.Message);
+                    return;
+                }
                 catch (Exception)
                 {
                     _monitorDialog.ShowError(this, Resources.NoWatchListLoadedDialogTitle,
@@ -264,7 +270,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Watchlist
         public void AddMissingWatchListItem(string componentName, string itemName)
         {
             string problemMessage = $"{componentName} not found : {itemName}";
-            Logger.ErrorFormat(problemMessage);
+            Logger.Error(problemMessage);
             _missingWachlistItemsFound = true;
         }
     }
