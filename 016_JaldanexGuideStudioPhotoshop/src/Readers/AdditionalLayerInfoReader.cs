@@ -69,7 +69,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
 
         private static bool IsValidAdditionalInfoSignature(string signature)
         {
-            return signature.Equals(BIM_SIGNATURE);
+            return signature.Equals(BIM_SIGNATURE) || signature.Equals("8B64");
         }
 
         private string ReadAdditionalInfoKey(IPsdBinaryReader binaryReader)
