@@ -29,7 +29,9 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
                 { "tdta", HandleRawDataKey },
                 { "obj ", HandleReferenceKey },
                 { "TEXT", HandleUnicodeKey },
-                { "UntF", HandleUnitDoubleKey }
+                { "UntF", HandleUnitDoubleKey },
+                { "UnFl", HandleUnitFloatsKey },
+                { "Pth ", HandleRawDataKey }
             };
         }
 
@@ -85,6 +87,20 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
         private object HandleUnitDoubleKey(IPsdDescriptorBinaryReader binaryReader)
         {
             return binaryReader.ReadUnitDouble();
+        }
+
+        private object HandleUnitFloatsKey(IPsdDescriptorBinaryReader binaryReader)
+        {
+            binaryReader.ReadString(4);
+            int count = binaryReader.ReadInt();
+            List<object> values = new List<object>();
+
+            for (int i = 0; i < count; i++)
+            {
+                values.Add(binaryReader.ReadDouble());
+            }
+
+            return values;
         }
 
         private object HandleUnicodeKey(IPsdDescriptorBinaryReader binaryReader)
