@@ -96,7 +96,11 @@ namespace Jaldanex.Guide.Studio.Migration.From631
         {
             IEnumerable<ObjectId> languagesToAdd = GetLanguagesToAdd(migrationObj);
 
-            IMigrationObject defaultLanguageValue = GetChildLanguages(migrationObj).First();
+            IMigrationObject defaultLanguageValue = GetChildLanguages(migrationObj).FirstOrDefault();
+            if (defaultLanguageValue == null)
+            {
+                return;
+            }
             foreach (ObjectId languageId in languagesToAdd)
             {
                 AddLanguageValue(migrationObj, defaultLanguageValue, languageId);
