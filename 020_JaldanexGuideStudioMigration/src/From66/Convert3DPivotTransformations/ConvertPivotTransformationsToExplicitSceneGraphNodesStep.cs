@@ -33,6 +33,7 @@ namespace Jaldanex.Guide.Studio.Migration.From66.Convert3DPivotTransformations
                 IMigrationObject scalingPivotNode;
 
                 IMigrationObject addedChildToMoveProperties;
+                var oldChildren = childrenProperties.GetProperties().ToList();
                 var migrationSuccessful = ConvertToExplicitNodes.Migrate(migrationObj, out rotationOffsetNode, out scalingOffsetNode, out scalingPivotNode, out addedChildToMoveProperties);
                 if (!migrationSuccessful)
                 {
@@ -41,7 +42,6 @@ namespace Jaldanex.Guide.Studio.Migration.From66.Convert3DPivotTransformations
 
                 if (addedChildToMoveProperties != null)
                 {
-                    var oldChildren = childrenProperties.GetProperties();
                     migrationObj.ExecuteSpecial(transaction => MoveChildren(oldChildren, migrationObj, addedChildToMoveProperties, transaction));
                 }
 
