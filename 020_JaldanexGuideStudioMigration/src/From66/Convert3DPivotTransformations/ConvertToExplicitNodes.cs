@@ -56,7 +56,7 @@ namespace Jaldanex.Guide.Studio.Migration.From66.Convert3DPivotTransformations
             }
 
             ConvertToArray(nodeProperties, TypeMemberNames66.Rotation, out TransformValueData lclRotation);
-            ConvertToArray(nodeProperties, TypeMemberNames66.Scaling, out TransformValueData lclScaling);
+            ConvertToArray(nodeProperties, TypeMemberNames66.Scaling, out TransformValueData lclScaling, 1);
             ConvertToArray(nodeProperties, TypeMemberNames66.Translation, out TransformValueData lclTranslation);
             
             var migrationProp = migrationObj.GetProperties().FirstOrDefault(p => p.Name.Equals("name"));
@@ -228,12 +228,12 @@ namespace Jaldanex.Guide.Studio.Migration.From66.Convert3DPivotTransformations
             return true;
         }
 
-        private static bool ConvertToArray(IDictionary<string, IValue> propertyValuePair, string[] propertyName, out TransformValueData values)
+        private static bool ConvertToArray(IDictionary<string, IValue> propertyValuePair, string[] propertyName, out TransformValueData values, float defaultValue = 0)
         {
-            values = new TransformData();
-            propertyValuePair.TryGetValue(propertyName[0], out values.X);
-            propertyValuePair.TryGetValue(propertyName[1], out values.Y);
-            propertyValuePair.TryGetValue(propertyName[2], out values.Z);
+            values = new TransformData { X = defaultValue, Y = defaultValue, Z = defaultValue };
+            if (propertyValuePair.TryGetValue(propertyName[0], out IValue x)) values.X = x;
+            if (propertyValuePair.TryGetValue(propertyName[1], out IValue y)) values.Y = y;
+            if (propertyValuePair.TryGetValue(propertyName[2], out IValue z)) values.Z = z;
             return true;
         }
     }
