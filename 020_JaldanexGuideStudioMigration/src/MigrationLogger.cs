@@ -113,10 +113,11 @@ namespace Jaldanex.Guide.Studio.Migration
         public void LogPropertyChangeValueType(IObject @object, IProperty property, string oldPropertyValueType)
         {
             var objectId = IsNullObject(@object) ? UNRESOLVED_VALUE : @object.Id.ToString();
+            var objectType = IsNullObject(@object) ? UNRESOLVED_VALUE : @object.Type.Name;
             LogMessage(
                 "'{0}' ({1}) - Changed value type of property #{2} from {3} to {4}",
                 objectId,
-                UNRESOLVED_VALUE,
+                objectType,
                 property.Id,
                 oldPropertyValueType,
                 property.Value.ValueType.Name);
