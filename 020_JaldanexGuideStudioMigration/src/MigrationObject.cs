@@ -344,6 +344,11 @@ namespace Jaldanex.Guide.Studio.Migration
         private void RenameReferencingPropertyValueType(string newObjectTypeName)
         {
             IMigrationProperty referencingProperty = GetReferencingPropertyInParent();
+            if (referencingProperty == null)
+            {
+                return;
+            }
+
             ObjectReferenceListValue listValue = referencingProperty.Value<ObjectReferenceListValue>();
             if (listValue == null)
             {
@@ -354,7 +359,17 @@ namespace Jaldanex.Guide.Studio.Migration
         private IMigrationProperty GetReferencingPropertyInParent()
         {
             PropertyReference parentPropRef = _transaction.View.ResolveParent(_object.Id);
+            if (parentPropRef == null)
+            {
+                return null;
+            }
+
             IProperty referencingProperty = _transaction.View.ResolveProperty(parentPropRef);
+            if (referencingProperty == null)
+            {
+                return null;
+            }
+
             return new MigrationProperty(_controller, _transaction, null, referencingProperty, Logger);
         }
 
