@@ -65,6 +65,11 @@ namespace Jaldanex.Guide.Studio.Migration
             IValue val = _property.Value;
             PropertyReference propRef = ((PropertyReferenceValue)val).Data;
             IProperty prop = _transaction.View.ResolveProperty(propRef);
+            if (prop == null)
+            {
+                return null;
+            }
+
             IObject reffObject = _transaction.View.ResolveObject(propRef.ObjectId);
             return new MigrationProperty(_controller, _transaction, reffObject, prop, _logger);
         }
@@ -101,7 +106,7 @@ namespace Jaldanex.Guide.Studio.Migration
             }
 
             IMigrationObject parentProp = prop.GetParentObject();
-            if (parentProp.TypeName.EndsWith("_template"))
+            if (parentProp != null && parentProp.TypeName.EndsWith("_template"))
             {
                 parentProp.RemoveProperty(prop.Name);
             }
@@ -198,7 +203,7 @@ namespace Jaldanex.Guide.Studio.Migration
             Persistence.Load.DynamicTypes.IDynamicTypeLoader typeCreator = CreateNewReferencedTypeLoader(valueTypeName);
             RenameType(ValueType, typeCreator);
 
-            if (!_property.Value.ValueType.Name.Equals("objectref(" + valueTypeName + ")"))
+            if (!_property.Value.ValueType.Name.Equals("objectref(" + From61.RenameTypeConstants.NewConditionalStateName(GetReferencedTypeName(valueTypeName)) + ")"))
             {
                 _logger.LogErrorUnableToRenameValueType(_property);
                 return;
