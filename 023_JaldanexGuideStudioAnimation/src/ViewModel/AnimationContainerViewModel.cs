@@ -465,7 +465,10 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
         public void UpdateSelectionForWidget(IPropertyContainer curve)
         {
             AnimationCurveViewModel row = GetRowToSelect(curve);
-            UpdateSelectedRow(row);
+            if (UpdateSelectedRow(row))
+            {
+                DelegateCommandExtensions.RaiseCanExecuteChanged(DeleteCommand, CopyCommand, PasteCommand, ActivateGlobalRenameCommand, ActivateRenameCommand);
+            }
         }
 
         /// <summary>
