@@ -125,7 +125,7 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
 
         private static IModelElement GetVtaTemplateOrWidget(IChangeAnimation changeAnimation)
         {
-            return changeAnimation.Target.Value.GetVtaTemplateOrWidget();
+            return changeAnimation.Target?.Value.GetVtaTemplateOrWidget();
         }
 
         private void ChangeAnimationOnPropertyChanged(object sender,
