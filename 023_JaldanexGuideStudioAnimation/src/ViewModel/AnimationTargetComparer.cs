@@ -35,7 +35,9 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
 
             if (x is AnimatedBrokenLinkPropertyViewModel)
             {
-                return 1;
+                return y is AnimatedBrokenLinkPropertyViewModel
+                    ? Ui.DefaultStringComparer.DefaultInstance.Compare(x.DisplayName, y.DisplayName)
+                    : 1;
             }
 
             if (y is AnimatedBrokenLinkPropertyViewModel)
