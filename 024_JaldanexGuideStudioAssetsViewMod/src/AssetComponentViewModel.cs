@@ -259,9 +259,13 @@ namespace Jaldanex.Guide.Studio.Assets.ViewModels {
 
         private void RemoveFolders(IEnumerable<IAssetFolder> folders) {
             RemoveCollectionHandlers(folders);
-            var viewModelsToRemove = Folders.Where(folder => folders.Contains(folder.Folder)).ToList();
+            var removedFolders = folders.SelectMany(folder => folder.Flatten()).ToList();
+            var viewModelsToRemove = Folders.Where(folder => removedFolders.Contains(folder.Folder)).ToList();
             CorrectSelectedFolder(viewModelsToRemove);
             Folders.RemoveRange(viewModelsToRemove);
+            foreach (AssetFolderViewModel viewModel in viewModelsToRemove) {
+                viewModel.Dispose();
+            }
         }
 
         private void InvokeUiDispatcher(Action action) {
@@ -273,7 +277,12 @@ namespace Jaldanex.Guide.Studio.Assets.ViewModels {
                 return;
             }
 
-            AssetFolderViewModel folderToSelect = Folders.SingleOrDefault(folderViewModel => folderViewModel.Folder == SelectedFolder.Folder.Parent);
+            var parent = SelectedFolder.Folder.Parent;
+            while (parent != null && viewModelsToRemove.Any(viewModel => viewModel.Folder == parent)) {
+                parent = parent.Parent;
+            }
+
+            AssetFolderViewModel folderToSelect = Folders.SingleOrDefault(folderViewModel => folderViewModel.Folder == parent);
             SelectedFolder = folderToSelect;
         }
 
@@ -316,6 +325,11 @@ namespace Jaldanex.Guide.Studio.Assets.ViewModels {
         }
 
         private void RefreshView() {
+            foreach (AssetFolderViewModel folder in Folders) {
+                RemoveCollectionHandlers(folder.Folder);
+                folder.Dispose();
+            }
+
             var flattenedFolders = _assetLibrary.RootFolder.Flatten().ToList();
             AddFolderCollectionHandler(flattenedFolders);
 
