@@ -61,7 +61,7 @@ namespace Jaldanex.Guide.Studio.Events.ViewModels
         public IEnumerable<IUiActionViewModel> GetCreationalEventParameters(ICommand command, IEnumerable<IType> eventParameterTypes)
         {
             return eventParameterTypes.Select(
-                type => type == null ? null : CreateEventParameterMenuItem(type, command)
+                type => type == null ? Separator : CreateEventParameterMenuItem(type, command)
                 );
         }
 
