@@ -14,7 +14,7 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
         private string _tooltip;
         public string Tooltip
         {
-            get => _tooltip?.ToLower();
+            get => _tooltip;
             set
             {
                 SetProperty(ref _tooltip, value);
