@@ -85,7 +85,7 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
             // The property name is matched ignoring case. Both values are refreshed from the
             // element, and because a new Comparer instance is made, a change notification for
             // Comparable is raised on every rename.
-            if (args.PropertyName.Equals(nameof(Name), StringComparison.InvariantCultureIgnoreCase))
+            if (string.IsNullOrEmpty(args.PropertyName) || args.PropertyName.Equals(nameof(Name), StringComparison.InvariantCultureIgnoreCase))
             {
                 Name = Element.Name;
                 Comparable = new Comparer(Element.Name);
