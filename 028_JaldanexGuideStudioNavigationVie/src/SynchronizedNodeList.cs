@@ -153,7 +153,7 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
         /// </summary>
         private void UpdatePropertyNode(string propertyName)
         {
-            SynchronizeConfig cfg = _synchronizeConfigs.FirstOrDefault(c => Equals(c.PropertyName, propertyName));
+            SynchronizeConfig cfg = _synchronizeConfigs.FirstOrDefault(c => c.ValueGetter != null && Equals(c.PropertyName, propertyName));
 
             if (cfg == null)
             {
