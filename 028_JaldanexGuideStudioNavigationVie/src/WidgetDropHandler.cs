@@ -107,7 +107,11 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
             return ModelAction.Execute(args.ProjectContext, (IWriteSession session) =>
             {
                 _widgetService.MoveWidget(session, args.ProjectContext, draggedWidget!, newParent, newIndex);
-            }).ContinueWith<IModelElement?>(_ => draggedWidget);
+            }).ContinueWith<IModelElement?>(t =>
+            {
+                t.GetAwaiter().GetResult();
+                return draggedWidget;
+            });
         }
 
         private OrderDropMode GetActualOrderMode(OrderDropMode requestedMode, IWidget targetWidget)
