@@ -107,6 +107,10 @@ namespace Jaldanex.Guide.Studio.Photoshop.ViewModels
                 }
                 EnableWidgetFeature(labelWidget, "Rotation");
                 var rotationFeature = GetRotationFeature(labelWidget);
+                if (rotationFeature == null)
+                {
+                    return;
+                }
                 var angle = new FloatModelValue((float)-textLayerRotation);
                 SetFeatureProperty(rotationFeature, "rotationAngleZ", angle);
             }
@@ -281,7 +285,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.ViewModels
                 {
                     return new Int32Rect(0, 0, 0, 0);
                 }
-                return layer.Layers.Select(l => l.Bounds).Aggregate(Union);
+                return layer.Layers.Select(l => l.Bounds).Where(b => b.Width != 0 || b.Height != 0).DefaultIfEmpty().Aggregate(Union);
             }
 
             private static Int32Rect Union(Int32Rect a, Int32Rect b)
