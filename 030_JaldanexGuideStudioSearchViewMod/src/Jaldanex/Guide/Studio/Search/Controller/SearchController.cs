@@ -89,10 +89,12 @@ namespace Jaldanex.Guide.Studio.Search.Controller
             }
             overlayViewModel.OnResultLifecycleChanged = (sender, args) =>
             {
+                var previewPart = overlayViewModel.PreviewPart;
+                ClearPreview(overlayViewModel);
                 UpdatePreview(
                     overlayViewModel,
                     projectContext,
-                    overlayViewModel.PreviewPart);
+                    previewPart);
             };
             overlayViewModel.SelectResultCommand = new DelegateCommand<object>(
                 async viewModel => await OnSelectResult(
