@@ -32,6 +32,11 @@ namespace Jaldanex.Guide.Studio.Search.Views
             contentPresenter.Arrange(new Rect(new Point(0, 0), contentPresenter.DesiredSize));
             contentPresenter.UpdateLayout();
 
+            if ((int)contentPresenter.DesiredSize.Width <= 0 || (int)contentPresenter.DesiredSize.Height <= 0)
+            {
+                return DependencyProperty.UnsetValue;
+            }
+
             using (GetHwndSource(contentPresenter))
             {
                 var bitmap = new RenderTargetBitmap((int)contentPresenter.DesiredSize.Width, (int)contentPresenter.DesiredSize.Height, DPI, DPI, PixelFormats.Default);
