@@ -135,6 +135,7 @@ namespace Jaldanex.Guide.Studio.Search.ViewModels
         {
             _resultItems.Clear();
             OnPropertyChanged(() => HasResultItems);
+            OnPropertyChanged(() => Count);
         }
 
         public void AddResult(SearchResultItemViewModel vm)
