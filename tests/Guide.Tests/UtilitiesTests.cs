@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
 using Jaldanex.Guide.Utilities;
 using Xunit;
 
@@ -52,6 +55,26 @@ namespace Jaldanex.Guide.Tests
         public void FirstDifferenceDecides()
         {
             Assert.False(EqualityBuilder.Create().Compare("a", "b").Compare("c", "c").Result);
+        }
+    }
+
+    public class ExportFactoryCollectionTests
+    {
+        [Fact]
+        public void DisposeReleasesTheExportsValuesGave()
+        {
+            var released = new List<object>();
+            var factory = new ExportFactory<object>(() =>
+            {
+                var export = new object();
+                return Tuple.Create(export, (Action)(() => released.Add(export)));
+            });
+            var exports = ExportFactoryCollection.FromImports(new[] { factory }).CreateExports();
+
+            var value = exports.Values.Single();
+            exports.Dispose();
+
+            Assert.Equal(new[] { value }, released);
         }
     }
 
