@@ -85,7 +85,14 @@ namespace Jaldanex.Guide.Monitor.Service
 
 		private async void OnConnected(object sender, System.EventArgs e)
 		{
-			await RegisterForEventsAsync();
+			try
+			{
+				await RegisterForEventsAsync();
+			}
+			catch (System.Exception exception)
+			{
+				_loggerService.LogError(this, exception.Message);
+			}
 		}
 
 		private void OnDisconnect(object sender, System.EventArgs e)
