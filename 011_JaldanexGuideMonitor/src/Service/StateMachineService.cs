@@ -313,8 +313,15 @@ namespace Jaldanex.Guide.Monitor.Service
 					Enabled = enable,
 					FeatureId = 5u,
 				};
-				await _connectionService.SendAsync(enableFeature);
-				_registered = enable;
+				try
+				{
+					await _connectionService.SendAsync(enableFeature);
+					_registered = enable;
+				}
+				catch (Exception exception)
+				{
+					_loggerService.LogError(this, exception.Message);
+				}
 			}
 		}
 	}
