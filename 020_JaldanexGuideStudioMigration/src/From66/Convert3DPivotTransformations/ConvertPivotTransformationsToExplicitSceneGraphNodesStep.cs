@@ -50,7 +50,10 @@ namespace Jaldanex.Guide.Studio.Migration.From66.Convert3DPivotTransformations
                 foreach (var transformation in TypeMemberNames66.Transformations)
                 {
                     var property = migrationObj.GetProperties().FirstOrDefault(p => p.Name.Equals(transformation));
-                    ResetTransformation(property);
+                    if (property != null)
+                    {
+                        ResetTransformation(property);
+                    }
                 }
             }
         }
