@@ -56,7 +56,7 @@ namespace Jaldanex.Guide.Studio.Migration.From62
                 if (templateProperty != null)
                 {
                     var templateObject = templateProperty.GetParentObject();
-                    if (templateObject.TypeName.EndsWith(TEMPLATE_SUFFIX))
+                    if (templateObject != null && templateObject.TypeName.EndsWith(TEMPLATE_SUFFIX))
                     {
                         ReplaceTouchBehaviorValue(templateProperty);
                     }
