@@ -59,7 +59,7 @@ namespace Jaldanex.Guide.Studio.Photoshop.Readers
         {
             string signature = binaryReader.ReadString(4);
             binaryReader.BaseStream.Seek(-4, SeekOrigin.Current);
-            return signature.Equals(BIM_SIGNATURE);
+            return signature.Equals(BIM_SIGNATURE) || signature.Equals("8B64");
         }
 
         public void ReadLayerInformation(Stream stream, PsdFile psdFile, IPsdImportLogger importLogger, IPsdBinaryReader binaryReader)
