@@ -109,6 +109,26 @@ namespace Studio.Migration.Tests
             Assert.Equal(root.Id, view.ResolveParent(first.Id).ObjectId);
         }
 
+        [Fact]
+        public void MovesTheChildrenOfANodeWithPivotBelowItsNewNodes()
+        {
+            const string transforms = "rotationX : float = 0.0f; rotationY : float = 0.0f; rotationZ : float = 0.0f; scalingX : float = 1.0f; scalingY : float = 1.0f;"
+                + " scalingZ : float = 1.0f; translationX : float = 0.0f; translationY : float = 0.0f; translationZ : float = 0.0f;";
+            var projectFile = Write("demo.gproject", "@version 6.6.1.7\n1 project { node : GtfSceneGraphNode = 2 GtfSceneGraphNode { name : string = \"Node\"; rotationPivotX : float = 1.0f; "
+                + transforms + " children : children_list = 3 children_list { child : GtfSceneGraphNode = 4 GtfSceneGraphNode { name : string = \"Child\"; }; }; }; }\n");
+            var view = Load(projectFile, new ApplicationVersion(6, 6, 1));
+
+            Migrate(view, projectFile);
+
+            var names = "";
+            for (var node = Child(view, view.ResolveObject(view.Controller.Database.Root), "node"); node.FindPropertyByName("children") != null;)
+            {
+                node = view.ResolveObject(((ObjectReferenceListValue)node.FindPropertyByName("children").Value).Data.Single());
+                names += ((StringValue)node.FindPropertyByName("name").Value).Data + " ";
+            }
+            Assert.Equal("Node_LclTranslation Node_RotationPivot Node_LclRotation Node_RotationPivotInv Node_LclScaling Child ", names);
+        }
+
         [Theory]
         [InlineData("@version 6.6.0.1\n2 GtfScreen { }\n", "main.gdata")]
         [InlineData("@version 6.0.0.1\n2 GtfScreen { name : string = ; }\n", "line 2, column 31 of 'main.gdata'")]
