@@ -480,7 +480,10 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
         public void UpdateSelectionForProperty(IPropertyContainer targetContainer, IWidgetPropertyHandle targetProperty)
         {
             AnimationTreeGridRowViewModel row = GetRowToSelect(targetContainer, targetProperty);
-            UpdateSelectedRow(row);
+            if (UpdateSelectedRow(row))
+            {
+                DelegateCommandExtensions.RaiseCanExecuteChanged(DeleteCommand, CopyCommand, PasteCommand, ActivateGlobalRenameCommand, ActivateRenameCommand);
+            }
         }
 
         private bool UpdateSelectedRow(AnimationTreeGridRowViewModel newValue)
