@@ -149,6 +149,10 @@ namespace Jaldanex.Guide.Studio.Photoshop.ViewModels
             {
                 EnableStrokeFeature(widget);
                 var strokeFeature = GetStrokeFeature(widget);
+                if (strokeFeature == null)
+                {
+                    return;
+                }
                 var strokeColor = ColorModelValue.FromRgba(color);
                 SetFeatureProperty(strokeFeature, "strokeColor", strokeColor);
             }
