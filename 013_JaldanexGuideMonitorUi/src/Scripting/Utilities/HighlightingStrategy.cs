@@ -32,7 +32,7 @@ namespace Jaldanex.Guide.Monitor.Ui.Scripting.Utilities
 
         private IHighlightingDefinition LoadFromAssembly()
         {
-            var name = Assembly.GetExecutingAssembly().FullName;
+            var name = Assembly.GetExecutingAssembly().GetName().Name;
             var path = $"pack://application:,,,/{name};component/Ui/Scripting/Utilities/MonitorScriptOutputSyntax.xml";
             StreamResourceInfo info = Application.GetResourceStream(new System.Uri(path));
 
