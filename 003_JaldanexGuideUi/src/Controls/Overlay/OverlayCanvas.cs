@@ -44,7 +44,7 @@ namespace Jaldanex.Guide.Ui.Controls.Overlay
         /// </summary>
         public object Overlay
         {
-            get { return (object)GetValue(OverlayProperty); }
+            get { return GetValue(OverlayProperty); }
             set { SetValue(OverlayProperty, value); }
         }
 
@@ -104,7 +104,7 @@ namespace Jaldanex.Guide.Ui.Controls.Overlay
         /// </summary>
         public object Anchor
         {
-            get { return (object)GetValue(AnchorProperty); }
+            get { return GetValue(AnchorProperty); }
             set { SetValue(AnchorProperty, value); }
         }
 
