@@ -11,7 +11,7 @@ namespace Jaldanex.Guide.CommandLine
         public const string OPTION_HELP_LONG = "help";
         public const string OPTION_HELP_TEXT = "Shows this help message";
 
-        [Option(OPTION_HELP, OPTION_HELP_LONG, HelpText = "Shows this help message")]
+        [Option(OPTION_HELP, OPTION_HELP_LONG, HelpText = OPTION_HELP_TEXT)]
         public bool ShowHelp { get; set; }
 
         public void RegisterOptions(ICommandLineRegistration registration)

@@ -205,7 +205,7 @@ namespace Jaldanex.Guide.Utilities
 				var major = Convert.ToInt32(match.Groups[1].Value);
 				var minor = Convert.ToInt32(match.Groups[2].Value);
 				var build = Convert.ToInt32(match.Groups[3].Value);
-				long revision = match.Groups[5].Success ? Convert.ToInt64(match.Groups[5].Value) : -1;
+				long revision = match.Groups[5].Success ? Convert.ToInt64(match.Groups[5].Value) : UNSPECIFIED_PART;
 				string suffix = match.Groups[6].Success ? match.Groups[6].Value : string.Empty;
 				var version = new ApplicationVersion(major, minor, build, revision, suffix);
 				return version;
