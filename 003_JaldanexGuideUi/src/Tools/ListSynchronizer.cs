@@ -128,14 +128,14 @@ namespace Jaldanex.Guide.Ui.Tools
             // A reference comparison decides the direction: events from the source list go to the
             // target through Convert, and anything else goes to the source through ConvertBack.
             var isSource = source == this._source;
-            var isList1 = isSource ? this._source : this._target;
-            var isList2 = isSource ? this._target : this._source;
+            var changedList = isSource ? this._source : this._target;
+            var otherList = isSource ? this._target : this._source;
             var func = isSource ?
                 this.GetSourceToTargetConvertFunction() : this.GetTargetToSourceConvertFunction();
 
-            this.StopListening(isList2);
-            action.Invoke(isList1, isList2, args, func);
-            this.StartListening(isList2);
+            this.StopListening(otherList);
+            action.Invoke(changedList, otherList, args, func);
+            this.StartListening(otherList);
         }
 
         private object ConvertItem(object value, Func<object, Type, object, CultureInfo, object> convertFunc)

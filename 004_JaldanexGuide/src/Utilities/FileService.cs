@@ -485,13 +485,13 @@ namespace Jaldanex.Guide.Utilities
             Precondition.IsNotNull(path, nameof(path));
             var uncPath = ToUncPath(path);
             var isWritable = true;
-            var directoryExisted = false;
+            var directoryCreated = false;
             try
             {
                 if (!DirectoryExists(uncPath))
                 {
                     CreateDirectory(uncPath);
-                    directoryExisted = true;
+                    directoryCreated = true;
                 }
                 var filePath = Path.Combine(uncPath, Path.GetRandomFileName());
                 File.Create(filePath, 1, FileOptions.DeleteOnClose).Close();
@@ -502,7 +502,7 @@ namespace Jaldanex.Guide.Utilities
             }
             finally
             {
-                if (directoryExisted)
+                if (directoryCreated)
                 {
                     DeleteDirectory(uncPath);
                 }
