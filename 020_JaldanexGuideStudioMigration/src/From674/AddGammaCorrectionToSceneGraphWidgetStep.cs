@@ -12,7 +12,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
 	{
 		public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion674;
 
-		public int Order => 550;
+		public int Order => MigrationStepOrder.ADD_GAMMACORRECTION_TO_GTF_SCENEGRAPH_WIDGET;
 
 		public void Migrate(IMigrationObject migrationObj)
 		{

@@ -17,7 +17,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
 
 		public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion674;
 
-		public int Order => 100;
+		public int Order => MigrationStepOrder.ADD_NAMESPACE_STRUCTURE;
 
 		public void Migrate(IMigrationObject migrationObj)
 		{

@@ -15,7 +15,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
 	{
 		public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion674;
 
-		public int Order => 500;
+		public int Order => MigrationStepOrder.ADD_SRGB_PROPERTY;
 
 		public void Migrate(IMigrationObject migrationObj)
 		{

@@ -16,7 +16,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
 
 		public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion674;
 
-		public int Order => 9000;
+		public int Order => MigrationStepOrder.CONVERT_OBJECT_LISTS;
 
 		/// <summary>
 		/// Creates new migration step

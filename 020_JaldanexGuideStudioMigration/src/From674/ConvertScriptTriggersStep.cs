@@ -52,7 +52,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
         public ApplicationVersion SourceVersion =>
             DefinedMigrationVersions.SourceVersion674;
 
-        public int Order => 600;
+        public int Order => MigrationStepOrder.CONVERT_SCRIPT_TRIGGERS;
 
         public ConvertScriptTriggersStep()
         {

@@ -22,7 +22,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
         public ApplicationVersion SourceVersion =>
             DefinedMigrationVersions.SourceVersion674;
 
-        public int Order => 10000;
+        public int Order => MigrationStepOrder.FIX_TYPE_NAMES;
 
         public void Migrate(IMigrationObject migrationObj)
         {
@@ -74,7 +74,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
     {
         public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion674;
 
-        public int Order => 700;
+        public int Order => MigrationStepOrder.ADD_DEFAULT_RESOURCE_DECODERS;
 
         public void Migrate(IMigrationObject migrationObj)
         {
@@ -194,7 +194,7 @@ namespace Jaldanex.Guide.Studio.Migration.From674
     {
         public ApplicationVersion SourceVersion => DefinedMigrationVersions.SourceVersion674;
 
-        public int Order => 300;
+        public int Order => MigrationStepOrder.REPLACE_DX_WITH_OPEN_GL;
 
         public void Migrate(IMigrationObject migrationObj)
         {
