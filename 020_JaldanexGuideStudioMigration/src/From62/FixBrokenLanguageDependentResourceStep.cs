@@ -115,8 +115,8 @@ namespace Jaldanex.Guide.Studio.Migration.From62
         private void CreateFontResource(IMigrationProperty property)
         {
             var obj = CreateEmptyResource(property);
-            AddFileProperty(obj, "PT_Sans_Narrow.ttf");
-            AddSizeProperty(obj, 30);
+            AddFileProperty(obj, DefaultValues63.DEFAULT_FONT_FILE);
+            AddSizeProperty(obj, DefaultValues63.DEFAULT_FONT_SIZE);
         }
 
         private void CreateModel3DResource(IMigrationProperty property)
