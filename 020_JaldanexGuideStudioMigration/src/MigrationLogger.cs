@@ -17,7 +17,7 @@ namespace Jaldanex.Guide.Studio.Migration
         private const int NUMBER_EQUALS = 40;
         private static readonly ILog LOGGER = LogManager.GetLogger(typeof(MigrationLogger));
 
-        private readonly IList<string> _successfuListigrationMessages;
+        private readonly IList<string> _successfulMigrationMessages;
         private readonly IList<string> _failedMigrationMessages;
         private string _oldVersion;
         private string _currentVersion;
@@ -30,7 +30,7 @@ namespace Jaldanex.Guide.Studio.Migration
         public MigrationLogger([Import] IFileService fileService)
         {
             _fileService = fileService;
-            _successfuListigrationMessages = new List<string>();
+            _successfulMigrationMessages = new List<string>();
             _failedMigrationMessages = new List<string>();
         }
 
@@ -38,7 +38,7 @@ namespace Jaldanex.Guide.Studio.Migration
 
         public void StartLogging(string projectFile, string oldVersion, string currentVersion)
         {
-            _successfuListigrationMessages.Clear();
+            _successfulMigrationMessages.Clear();
             _failedMigrationMessages.Clear();
             _projectFile = projectFile;
             _oldVersion = oldVersion;
@@ -60,7 +60,7 @@ namespace Jaldanex.Guide.Studio.Migration
         public void LogMessage(string format, params object[] args)
         {
             var message = string.Format(format, args);
-            _successfuListigrationMessages.Add(message);
+            _successfulMigrationMessages.Add(message);
         }
 
         public void LogObjectRemoveProperty(IMigrationObject @object, IProperty property)
@@ -235,8 +235,8 @@ namespace Jaldanex.Guide.Studio.Migration
                 {
                     WriteHeader(writer);
                     WriteErrorMessagesListLog(writer, _failedMigrationMessages);
-                    WriteSuccessfulMessagesListLog(writer, _successfuListigrationMessages);
-                    WriteSummary(_successfuListigrationMessages.Count, _failedMigrationMessages.Count, writer);
+                    WriteSuccessfulMessagesListLog(writer, _successfulMigrationMessages);
+                    WriteSummary(_successfulMigrationMessages.Count, _failedMigrationMessages.Count, writer);
                 }
             }
             catch (Exception)
