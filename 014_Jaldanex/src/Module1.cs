@@ -9,32 +9,32 @@ internal partial class Module1
 	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern int GetPropertyTypeId(fbxsdk.FbxProperty* p0);
+	internal unsafe static extern int GetPropertyTypeId(fbxsdk.FbxProperty* property);
 
 	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern double* GetColorComponent(fbxsdk.co* p0, int p1);
+	internal unsafe static extern double* GetColorComponent(fbxsdk.co* color, int index);
 
 	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern sbyte* GetTextureFileName(fbxsdk.FbxFileTexture* p0);
+	internal unsafe static extern sbyte* GetTextureFileName(fbxsdk.FbxFileTexture* texture);
 
 	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern sbyte* GetTextureRelativeFileName(fbxsdk.FbxFileTexture* p0);
+	internal unsafe static extern sbyte* GetTextureRelativeFileName(fbxsdk.FbxFileTexture* texture);
 
 	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern fbxsdk.FbxTexture.EWrapMode GetWrapModeU(fbxsdk.FbxTexture* p0);
+	internal unsafe static extern fbxsdk.FbxTexture.EWrapMode GetWrapModeU(fbxsdk.FbxTexture* texture);
 
 	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern fbxsdk.FbxTexture.EWrapMode GetWrapModeV(fbxsdk.FbxTexture* p0);
+	internal unsafe static extern fbxsdk.FbxTexture.EWrapMode GetWrapModeV(fbxsdk.FbxTexture* texture);
 
 	internal static double ToVerticalFieldOfView(double fovX_, double aspect_)
 	{
@@ -95,10 +95,10 @@ internal partial class Module1
 
 	internal unsafe static Color ToMediaColor(fbxsdk.co* color_)
 	{
-		double num = *GetColorComponent(color_, 0);
-		double num2 = *GetColorComponent(color_, 1);
-		double num3 = *GetColorComponent(color_, 2);
-		return Color.FromArgb(byte.MaxValue, (byte)((uint)(num * 255.0) & 0xFFu), (byte)((uint)(num2 * 255.0) & 0xFFu), (byte)((uint)(num3 * 255.0) & 0xFFu));
+		double red = *GetColorComponent(color_, 0);
+		double green = *GetColorComponent(color_, 1);
+		double blue = *GetColorComponent(color_, 2);
+		return Color.FromArgb(byte.MaxValue, (byte)((uint)(red * 255.0) & 0xFFu), (byte)((uint)(green * 255.0) & 0xFFu), (byte)((uint)(blue * 255.0) & 0xFFu));
 	}
 
 	internal unsafe static c.FbxTextureType GetTextureType(fbxsdk.FbxFileTexture* fbxTexture)
@@ -141,39 +141,39 @@ internal partial class Module1
 			bkh((fbxsdk.FbxProperty*)property_, Jaldanex.Guide.Studio.FbxImporter.StatusMessages.UnableToCopyTexture, importContext_);
 			return null;
 		}
-		Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode addressMode_;
+		Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode addressModeU;
 		switch (GetWrapModeU((fbxsdk.FbxTexture*)fbxTexture_))
 		{
 		case fbxsdk.FbxTexture.EWrapMode.eRepeat:
-			addressMode_ = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
+			addressModeU = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
 			break;
 		case fbxsdk.FbxTexture.EWrapMode.eClamp:
-			addressMode_ = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Clamp;
+			addressModeU = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Clamp;
 			break;
 		default:
 			bkh((fbxsdk.FbxProperty*)property_, Jaldanex.Guide.Studio.FbxImporter.StatusMessages.UnsupportedTextureWrapMode, importContext_);
-			addressMode_ = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
+			addressModeU = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
 			break;
 		}
-		Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode addressMode_2;
+		Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode addressModeV;
 		switch (GetWrapModeV((fbxsdk.FbxTexture*)fbxTexture_))
 		{
 		case fbxsdk.FbxTexture.EWrapMode.eRepeat:
-			addressMode_2 = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
+			addressModeV = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
 			break;
 		case fbxsdk.FbxTexture.EWrapMode.eClamp:
-			addressMode_2 = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Clamp;
+			addressModeV = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Clamp;
 			break;
 		default:
 			bkh((fbxsdk.FbxProperty*)property_, Jaldanex.Guide.Studio.FbxImporter.StatusMessages.UnsupportedTextureWrapMode, importContext_);
-			addressMode_2 = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
+			addressModeV = Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor.AddressMode.Repeat;
 			break;
 		}
 		return new Jaldanex.Guide.Studio.SceneGraph.TextureDescriptor
 		{
 			File = text,
-			AddressModeU = addressMode_,
-			AddressModeV = addressMode_2
+			AddressModeU = addressModeU,
+			AddressModeV = addressModeV
 		};
 	}
 
