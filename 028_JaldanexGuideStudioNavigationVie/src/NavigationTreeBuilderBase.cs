@@ -77,10 +77,9 @@ namespace Jaldanex.Guide.Studio.Navigation.ViewModels
       private INavigationTreeNodeViewModel BuildNodeDynamic(IModelElement element)
       {
          var title = new ScriptToTitleConverter().Convert(new object[] {element, ProjectContext}, typeof(string), null, null) as string;
-         var title2 = title ?? string.Empty;
          return new NavigationTreeNodeViewModel(NoChildren, null)
          {
-            Header = title2,
+            Header = title ?? string.Empty,
             Element = element
          };
       }
