@@ -204,9 +204,9 @@ namespace Jaldanex.Guide.Monitor.Service
             await this._connection.SendAsync(connect);
         }
 
-        public Task SendAsync(Connection.Protocols.IMessage messsage)
+        public Task SendAsync(Connection.Protocols.IMessage message)
         {
-            return _connection.SendAsync(messsage);
+            return _connection.SendAsync(message);
         }
 
         public async Task<T> GetResponseAsync<T>(Connection.Protocols.IRequest request)

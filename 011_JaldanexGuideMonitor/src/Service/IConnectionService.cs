@@ -89,11 +89,11 @@ namespace Jaldanex.Guide.Monitor.Service
         /// Sends a message to the target.
         /// This method is thread safe.
         /// </summary>
-        /// <param name="messsage">The message to send.</param>
+        /// <param name="message">The message to send.</param>
         /// <exception cref="ArgumentNullException">Thrown if parameter is null.</exception>
         /// <exception cref="ConnectionException">Throws connection exceptions.</exception>
         /// <exception cref="ProtocolException">Throws protocol exceptions.</exception>
-        Task SendAsync(IMessage messsage);
+        Task SendAsync(IMessage message);
 
         /// <summary>
         /// Sends a request to the target and awaits the response.

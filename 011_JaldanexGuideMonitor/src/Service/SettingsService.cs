@@ -63,15 +63,15 @@ namespace Jaldanex.Guide.Monitor.Service
 
         public void AddRecentlyOpenedConfiguration(string configurationFilePath)
         {
-            var recentConfigions = Properties.Settings.Default.RecentConfigurations ??
+            var recentConfigurations = Properties.Settings.Default.RecentConfigurations ??
                                    new System.Collections.Specialized.StringCollection();
-            recentConfigions.Remove(configurationFilePath);
-            recentConfigions.Insert(0, configurationFilePath);
-            while (recentConfigions.Count > MAX_RECENT_CONFIGURATIONS)
+            recentConfigurations.Remove(configurationFilePath);
+            recentConfigurations.Insert(0, configurationFilePath);
+            while (recentConfigurations.Count > MAX_RECENT_CONFIGURATIONS)
             {
-                recentConfigions.RemoveAt(MAX_RECENT_CONFIGURATIONS);
+                recentConfigurations.RemoveAt(MAX_RECENT_CONFIGURATIONS);
             }
-            Properties.Settings.Default.RecentConfigurations = recentConfigions;
+            Properties.Settings.Default.RecentConfigurations = recentConfigurations;
             Properties.Settings.Default.Save();
         }
 

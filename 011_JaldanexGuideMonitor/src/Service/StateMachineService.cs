@@ -108,17 +108,17 @@ namespace Jaldanex.Guide.Monitor.Service
 
 		private async void UpdateAllStateMachinesStatus()
 		{
-			foreach (RuntimeStateMachine runtimeStataMachine in RuntimeStateMachines.ToList())
+			foreach (RuntimeStateMachine runtimeStateMachine in RuntimeStateMachines.ToList())
 			{
-				int currentStateId = await SendGetCurrentStateRequest((uint)runtimeStataMachine.Id);
+				int currentStateId = await SendGetCurrentStateRequest((uint)runtimeStateMachine.Id);
 				if (currentStateId != NO_SUCH_STATE_MACHINE)
 				{
-					UpdateRuntimeStateMachineCurrentState((uint)runtimeStataMachine.Id, (uint)currentStateId);
-					runtimeStataMachine.IsRunning = true;
+					UpdateRuntimeStateMachineCurrentState((uint)runtimeStateMachine.Id, (uint)currentStateId);
+					runtimeStateMachine.IsRunning = true;
 				}
 				else
 				{
-					runtimeStataMachine.IsRunning = false;
+					runtimeStateMachine.IsRunning = false;
 				}
 			}
 		}

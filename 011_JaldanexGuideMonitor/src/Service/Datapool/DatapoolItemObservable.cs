@@ -92,7 +92,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
             return DatapoolService.StopObservingAsync(this);
         }
 
-        public void UpdateRefencedItem(Model.Datapools.DatapoolItem referenceItem)
+        public void UpdateReferencedItem(Model.Datapools.DatapoolItem referenceItem)
         {
             ReferencedItem = referenceItem;
         }

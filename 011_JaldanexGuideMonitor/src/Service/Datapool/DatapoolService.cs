@@ -141,7 +141,7 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
                 referencedItem = _datapoolModel.GetItemByInternalItemId(message.LinkTarget);
             }
 
-            observable.UpdateRefencedItem(referencedItem);
+            observable.UpdateReferencedItem(referencedItem);
 
             var modelValue = GetModelValueFrom(message, datapoolItemId);
 

@@ -12,13 +12,13 @@ namespace Jaldanex.Guide.Monitor.Service.ScreenshotService
     [Export(typeof(IScreenshotService))]
     internal class ScreenshotService : IScreenshotService
     {
-        private readonly IConnectionService _connetionService;
+        private readonly IConnectionService _connectionService;
         private readonly IScreenshotDecoder _screenshotDecoder;
 
         [ImportingConstructor]
         public ScreenshotService(IConnectionService connectionService, IScreenshotDecoder screenshotDecoder)
         {
-            _connetionService = connectionService;
+            _connectionService = connectionService;
             _screenshotDecoder = screenshotDecoder;
         }
 
@@ -26,7 +26,7 @@ namespace Jaldanex.Guide.Monitor.Service.ScreenshotService
         {
             var request = new ScreenshotRequest() { SceneId = sceneId };
 
-            ScreenshotResponse result = await _connetionService.GetResponseAsync<ScreenshotResponse>(request);
+            ScreenshotResponse result = await _connectionService.GetResponseAsync<ScreenshotResponse>(request);
             if (result.ErrorCode() == GtfScreenshotErrorCode.NoSuchSceneId)
             {
                 throw new ScreenshotCaptureException($"SceneId [{sceneId}] not found!");

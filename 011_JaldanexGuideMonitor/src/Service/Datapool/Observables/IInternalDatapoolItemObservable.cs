@@ -9,6 +9,6 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool.Observables
 
         Task StopObservingAsync();
 
-        void UpdateRefencedItem(DatapoolItem referenceItem);
+        void UpdateReferencedItem(DatapoolItem referenceItem);
     }
 }

@@ -52,8 +52,8 @@ namespace Jaldanex.Guide.Monitor.Launcher
             base.ConfigureAggregateCatalog();
            // The relative path resolves against the application base directory. A missing folder
            // makes the DirectoryCatalog constructor throw, which stops startup.
-           var catalogcatalog = new DirectoryCatalog("lib");
-            this.AggregateCatalog.Catalogs.Add(catalogcatalog);          
+           var catalog = new DirectoryCatalog("lib");
+            this.AggregateCatalog.Catalogs.Add(catalog);          
         }
         protected override void ConfigureContainer()
         {
@@ -84,7 +84,7 @@ namespace Jaldanex.Guide.Monitor.Launcher
             // The lambdas capture this, so they read AggregateCatalog and Container only when a
             // view is resolved.
             ViewModelLocationProvider.SetDefaultViewTypeToViewModelTypeResolver(
-                viewType => ViewModelLocator.ResolveViewTypeToToViewModelInterfaceType(viewType, this.AggregateCatalog) );
+                viewType => ViewModelLocator.ResolveViewTypeToViewModelInterfaceType(viewType, this.AggregateCatalog) );
             ViewModelLocationProvider.SetDefaultViewModelFactory(
                 viewModelInterfaceType => ViewModelLocator.ResolveViewModelInterfaceTypeToViewModelImplementation(viewModelInterfaceType, this.Container) );
         }

@@ -15,7 +15,7 @@ namespace Jaldanex.Guide.Monitor.Launcher
         /// <summary>
         /// Finds in the catalog the exported interface named after the view, or null if no part exports one.
         /// </summary>
-        public static Type ResolveViewTypeToToViewModelInterfaceType(Type viewType, AggregateCatalog catalog)
+        public static Type ResolveViewTypeToViewModelInterfaceType(Type viewType, AggregateCatalog catalog)
         {
             var interfaceName = "I" + viewType.Name + "Model";
             return catalog.Parts
