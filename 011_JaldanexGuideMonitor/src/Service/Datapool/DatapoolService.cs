@@ -170,20 +170,20 @@ namespace Jaldanex.Guide.Monitor.Service.Datapool
 
             var value = observable.Value.Value;
 
-            string crcString;
+            string valueString;
 
             if (value is float floatValue)
             {
-                crcString = FloatFormatter.ConvertToFormattedString(floatValue);
+                valueString = FloatFormatter.ConvertToFormattedString(floatValue);
             }
             else
             {
-                crcString = value.ToString();
+                valueString = value.ToString();
             }
 
             _loggerService.LogInfo(this, string.Format(Properties.Resources.DatapoolItem_Updated,
                 itemName,
-                crcString));
+                valueString));
         }
 
         #endregion
