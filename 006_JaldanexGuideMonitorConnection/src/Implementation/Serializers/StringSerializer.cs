@@ -16,9 +16,9 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation.Serializers
             string text = (string)info.Value;
             var textBytes = Encoding.UTF8.GetBytes(text);
 
-            writer.Write((uint)textBytes.Length + 1);
+            writer.Write((uint)textBytes.Length + SerializationConstants.SIZEOF_STRING_TERMINATOR);
             writer.Write(textBytes);
-            writer.Write((byte)0x00); // To have the opportunity to use it without the prefix in frames.
+            writer.Write(SerializationConstants.STRING_TERMINATOR); // To have the opportunity to use it without the prefix in frames.
         }
         
         public object Deserialize(IGtfReader reader, DeserializationInfo serialization)
@@ -36,7 +36,7 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation.Serializers
                 throw new InvalidDataException();
             }
 
-            return Encoding.UTF8.GetString(textBytes, 0, stringLength - 1);
+            return Encoding.UTF8.GetString(textBytes, 0, stringLength - SerializationConstants.SIZEOF_STRING_TERMINATOR);
         }
     }
 }
