@@ -8,7 +8,7 @@ using Jaldanex.Guide.Utilities;
 
 namespace StudioExample
 {
-    /// <summary>The jobs on projects saved before 6.8 (021 loads, 020 migrates); the stored version is the first argument.</summary>
+    /// <summary>The jobs on projects saved before 6.8 (Jaldanex.Guide.Studio.Persistence.Load loads, Jaldanex.Guide.Studio.Migration migrates); the stored version is the first argument.</summary>
     internal static class LegacyJobs
     {
         public static int Load(StudioHost host)

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Studio.Migration.Tests
 {
-    /// <summary>Loads and migrates small legacy projects through the composed plug-ins (020, 021).</summary>
+    /// <summary>Loads and migrates small legacy projects through the composed plug-ins (Jaldanex.Guide.Studio.Migration, Jaldanex.Guide.Studio.Persistence.Load).</summary>
     public sealed class LegacyProjectTests : IDisposable
     {
         private const string Project60 = @"@version 6.0.0.1200

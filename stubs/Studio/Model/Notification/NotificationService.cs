@@ -1,6 +1,6 @@
 // Stand-in for the Studio editor (host program, not in this repository): notification of changes of an
 // element's child lists and of an element's properties. The plug-ins find NotificationService in
-// Jaldanex.Guide.Studio.Utilities (023 imports no other namespace of it); some import Model.Notification too.
+// Jaldanex.Guide.Studio.Utilities (Jaldanex.Guide.Studio.Animation imports no other namespace of it); some import Model.Notification too.
 using System;
 using System.Collections.Specialized;
 using System.ComponentModel;
