@@ -311,7 +311,7 @@ namespace Jaldanex.Guide.Monitor.Service
 				var enableFeature = new Messages.EnableFeature
 				{
 					Enabled = enable,
-					FeatureId = 5u,
+					FeatureId = StateMachineFeatures.NOTIFY_STATE_MACHINE_CHANGES,
 				};
 				try
 				{
