@@ -303,13 +303,16 @@ namespace Jaldanex.Guide.Monitor.Ui.DatapoolItems.ViewModels
         /// </summary>
         public Task StopObservingAsync()
         {
-            foreach (var viewModel in ValueViewModels)
+            lock (_valueViewModelsLock)
             {
-                viewModel.ValueAccessor = null;
-                viewModel.ListValueViewModelUpdated -= OnListValueViewModelUpdated;
-            }
+                foreach (var viewModel in ValueViewModels)
+                {
+                    viewModel.ValueAccessor = null;
+                    viewModel.ListValueViewModelUpdated -= OnListValueViewModelUpdated;
+                }
 
-            ValueViewModels.Clear();
+                ValueViewModels.Clear();
+            }
 
             return ListDatapoolItemObservable.Unsubscribe(this);
         }
