@@ -84,7 +84,7 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
                     _publishSelectionAction(selection);
                 }
 
-                DelegateCommandExtensions.RaiseCanExecuteChanged(DeleteCommand, CopyCommand, PasteCommand, ActivateGlobalRenameCommand, ActivateRenameCommand);
+                RaiseSelectedRowCommandsCanExecuteChanged();
             }
         }
 
@@ -467,7 +467,7 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
             AnimationCurveViewModel row = GetRowToSelect(curve);
             if (UpdateSelectedRow(row))
             {
-                DelegateCommandExtensions.RaiseCanExecuteChanged(DeleteCommand, CopyCommand, PasteCommand, ActivateGlobalRenameCommand, ActivateRenameCommand);
+                RaiseSelectedRowCommandsCanExecuteChanged();
             }
         }
 
@@ -482,13 +482,21 @@ namespace Jaldanex.Guide.Studio.Animation.ViewModel
             AnimationTreeGridRowViewModel row = GetRowToSelect(targetContainer, targetProperty);
             if (UpdateSelectedRow(row))
             {
-                DelegateCommandExtensions.RaiseCanExecuteChanged(DeleteCommand, CopyCommand, PasteCommand, ActivateGlobalRenameCommand, ActivateRenameCommand);
+                RaiseSelectedRowCommandsCanExecuteChanged();
             }
         }
 
         private bool UpdateSelectedRow(AnimationTreeGridRowViewModel newValue)
         {
             return SetProperty(ref _selectedRow, newValue, nameof(SelectedRow));
+        }
+
+        /// <summary>
+        /// Re-queries the commands whose "can execute" depends on the selected row.
+        /// </summary>
+        private void RaiseSelectedRowCommandsCanExecuteChanged()
+        {
+            DelegateCommandExtensions.RaiseCanExecuteChanged(DeleteCommand, CopyCommand, PasteCommand, ActivateGlobalRenameCommand, ActivateRenameCommand);
         }
 
         /// <summary>
