@@ -6,7 +6,6 @@
  */
 using System;
 using System.Collections;
-using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using Xceed.Wpf.AvalonDock.Controls;
@@ -53,16 +52,13 @@ namespace Jaldanex.Guide.Ui.AttachedProperties
             element.SetValue(DockableMenuItemsProperty, value);
         }
 
-        public static ReadOnlyObservableCollection<IEnumerable> GetDockableMenuItems(DependencyObject element)
+        public static IEnumerable GetDockableMenuItems(DependencyObject element)
         {
             if (element == null)
             {
                 throw new ArgumentNullException("element");
             }
-            // The getter casts to ReadOnlyObservableCollection<IEnumerable>, so the stored value
-            // must be of that type or null; any other IEnumerable passed to the setter makes this
-            // cast throw InvalidCastException.
-            return (ReadOnlyObservableCollection<IEnumerable>)element.GetValue(DockableMenuItemsProperty);
+            return (IEnumerable)element.GetValue(DockableMenuItemsProperty);
         }
 
         public static readonly DependencyProperty IsAutoHideEnabledProperty =
