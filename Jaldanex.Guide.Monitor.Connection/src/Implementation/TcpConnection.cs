@@ -58,8 +58,9 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 		private readonly IBinaryFormatProvider _binaryFormatProvider;
 
 		/// <summary>
-		/// SendAsync adds to this queue and the composer takes from it; OpenAsync replaces it with
-		/// a fresh empty queue and fails the messages still pending in the old one.
+		/// SendAsync adds to this queue and the composer takes from it; Close fails the messages
+		/// still pending, and OpenAsync replaces it with a fresh empty queue and fails the messages
+		/// still pending in the old one.
 		/// </summary>
 		private BlockingCollection<MessageInfo> _outgoingMessages;
 		/// <summary>
@@ -192,6 +193,11 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 			_client.Disconnect();
 
 			State = ConnectionState.Disconnected;
+
+			while (_outgoingMessages.TryTake(out var pendingMessage))
+			{
+				pendingMessage.SetMessageSerializationException(new OperationCanceledException());
+			}
 		}
 
 		/// <summary>
@@ -206,6 +212,12 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 			// with the serialization exception; it does not wait for any reply.
 			var source = new TaskCompletionSource<VoidTaskResult>();
 			var fallback = new MessageInfo(message, source);
+			// Without an open connection no composer takes the message, so it fails at once.
+			if (State != ConnectionState.Connected)
+			{
+				fallback.SetMessageSerializationException(new OperationCanceledException());
+				return source.Task;
+			}
 			_outgoingMessages.Add(fallback);
 			return source.Task;
 		}
