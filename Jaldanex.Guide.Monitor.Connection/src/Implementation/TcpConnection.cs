@@ -150,10 +150,7 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 		{
 			var pendingMessages = _outgoingMessages;
 			_outgoingMessages = CreateEmptyQueue();
-			while (pendingMessages.TryTake(out var pendingMessage))
-			{
-				pendingMessage.SetMessageSerializationException(new OperationCanceledException());
-			}
+			FailPendingMessages(pendingMessages);
 			State = ConnectionState.Connecting;
 			_client.Initialize();
 			await _client.ConnectAsync(host);
@@ -194,7 +191,12 @@ namespace Jaldanex.Guide.Monitor.Connection.Implementation
 
 			State = ConnectionState.Disconnected;
 
-			while (_outgoingMessages.TryTake(out var pendingMessage))
+			FailPendingMessages(_outgoingMessages);
+		}
+
+		private static void FailPendingMessages(BlockingCollection<MessageInfo> queue)
+		{
+			while (queue.TryTake(out var pendingMessage))
 			{
 				pendingMessage.SetMessageSerializationException(new OperationCanceledException());
 			}
